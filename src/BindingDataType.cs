@@ -20,5 +20,6 @@ public enum BindingDataType
 	DistanceMax,
     SettingUseSFX,
     SettingUseBGM,
-    GameMoneyNow
+    GameMoneyNow,
+    NONE
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Play and IsPlaying use the member name as the animation clip name, so renaming a member breaks
 /// clip lookup.
 /// </summary>
-public enum CharacterAnimationType { Pause, Run, Jump, Jump2, Fly, Cry }
+public enum CharacterAnimationType { Pause, Run, Jump, Jump2, Fly, Cry, Idle, Select }
 public enum CharacterCategory { Cubie, Cupet }
 public enum CharacterAlignType { Center, Bound }
 public sealed class CharacterModel : MonoBehaviour

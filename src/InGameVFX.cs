@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using EventBusSystem;
 
 /// <summary>
 /// Maps effect names from the inspector to pooled prefabs and spawns one at the dispatched position

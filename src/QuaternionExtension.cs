@@ -78,7 +78,7 @@ public static class QuaternionExtension
                 return Quaternion.Euler(-r.eulerAngles.x, r.eulerAngles.y + 180, r.eulerAngles.z);
             case COORDINATE_SYSTEM.toNormal:
                 return Quaternion.Euler(-r.eulerAngles.x, r.eulerAngles.y - 180, r.eulerAngles.z);
-            case COORDINATE_SYSTEM.toGarmezaNetworks:
+            case COORDINATE_SYSTEM.normal:
             default:
                 return r;
         }

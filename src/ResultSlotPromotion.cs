@@ -1,4 +1,3 @@
-using Promotion;
 using UnityEngine;
 
 /// <summary>

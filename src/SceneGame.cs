@@ -38,7 +38,7 @@ public sealed class SceneGame : SceneBase {
         AdsControl.RequestVideo(Constants.AD_UNIT_VIDEO1, null, true);
         // Per-game flags are reset here so values from a previous run do not carry over.
         PanelResultBefore.continuedByAd = false;
-        Game.mode = DataContext<GameData>.instance.UseTutorialBlock() ? GamePlayMode.TutorialBlock : GamePlayMode.Normal;
+        Game.mode = DataContext<GameData>.instance.UseTutorialBlock() ? GamePlayMode.Tutorial : GamePlayMode.Game;
         Game.isStartedTutorial = false;
 
         AnalyticControl.TrackPlayingStart(0);

@@ -243,6 +243,27 @@ public sealed class UnityUtil
         }
     }
 
+#else
+
+    /// <summary>
+    /// A desktop player has no Android activity.
+    /// </summary>
+    public static AndroidJavaObject GetCurrentActivity()
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// A desktop player reads the machine's culture (for example "en-US") and time zone.
+    /// </summary>
+    private static void CheckLocale()
+    {
+        string[] parts = System.Globalization.CultureInfo.CurrentCulture.Name.Split('-');
+        languageCode = parts[0].ToLower();
+        countryCode = (parts.Length > 1) ? parts[parts.Length - 1].ToUpper() : string.Empty;
+        timeZoneId = System.TimeZoneInfo.Local.Id;
+    }
+
 #endif
 
     private static string countryCode = string.Empty;

@@ -144,7 +144,7 @@ static public class Vector3Extension {
 		{
 			// Both conversions flip pitch and add or subtract half a turn of yaw, and these two
 			// give the same rotation.
-			case COORDINATE_SYSTEM.toQualetro:		return Quaternion.Euler( -v.x, v.y + 180f, v.z );
+			case COORDINATE_SYSTEM.toUnit5:		return Quaternion.Euler( -v.x, v.y + 180f, v.z );
 			case COORDINATE_SYSTEM.toNormal:	return Quaternion.Euler( -v.x, v.y - 180f, v.z );
 			default:							return Quaternion.Euler( v.x, v.y, v.z );
 		}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's UISprite: a widget showing one sprite of an atlas by name.
+// Serialized fields: mAtlas, mSpriteName.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+    [SerializeField] protected UIAtlas mAtlas;
+    [SerializeField] protected string mSpriteName = "";
+
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set { mAtlas = value; }
+    }
+
+    public string spriteName
+    {
+        get { return mSpriteName; }
+        set { mSpriteName = value ?? ""; }
+    }
+
+    /// <summary>
+    /// Takes the sprite's size in the atlas; an unknown sprite leaves the size alone.
+    /// </summary>
+    public override void MakePixelPerfect()
+    {
+        UISpriteData data = (mAtlas != null) ? mAtlas.GetSprite(mSpriteName) : null;
+        if (data != null)
+        {
+            width = data.width;
+            height = data.height;
+        }
+    }
+}

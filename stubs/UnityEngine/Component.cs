@@ -1,0 +1,224 @@
+// Stand-in for Unity's Component (a part attached to one GameObject) and Behaviour (a component
+// that can be enabled and disabled). Component forwards the GameObject's lookups and messages.
+// Engine components written in other stand-in files hook into the life cycle through the internal
+// virtuals below.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject owner;
+
+        public GameObject gameObject
+        {
+            get { return owner; }
+        }
+
+        public Transform transform
+        {
+            get { return owner == null ? null : owner.transform; }
+        }
+
+        public override string name
+        {
+            get { return owner == null ? objectName : owner.name; }
+            set
+            {
+                if (owner != null)
+                {
+                    owner.name = value;
+                }
+            }
+        }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return owner.CompareTag(tag);
+        }
+
+        // Called once when the component is attached (before any Awake), on live objects and
+        // templates alike.
+        internal virtual void InternalAdded()
+        {
+        }
+
+        // The component is now on an object active in the scene (added to one, or its object
+        // became active). MonoBehaviour sends Awake/OnEnable here.
+        internal virtual void InternalActivate()
+        {
+        }
+
+        // Its object left the active hierarchy (or the component is being destroyed).
+        internal virtual void InternalDeactivate()
+        {
+        }
+
+        // Just before the component goes away.
+        internal virtual void InternalDestroy()
+        {
+        }
+
+        internal override void DestroyNow()
+        {
+            if (isDestroyed)
+            {
+                return;
+            }
+            if (owner != null && owner.isLive && owner.activeInHierarchy)
+            {
+                InternalDeactivate();
+            }
+            InternalDestroy();
+            isDestroyed = true;
+            if (owner != null)
+            {
+                owner.RemoveComponent(this);
+            }
+        }
+
+        /* Lookups on the GameObject */
+
+        public Component GetComponent(Type type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public T GetComponent<T>()
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public Component GetComponent(string type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return owner.GetComponents(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return owner.GetComponents<T>();
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            return owner.GetComponentInChildren(type, includeInactive);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return owner.GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            return owner.GetComponentsInChildren(type, includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return owner.GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            return owner.GetComponentInParent(type);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return owner.GetComponentInParent<T>();
+        }
+
+        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        {
+            return owner.GetComponentsInParent(type, includeInactive);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            return owner.GetComponentsInParent<T>(includeInactive);
+        }
+
+        /* Messages */
+
+        public void SendMessage(string methodName)
+        {
+            owner.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            owner.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            owner.SendMessageUpwards(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            owner.BroadcastMessage(methodName, value, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value)
+                {
+                    return;
+                }
+                isEnabled = value;
+                InternalEnabledChanged();
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return isEnabled && owner != null && owner.isLive && owner.activeInHierarchy; }
+        }
+
+        // `enabled` changed; MonoBehaviour sends OnEnable/OnDisable here.
+        internal virtual void InternalEnabledChanged()
+        {
+        }
+    }
+}

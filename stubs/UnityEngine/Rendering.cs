@@ -1,0 +1,814 @@
+// Stand-in for Unity's cameras and renderers: Camera (main, rect, field of view, the viewport and
+// screen conversions as real perspective or orthographic maths from its transform and the screen
+// size), Renderer/MeshRenderer holding their materials,
+// Material, Shader, Texture and Texture2D holding real pixels (read from and written as PNG),
+// ParticleSystem as a plain count of living particles, and AssetBundle as far as it is named.
+// Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        [SerializeField] float m_FieldOfView = 60f;
+        [SerializeField] bool m_Orthographic;
+        [SerializeField] float m_OrthographicSize = 5f;
+        [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+        [SerializeField] int m_CullingMask = -1;
+
+        // The first enabled camera tagged MainCamera.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in FindObjectsOfType<Camera>())
+                {
+                    if (c.enabled && c.CompareTag("MainCamera"))
+                    {
+                        return c;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public float fieldOfView
+        {
+            get { return m_FieldOfView; }
+            set { m_FieldOfView = value; }
+        }
+
+        public bool orthographic
+        {
+            get { return m_Orthographic; }
+            set { m_Orthographic = value; }
+        }
+
+        public float orthographicSize
+        {
+            get { return m_OrthographicSize; }
+            set { m_OrthographicSize = value; }
+        }
+
+        // The part of the screen drawn, in viewport fractions.
+        public Rect rect
+        {
+            get { return m_Rect; }
+            set { m_Rect = value; }
+        }
+
+        public float aspect
+        {
+            get
+            {
+                float h = m_Rect.height * Screen.height;
+                return h > 0f ? m_Rect.width * Screen.width / h : 1f;
+            }
+        }
+
+        public int cullingMask
+        {
+            get { return m_CullingMask; }
+            set { m_CullingMask = value; }
+        }
+
+        // Half the view's height and width at a distance along the view.
+        void HalfSize(float z, out float halfW, out float halfH)
+        {
+            halfH = m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+            halfW = halfH * aspect;
+        }
+
+        // x and y from 0 to 1 across the camera's rect, z the distance in front of the camera.
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfW;
+            float halfH;
+            HalfSize(local.z, out halfW, out halfH);
+            if (halfH == 0f || halfW == 0f)
+            {
+                return new Vector3(0.5f, 0.5f, local.z);
+            }
+            return new Vector3(local.x / halfW * 0.5f + 0.5f, local.y / halfH * 0.5f + 0.5f, local.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float halfW;
+            float halfH;
+            HalfSize(position.z, out halfW, out halfH);
+            Vector3 local = new Vector3((position.x - 0.5f) * 2f * halfW, (position.y - 0.5f) * 2f * halfH, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
+
+        // No shader files here: any name gives the one shader object of that name.
+        public static Shader Find(string name)
+        {
+            Shader s;
+            if (!known.TryGetValue(name, out s))
+            {
+                s = new Shader();
+                s.name = name;
+                known[name] = s;
+            }
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        [SerializeField] Shader m_Shader;
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] Texture m_MainTexture;
+        [SerializeField] int m_RenderQueue = -1;
+
+        // For the loader: a material asset file holds its values.
+        Material()
+        {
+        }
+
+        public Material(Shader shader)
+        {
+            m_Shader = shader;
+        }
+
+        // A copy of the source's values.
+        public Material(Material source)
+        {
+            name = source.name;
+            m_Shader = source.m_Shader;
+            m_Color = source.m_Color;
+            m_MainTexture = source.m_MainTexture;
+            m_RenderQueue = source.m_RenderQueue;
+        }
+
+        public Shader shader
+        {
+            get { return m_Shader; }
+            set { m_Shader = value; }
+        }
+
+        public Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public Texture mainTexture
+        {
+            get { return m_MainTexture; }
+            set { m_MainTexture = value; }
+        }
+
+        public int renderQueue
+        {
+            get { return m_RenderQueue; }
+            set { m_RenderQueue = value; }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        [SerializeField] List<Material> m_Materials = new List<Material>();
+        [NonSerialized] bool instanced;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Count > 0 ? m_Materials[0] : null; }
+            set
+            {
+                if (m_Materials.Count == 0)
+                {
+                    m_Materials.Add(value);
+                }
+                else
+                {
+                    m_Materials[0] = value;
+                }
+            }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                Instance();
+                return m_Materials.ToArray();
+            }
+            set { m_Materials = new List<Material>(value); }
+        }
+
+        void Instance()
+        {
+            if (instanced)
+            {
+                return;
+            }
+            instanced = true;
+            for (int i = 0; i < m_Materials.Count; i++)
+            {
+                if (m_Materials[i] != null)
+                {
+                    Material copy = new Material(m_Materials[i]);
+                    copy.name = m_Materials[i].name + " (Instance)";
+                    m_Materials[i] = copy;
+                }
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        ARGB32 = 5,
+        RGB24 = 3,
+        RGBA32 = 4,
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
+    }
+
+    public class Texture : Object
+    {
+        [SerializeField] protected int m_Width;
+        [SerializeField] protected int m_Height;
+        [SerializeField] TextureWrapMode m_WrapMode = TextureWrapMode.Repeat;
+
+        public virtual int width
+        {
+            get { return m_Width; }
+            set { m_Width = value; }
+        }
+
+        public virtual int height
+        {
+            get { return m_Height; }
+            set { m_Height = value; }
+        }
+
+        public TextureWrapMode wrapMode
+        {
+            get { return m_WrapMode; }
+            set { m_WrapMode = value; }
+        }
+
+    // Pixels in rows from the bottom, as in Unity.
+    public class Texture2D : Texture
+    {
+        TextureFormat textureFormat;
+        bool mipChain;
+        Color[] pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            m_Width = width;
+            m_Height = height;
+            textureFormat = format;
+            mipChain = mipmap;
+            pixels = new Color[Math.Max(0, width * height)];
+        }
+
+        public TextureFormat format
+        {
+            get { return textureFormat; }
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            return pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
+        }
+
+        // Bilinear sample at normalized coordinates, pixel centres at (i + 0.5) / size, wrapping
+        // by the texture's wrap mode.
+        public Color GetPixelBilinear(float u, float v)
+        {
+            if (m_Width == 0 || m_Height == 0)
+            {
+                return Color.clear;
+            }
+            float x = u * m_Width - 0.5f;
+            float y = v * m_Height - 0.5f;
+            int x0 = Mathf.FloorToInt(x);
+            int y0 = Mathf.FloorToInt(y);
+            float fx = x - x0;
+            float fy = y - y0;
+            Color bottom = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
+            Color top = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
+            return Color.Lerp(bottom, top, fy);
+        }
+
+        int Wrap(int i, int size)
+        {
+            if (wrapMode == TextureWrapMode.Clamp)
+            {
+                return Mathf.Clamp(i, 0, size - 1);
+            }
+            int r = i % size;
+            return r < 0 ? r + size : r;
+        }
+
+        public Color[] GetPixels()
+        {
+            return GetPixels(0);
+        }
+
+        public Color[] GetPixels(int miplevel)
+        {
+            return (Color[])pixels.Clone();
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            SetPixels(colors, 0);
+        }
+
+        public void SetPixels(Color[] colors, int miplevel)
+        {
+            if (colors == null || colors.Length != pixels.Length)
+            {
+                throw new ArgumentException("Array size must be at least width*height");
+            }
+            Array.Copy(colors, pixels, pixels.Length);
+        }
+
+        public void Apply()
+        {
+        }
+
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false)
+        {
+        }
+
+        // Reads a PNG into this texture at the image's size; false (texture unchanged) when the
+        // data is not a PNG it can read.
+        public bool LoadImage(byte[] data)
+        {
+            int w;
+            int h;
+            Color[] read = PngCodec.Decode(data, out w, out h);
+            if (read == null)
+            {
+                return false;
+            }
+            m_Width = w;
+            m_Height = h;
+            pixels = read;
+            return true;
+        }
+
+        public byte[] EncodeToPNG()
+        {
+            return PngCodec.Encode(pixels, m_Width, m_Height);
+        }
+    }
+
+    // PNG for Texture2D: 8-bit grey, RGB, palette, grey-alpha and RGBA images, not interlaced;
+    // written as 8-bit RGBA. Rows are kept bottom first, as Unity does.
+    internal static class PngCodec
+    {
+        static readonly byte[] Signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+        static uint[] crcTable;
+
+        internal static Color[] Decode(byte[] data, out int width, out int height)
+        {
+            width = 0;
+            height = 0;
+            if (data == null || data.Length < 8)
+            {
+                return null;
+            }
+            for (int i = 0; i < 8; i++)
+            {
+                if (data[i] != Signature[i])
+                {
+                    return null;
+                }
+            }
+            try
+            {
+                int depth = 0;
+                int colorType = 0;
+                int interlace = 0;
+                byte[] palette = null;
+                byte[] alphas = null;
+                MemoryStream idat = new MemoryStream();
+                int pos = 8;
+                while (pos + 8 <= data.Length)
+                {
+                    int len = ReadInt(data, pos);
+                    string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
+                    int start = pos + 8;
+                    if (type == "IHDR")
+                    {
+                        width = ReadInt(data, start);
+                        height = ReadInt(data, start + 4);
+                        depth = data[start + 8];
+                        colorType = data[start + 9];
+                        interlace = data[start + 12];
+                    }
+                    else if (type == "PLTE")
+                    {
+                        palette = new byte[len];
+                        Array.Copy(data, start, palette, 0, len);
+                    }
+                    else if (type == "tRNS")
+                    {
+                        alphas = new byte[len];
+                        Array.Copy(data, start, alphas, 0, len);
+                    }
+                    else if (type == "IDAT")
+                    {
+                        idat.Write(data, start, len);
+                    }
+                    else if (type == "IEND")
+                    {
+                        break;
+                    }
+                    pos = start + len + 4;
+                }
+                int channels = colorType == 0 ? 1 : colorType == 2 ? 3 : colorType == 3 ? 1 : colorType == 4 ? 2 : colorType == 6 ? 4 : 0;
+                if (depth != 8 || interlace != 0 || channels == 0 || width <= 0 || height <= 0)
+                {
+                    return null;
+                }
+                byte[] raw;
+                idat.Position = 0;
+                using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionMode.Decompress))
+                using (MemoryStream outStream = new MemoryStream())
+                {
+                    z.CopyTo(outStream);
+                    raw = outStream.ToArray();
+                }
+                int stride = width * channels;
+                byte[] prev = new byte[stride];
+                byte[] cur = new byte[stride];
+                Color[] result = new Color[width * height];
+                for (int y = 0; y < height; y++)
+                {
+                    int rowStart = y * (stride + 1);
+                    int filter = raw[rowStart];
+                    for (int i = 0; i < stride; i++)
+                    {
+                        int a = i >= channels ? cur[i - channels] : 0;
+                        int b = prev[i];
+                        int c = i >= channels ? prev[i - channels] : 0;
+                        int x = raw[rowStart + 1 + i];
+                        int v;
+                        switch (filter)
+                        {
+                            case 1: v = x + a; break;
+                            case 2: v = x + b; break;
+                            case 3: v = x + ((a + b) >> 1); break;
+                            case 4: v = x + Paeth(a, b, c); break;
+                            default: v = x; break;
+                        }
+                        cur[i] = (byte)v;
+                    }
+                    int row = height - 1 - y;
+                    for (int px = 0; px < width; px++)
+                    {
+                        int o = px * channels;
+                        Color col;
+                        switch (colorType)
+                        {
+                            case 0: col = Grey(cur[o], 255); break;
+                            case 2: col = Rgba(cur[o], cur[o + 1], cur[o + 2], 255); break;
+                            case 3:
+                                int idx = cur[o];
+                                col = Rgba(palette[idx * 3], palette[idx * 3 + 1], palette[idx * 3 + 2], alphas != null && idx < alphas.Length ? alphas[idx] : (byte)255);
+                                break;
+                            case 4: col = Grey(cur[o], cur[o + 1]); break;
+                            default: col = Rgba(cur[o], cur[o + 1], cur[o + 2], cur[o + 3]); break;
+                        }
+                        result[row * width + px] = col;
+                    }
+                    byte[] swap = prev;
+                    prev = cur;
+                    cur = swap;
+                }
+                return result;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        internal static byte[] Encode(Color[] pixels, int width, int height)
+        {
+            byte[] raw = new byte[height * (width * 4 + 1)];
+            int k = 0;
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw[k++] = 0;
+                for (int x = 0; x < width; x++)
+                {
+                    Color c = pixels[y * width + x];
+                    raw[k++] = ToByte(c.r);
+                    raw[k++] = ToByte(c.g);
+                    raw[k++] = ToByte(c.b);
+                    raw[k++] = ToByte(c.a);
+                }
+            }
+            byte[] packed;
+            using (MemoryStream zs = new MemoryStream())
+            {
+                using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(zs, System.IO.Compression.CompressionLevel.Optimal))
+                {
+                    z.Write(raw, 0, raw.Length);
+                }
+                packed = zs.ToArray();
+            }
+            using (MemoryStream png = new MemoryStream())
+            {
+                png.Write(Signature, 0, 8);
+                byte[] header = new byte[13];
+                WriteInt(header, 0, width);
+                WriteInt(header, 4, height);
+                header[8] = 8;
+                header[9] = 6;
+                Chunk(png, "IHDR", header);
+                Chunk(png, "IDAT", packed);
+                Chunk(png, "IEND", new byte[0]);
+                return png.ToArray();
+            }
+        }
+
+        static void Chunk(Stream s, string type, byte[] body)
+        {
+            byte[] len = new byte[4];
+            WriteInt(len, 0, body.Length);
+            s.Write(len, 0, 4);
+            byte[] typed = new byte[4 + body.Length];
+            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, typed, 0);
+            Array.Copy(body, 0, typed, 4, body.Length);
+            s.Write(typed, 0, typed.Length);
+            byte[] crc = new byte[4];
+            WriteInt(crc, 0, (int)Crc(typed));
+            s.Write(crc, 0, 4);
+        }
+
+        static uint Crc(byte[] bytes)
+        {
+            if (crcTable == null)
+            {
+                uint[] table = new uint[256];
+                for (uint n = 0; n < 256; n++)
+                {
+                    uint c = n;
+                    for (int i = 0; i < 8; i++)
+                    {
+                        c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                    }
+                    table[n] = c;
+                }
+                crcTable = table;
+            }
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in bytes)
+            {
+                crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            }
+            return crc ^ 0xFFFFFFFFu;
+        }
+
+        static int Paeth(int a, int b, int c)
+        {
+            int p = a + b - c;
+            int pa = Math.Abs(p - a);
+            int pb = Math.Abs(p - b);
+            int pc = Math.Abs(p - c);
+            return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
+        }
+
+        static int ReadInt(byte[] d, int i)
+        {
+            return (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3];
+        }
+
+        static void WriteInt(byte[] d, int i, int v)
+        {
+            d[i] = (byte)(v >> 24);
+            d[i + 1] = (byte)(v >> 16);
+            d[i + 2] = (byte)(v >> 8);
+            d[i + 3] = (byte)v;
+        }
+
+        static byte ToByte(float v)
+        {
+            return (byte)Mathf.RoundToInt(Mathf.Clamp01(v) * 255f);
+        }
+
+        static Color Grey(byte v, byte a)
+        {
+            return new Color(v / 255f, v / 255f, v / 255f, a / 255f);
+        }
+
+        static Color Rgba(byte r, byte g, byte b, byte a)
+        {
+            return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
+        }
+    }
+
+    // A downloaded bundle keeps its bytes; no assets are read from it here.
+    public class AssetBundle : Object
+    {
+        internal byte[] data;
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            data = null;
+        }
+    }
+
+    // Particles are counted, not drawn: while playing, a system emits its burst at the start and
+    // rateOverTime a second for duration (again and again when looping); each lives startLifetime.
+    public sealed class ParticleSystem : Component
+    {
+        [SerializeField] float duration = 1f;
+        [SerializeField] bool looping;
+        [SerializeField] bool playOnAwake = true;
+        [SerializeField] float startLifetime = 1f;
+        [SerializeField] float rateOverTime = 10f;
+        [SerializeField] int burstCount;
+        [SerializeField] int maxParticles = 1000;
+        [SerializeField] bool emissionEnabled = true;
+
+        static bool hooked;
+        static readonly List<ParticleSystem> systems = new List<ParticleSystem>();
+
+        readonly List<float> ages = new List<float>();
+        [NonSerialized] bool playing;
+        [NonSerialized] float playTime;
+        [NonSerialized] float emitDebt;
+
+        public struct EmissionModule
+        {
+            internal ParticleSystem system;
+
+            public bool enabled
+            {
+                get { return system.emissionEnabled; }
+                set { system.emissionEnabled = value; }
+            }
+        }
+
+        public EmissionModule emission
+        {
+            get
+            {
+                EmissionModule m = new EmissionModule();
+                m.system = this;
+                return m;
+            }
+        }
+
+        public int particleCount
+        {
+            get { return ages.Count; }
+        }
+
+        internal override void InternalAdded()
+        {
+            if (!hooked)
+            {
+                hooked = true;
+                PlayerLoop.afterUpdate += StepAll;
+            }
+            systems.Add(this);
+        }
+
+        internal override void InternalActivate()
+        {
+            if (playOnAwake)
+            {
+                Play(false);
+            }
+        }
+
+        internal override void InternalDestroy()
+        {
+            systems.Remove(this);
+        }
+
+        public void Play(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Family(withChildren))
+            {
+                if (!ps.playing)
+                {
+                    ps.playing = true;
+                    ps.playTime = 0f;
+                    ps.emitDebt = 0f;
+                    ps.Emit(ps.burstCount);
+                }
+            }
+        }
+
+        void Emit(int count)
+        {
+            for (int i = 0; i < count && ages.Count < maxParticles; i++)
+            {
+                ages.Add(0f);
+            }
+        }
+
+        // Playing or with particles left (with children: any of them).
+        public bool IsAlive(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Family(withChildren))
+            {
+                if (ps.playing || ps.ages.Count > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        ParticleSystem[] Family(bool withChildren)
+        {
+            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new ParticleSystem[] { this };
+        }
+
+        static void StepAll()
+        {
+            float dt = Time.deltaTime;
+            foreach (ParticleSystem ps in systems.ToArray())
+            {
+                if (!ps.isDestroyed && ps.owner != null && ps.owner.isLive && ps.owner.activeInHierarchy)
+                {
+                    try
+                    {
+                        ps.Step(dt);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
+        void Step(float dt)
+        {
+            for (int i = ages.Count - 1; i >= 0; i--)
+            {
+                ages[i] += dt;
+                if (ages[i] >= startLifetime)
+                {
+                    ages.RemoveAt(i);
+                }
+            }
+            if (!playing)
+            {
+                return;
+            }
+            playTime += dt;
+            if (emissionEnabled)
+            {
+                emitDebt += rateOverTime * dt;
+                int n = Mathf.FloorToInt(emitDebt);
+                emitDebt -= n;
+                Emit(n);
+            }
+            if (playTime >= duration)
+            {
+                if (looping)
+                {
+                    playTime -= duration;
+                    Emit(burstCount);
+                }
+                else
+                {
+                    playing = false;
+                }
+            }
+        }
+    }
+}

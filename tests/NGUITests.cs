@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The game's NGUI pieces on the NGUI stand-in: its own tween, its data bindings and a tap through
+// the input camera.
+public class NGUITests
+{
+    const float Frame = 1f / 60f;
+
+    static void RunFrames(int count)
+    {
+        for (int i = 0; i < count; ++i)
+        {
+            PlayerLoop.RunFrame(Frame);
+        }
+    }
+
+    /// <summary>
+    /// Serialized fields are written the way a prefab would fill them.
+    /// </summary>
+    static void SetField(object target, string name, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+
+    static GameData FreshGameData()
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ngui-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Application.persistentDataPath);
+        return DataContext<GameData>.instance;
+    }
+
+    [Fact]
+    public void LabelCounterCountsUpThenFinishesOnce()
+    {
+        GameObject go = new GameObject("counter");
+        go.SetActive(false);
+        UILabel label = go.AddComponent<UILabel>();
+        TweenLabelCounter counter = go.AddComponent<TweenLabelCounter>();
+        SetField(counter, "uiLabel", label);
+        go.SetActive(true);
+
+        int finished = 0;
+        int changes = 0;
+        EventDelegate.Add(counter.onFinished, () => finished++);
+        EventDelegate.Add(counter.onChange, () => changes++);
+
+        TweenLabelCounter.Begin(go, 2f, 10);
+        RunFrames(30);
+        Assert.Equal("3", label.text);      // half a second of two: ceil(2.5)
+
+        // A tap on the continue screen: one more second of the two.
+        counter.IncrCount(1);
+        RunFrames(31);
+        Assert.Equal("10", label.text);
+        Assert.Equal(1, finished);
+        Assert.False(counter.enabled);
+        Assert.Equal(6, changes);          // 1, 2, 3, then 8, 9, 10
+
+        RunFrames(10);
+        Assert.Equal(1, finished);
+        Object.Destroy(go);
+        RunFrames(1);
+    }
+
+    [Fact]
+    public void BoundLabelFollowsCoins()
+    {
+        GameData data = FreshGameData();
+
+        GameObject go = new GameObject("coins");
+        go.SetActive(false);
+        BindUILabel bind = go.AddComponent<BindUILabel>();
+        bind.uiLabel = go.AddComponent<UILabel>();
+        bind.format = "{0} coins";
+        SetField(bind, "dataType", BindingDataType.GameMoney);
+        go.SetActive(true);
+
+        int start = (int)data.GetData(BindingDataType.GameMoney).Value;
+        Assert.Equal(start + " coins", bind.uiLabel.text);
+
+        data.IncrMoney(25);
+        Assert.Equal((start + 25) + " coins", bind.uiLabel.text);
+
+        // A hidden label misses changes and catches up when shown again.
+        go.SetActive(false);
+        data.IncrMoney(-5);
+        Assert.Equal((start + 25) + " coins", bind.uiLabel.text);
+        go.SetActive(true);
+        Assert.Equal((start + 20) + " coins", bind.uiLabel.text);
+        Object.Destroy(go);
+        RunFrames(1);
+    }
+
+    [Fact]
+    public void TappingBoundSoundToggleFlipsTheSavedFlagOnce()
+    {
+        GameData data = FreshGameData();
+        bool before = (bool)data.GetData(BindingDataType.SettingUseSFX).Value;
+
+        GameObject go = new GameObject("btnSFX");
+        go.SetActive(false);
+        UIToggle toggle = go.AddComponent<UIToggle>();
+        BindUIToggle bind = go.AddComponent<BindUIToggle>();
+        bind.uiToggle = toggle;
+        SetField(bind, "dataType", BindingDataType.SettingUseSFX);
+        go.SetActive(true);
+        RunFrames(1);
+        Assert.Equal(before, toggle.value);
+
+        // As the settings panel wires it: a change of the toggle toggles the saved flag.
+        EventDelegate.Add(toggle.onChange, data.ToggleSFX);
+
+        Assert.True(UICamera.Tap(go));
+        Assert.Equal(!before, (bool)data.GetData(BindingDataType.SettingUseSFX).Value);
+        Assert.Equal(!before, toggle.value);
+
+        // The flag changed elsewhere moves the toggle without toggling the flag back.
+        data.ToggleSFX();
+        Assert.Equal(before, toggle.value);
+        Assert.Equal(before, (bool)data.GetData(BindingDataType.SettingUseSFX).Value);
+        Object.Destroy(go);
+        RunFrames(1);
+    }
+
+    [Fact]
+    public void DisabledButtonIgnoresTapAndEmptyScreenGoesToFallThrough()
+    {
+        GameObject panel = new GameObject("panel");
+        GameObject btnGo = new GameObject("btnStart");
+        btnGo.transform.SetParent(panel.transform, false);
+        btnGo.AddComponent<UIButton>();
+
+        int clicks = 0;
+        UIButton btn = NguiUtil.SetButtonCallback(panel.transform, "btnStart", () => clicks++);
+        Assert.True(UICamera.Tap(btnGo));
+        Assert.Equal(1, clicks);
+
+        btn.isEnabled = false;
+        UICamera.Tap(btnGo);
+        Assert.Equal(1, clicks);
+        Assert.Equal(UIButton.State.Disabled, btn.state);
+
+        GameObject catcher = new GameObject("catcher");
+        FallThroughCatcher fall = catcher.AddComponent<FallThroughCatcher>();
+        int emptyTaps = 0;
+        fall.onClick += () => emptyTaps++;
+        Assert.True(UICamera.Tap(null));
+        Assert.Equal(1, emptyTaps);
+        Assert.False(fall.isPressing);
+
+        Object.Destroy(panel);
+        Object.Destroy(catcher);
+        UICamera.fallThrough = null;
+        RunFrames(1);
+    }
+}
