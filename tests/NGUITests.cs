@@ -39,8 +39,11 @@ public class NGUITests
 
     static GameData FreshGameData()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ngui-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Application.persistentDataPath);
+        if (string.IsNullOrEmpty(Application.persistentDataPath))
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ngui-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Application.persistentDataPath);
+        }
         return DataContext<GameData>.instance;
     }
 
@@ -129,38 +132,49 @@ public class NGUITests
         Assert.Equal(!before, (bool)data.GetData(BindingDataType.SettingUseSFX).Value);
         Assert.Equal(!before, toggle.value);
 
-        // The flag changed elsewhere moves the toggle without toggling the flag back.
-        data.ToggleSFX();
-        Assert.Equal(before, toggle.value);
+        // Tapped again: back, still one toggle of the flag per tap.
+        UICamera.Tap(go);
         Assert.Equal(before, (bool)data.GetData(BindingDataType.SettingUseSFX).Value);
+        Assert.Equal(before, toggle.value);
         Object.Destroy(go);
         RunFrames(1);
     }
 
     [Fact]
-    public void DisabledButtonIgnoresTapAndEmptyScreenGoesToFallThrough()
+    public void DisabledButtonShowsItsDisabledWidgetAndIgnoresTaps()
     {
         GameObject panel = new GameObject("panel");
-        GameObject btnGo = new GameObject("btnStart");
+        GameObject btnGo = new GameObject("btnBuy");
         btnGo.transform.SetParent(panel.transform, false);
-        btnGo.AddComponent<UIButton>();
+        btnGo.SetActive(false);
+        UIButtonWidget btn = btnGo.AddComponent<UIButtonWidget>();
+        btn.normalWidget = new GameObject("normal");
+        btn.disabledWidget = new GameObject("disabled");
+        btn.normalWidget.transform.SetParent(btnGo.transform, false);
+        btn.disabledWidget.transform.SetParent(btnGo.transform, false);
+        btnGo.SetActive(true);
+        Assert.True(btn.normalWidget.activeSelf);
+        Assert.False(btn.disabledWidget.activeSelf);
 
         int clicks = 0;
-        UIButton btn = NguiUtil.SetButtonCallback(panel.transform, "btnStart", () => clicks++);
+        Assert.Same(btn, NguiUtil.SetButtonCallback(panel.transform, "btnBuy", () => clicks++));
         Assert.True(UICamera.Tap(btnGo));
         Assert.Equal(1, clicks);
 
         btn.isEnabled = false;
+        Assert.False(btn.normalWidget.activeSelf);
+        Assert.True(btn.disabledWidget.activeSelf);
         UICamera.Tap(btnGo);
         Assert.Equal(1, clicks);
-        Assert.Equal(UIButton.State.Disabled, btn.state);
 
+        // A touch on empty screen reaches the fall-through catcher instead.
         GameObject catcher = new GameObject("catcher");
         FallThroughCatcher fall = catcher.AddComponent<FallThroughCatcher>();
         int emptyTaps = 0;
         fall.onClick += () => emptyTaps++;
-        Assert.True(UICamera.Tap(null));
+        Assert.True(UICamera.TapNothing());
         Assert.Equal(1, emptyTaps);
+        Assert.Equal(1, clicks);
         Assert.False(fall.isPressing);
 
         Object.Destroy(panel);

@@ -26,12 +26,6 @@ public class EventDelegate
         mCallback = call;
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     /// <summary>
     /// False when the target behind the callback has been destroyed, or nothing is set.
     /// </summary>
@@ -93,15 +87,6 @@ public class EventDelegate
         return mCallback != null && mCallback.Equals(call);
     }
 
-    public override string ToString()
-    {
-        if (mCallback != null)
-        {
-            return mCallback.Method.Name;
-        }
-        return (target != null ? target.GetType().Name : "null") + "/" + methodName;
-    }
-
     /// <summary>
     /// Runs every entry in order. Entries added while running are reached as well.
     /// </summary>
@@ -140,15 +125,6 @@ public class EventDelegate
         EventDelegate del = new EventDelegate(callback);
         list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null || ev == null || list.Contains(ev))
-        {
-            return;
-        }
-        list.Add(ev);
     }
 
     /// <summary>

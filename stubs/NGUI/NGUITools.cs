@@ -6,12 +6,11 @@ public static class NGUITools
 {
     /// <summary>
     /// Instantiates the prefab under parent, with the parent's layer and an identity local
-    /// transform (position zero, no rotation, scale one).
+    /// transform (position zero, no rotation, scale one). The copy keeps Instantiate's name.
     /// </summary>
     public static GameObject AddChild(this GameObject parent, GameObject prefab)
     {
         GameObject go = Object.Instantiate(prefab);
-        go.name = prefab.name;
         if (parent != null)
         {
             Transform t = go.transform;

@@ -8,8 +8,6 @@ using UnityEngine;
 public class UISpriteData
 {
     public string name = "";
-    public int x;
-    public int y;
     public int width;
     public int height;
 }
@@ -17,12 +15,6 @@ public class UISpriteData
 public class UIAtlas : MonoBehaviour
 {
     [SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
-
-    public List<UISpriteData> spriteList
-    {
-        get { return mSprites; }
-        set { mSprites = value; }
-    }
 
     /// <summary>
     /// The sprite of that name, or null when the atlas has none.

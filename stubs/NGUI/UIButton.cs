@@ -14,22 +14,9 @@ public class UIButton : MonoBehaviour
         Disabled,
     }
 
-    /// <summary>
-    /// The button whose onClick is running.
-    /// </summary>
-    public static UIButton current;
-
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     [SerializeField] bool mIsEnabled = true;
-
-    State mState = State.Normal;
-
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value, false); }
-    }
 
     /// <summary>
     /// A disabled button shows its disabled state and ignores presses and clicks.
@@ -48,9 +35,11 @@ public class UIButton : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Nothing is drawn here; subclasses show the state (UIButtonWidget shows one child per state).
+    /// </summary>
     public virtual void SetState(State state, bool immediate)
     {
-        mState = state;
     }
 
     protected void OnEnable()
@@ -69,18 +58,9 @@ public class UIButton : MonoBehaviour
 
     protected void OnClick()
     {
-        if (!isEnabled || current != null)
-        {
-            return;
-        }
-        current = this;
-        try
+        if (isEnabled)
         {
             EventDelegate.Execute(onClick);
-        }
-        finally
-        {
-            current = null;
         }
     }
 }

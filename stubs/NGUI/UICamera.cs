@@ -21,9 +21,6 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
-        public Vector2 delta;
-        public GameObject pressed;
         public bool isDown;
     }
 
@@ -33,11 +30,6 @@ public class UICamera : MonoBehaviour
     public static GameObject fallThrough;
 
     public static ControlScheme currentScheme = ControlScheme.Touch;
-
-    /// <summary>
-    /// The touch being delivered, while Tap runs.
-    /// </summary>
-    public static MouseOrTouch currentTouch;
 
     static readonly Dictionary<int, MouseOrTouch> touches = new Dictionary<int, MouseOrTouch>();
 
@@ -88,27 +80,20 @@ public class UICamera : MonoBehaviour
         }
 
         MouseOrTouch touch = GetTouch(0, true);
-        touch.pressed = target;
         touch.isDown = true;
-        currentTouch = touch;
         try
         {
             target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            touch.isDown = false;
-            if (target != null)
-            {
-                target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            }
-            if (target != null && target.activeInHierarchy)
-            {
-                target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            }
         }
         finally
         {
             touch.isDown = false;
-            touch.pressed = null;
-            currentTouch = null;
+        }
+        target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        // A press that hid the object (a panel closing) leaves no click.
+        if (target.activeInHierarchy)
+        {
+            target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
         return true;
     }

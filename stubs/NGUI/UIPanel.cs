@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIPanel: a group of widgets drawn at one depth with one alpha, and the clip
-// region a scroll view moves its content through. The region is baseClipRegion (centre x, y and
+// region a scroll view moves its content through. The region is mClipRange (centre x, y and
 // size z, w in the panel's space; a size of 0 means the whole screen) shifted by clipOffset.
 // Serialized fields: mAlpha, mDepth, mClipRange (the base region), mClipOffset.
 using UnityEngine;
@@ -28,12 +28,6 @@ public class UIPanel : UIRect
     {
         get { return mDepth; }
         set { mDepth = value; }
-    }
-
-    public Vector4 baseClipRegion
-    {
-        get { return mClipRange; }
-        set { mClipRange = value; }
     }
 
     public Vector2 clipOffset

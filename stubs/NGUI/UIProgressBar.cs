@@ -5,8 +5,6 @@ using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] protected float mValue = 1f;
@@ -22,17 +20,7 @@ public class UIProgressBar : MonoBehaviour
                 return;
             }
             mValue = val;
-
-            UIProgressBar prev = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onChange);
-            }
-            finally
-            {
-                current = prev;
-            }
+            EventDelegate.Execute(onChange);
         }
     }
 }

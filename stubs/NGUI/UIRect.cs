@@ -50,7 +50,7 @@ public abstract class UIRect : MonoBehaviour
         UpdateAnchors();
     }
 
-    public void UpdateAnchors()
+    void UpdateAnchors()
     {
         if (mAnchorTarget == null)
         {

@@ -5,9 +5,4 @@ using UnityEngine;
 public class UIRoot : MonoBehaviour
 {
     public int manualHeight = 1920;
-
-    public int activeHeight
-    {
-        get { return manualHeight; }
-    }
 }

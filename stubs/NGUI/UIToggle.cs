@@ -6,11 +6,6 @@ using UnityEngine;
 
 public class UIToggle : MonoBehaviour
 {
-    /// <summary>
-    /// The toggle whose onChange is running.
-    /// </summary>
-    public static UIToggle current;
-
     public bool startsActive = false;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -55,16 +50,6 @@ public class UIToggle : MonoBehaviour
             return;
         }
         mIsActive = state;
-
-        UIToggle prev = current;
-        current = this;
-        try
-        {
-            EventDelegate.Execute(onChange);
-        }
-        finally
-        {
-            current = prev;
-        }
+        EventDelegate.Execute(onChange);
     }
 }

@@ -23,11 +23,6 @@ public abstract class UITweener : MonoBehaviour
         PingPong,
     }
 
-    /// <summary>
-    /// The tween whose onFinished is running.
-    /// </summary>
-    public static UITweener current;
-
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public bool ignoreTimeScale = true;
@@ -116,17 +111,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-
-            UITweener prev = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onFinished);
-            }
-            finally
-            {
-                current = prev;
-            }
+            EventDelegate.Execute(onFinished);
         }
         else
         {
@@ -168,7 +153,7 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>
     /// Sets the direction and enables the tween; the factor goes on from where it is.
     /// </summary>
-    public void Play(bool forward)
+    void Play(bool forward)
     {
         mAmountPerDelta = Mathf.Abs(amountPerDelta);
         if (!forward)

@@ -110,6 +110,12 @@ namespace UnityEngine
             SceneManagement.SceneManager.RunPendingLoad();
         }
 
+        // The app is suspended: real time passes and no frame runs.
+        public static void Sleep(float seconds)
+        {
+            Time.Sleep(seconds);
+        }
+
         // Sends OnApplicationPause(paused) to every running script, as the OS pausing the app.
         public static void SendApplicationPause(bool paused)
         {

@@ -1,9 +1,10 @@
-// Stand-in for Unity's cameras and renderers: Camera (main, rect, field of view, the viewport and
-// screen conversions as real perspective or orthographic maths from its transform and the screen
-// size), Renderer/MeshRenderer holding their materials,
-// Material, Shader, Texture and Texture2D holding real pixels (read from and written as PNG),
-// ParticleSystem as a plain count of living particles, and AssetBundle as far as it is named.
-// Nothing is drawn.
+// Stand-in for Unity's cameras and renderers: Camera (main, rect, field of view, the viewport
+// conversions as real perspective or orthographic maths from its transform and the screen size),
+// Renderer/MeshRenderer holding their materials, Material, Shader, Texture and Texture2D holding
+// real pixels (read from and written as PNG), ParticleSystem as a plain count of living
+// particles, and AssetBundle as far as it is named. Nothing is drawn.
+// On a prefab: { "type": "Camera", "fieldOfView": 25, "orthographic": true, "orthographicSize": 1,
+//   "rect": [0, 0, 1, 1], "cullingMask": 1 }; Camera.main is the enabled one tagged MainCamera.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -103,6 +104,7 @@ namespace UnityEngine
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * halfW, (position.y - 0.5f) * 2f * halfH, position.z);
             return transform.position + transform.rotation * local;
         }
+    }
 
     public class Shader : Object
     {
@@ -174,6 +176,9 @@ namespace UnityEngine
         }
     }
 
+    // On a prefab: { "type": "MeshRenderer", "sharedMaterial": {"res": "Materials/Body"} }, the
+    // material an asset file { "type": "Material", "color": [1, 1, 1, 1] }. The code that greys or
+    // fades a model copies the first renderer's material, so a renderer needs one.
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
@@ -272,6 +277,7 @@ namespace UnityEngine
             get { return m_WrapMode; }
             set { m_WrapMode = value; }
         }
+    }
 
     // Pixels in rows from the bottom, as in Unity.
     public class Texture2D : Texture

@@ -25,6 +25,12 @@ namespace UnityEngine
             frames++;
         }
 
+        // Real time that passes with no frame, while the app is paused.
+        internal static void Sleep(float seconds)
+        {
+            unscaledTotal += seconds;
+        }
+
         internal static double timeDouble
         {
             get { return scaledTime; }
