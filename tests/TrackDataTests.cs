@@ -74,6 +74,7 @@ public class TrackDataTests : IDisposable
             }
             world.AddRange((List<MapObjectInfo>)typeof(TrackBuilder).GetField("objectInfos", Private).GetValue(builder));
         }
+        UnityEngine.Object.DestroyImmediate(builder.gameObject);
         return world;
     }
 
@@ -152,7 +153,7 @@ public class TrackDataTests : IDisposable
         data.SetTutorialFlag(1);
         List<MapObjectInfo> world = ParseWorld(infos, GamePlayMode.Tutorial);
         Walk(world, data.tutorialInfo.startDirectionIndex);
-        // One sign before a hurdle's jump and one on a turn.
+        // One sign on a hurdle's cell and one on a turn.
         List<MapObjectInfo> signs = world.Where(o => o.prefabName == "WorldCommons/P_Sign_Tutorial").ToList();
         Assert.Equal(2, signs.Count);
         Assert.Contains(world, o => o.type == MapObjectType.Obstacle && o.pos == signs[0].pos);

@@ -10,20 +10,15 @@ namespace FlatBuffers
         private byte[] _buffer;
         private int _pos;
 
-        public ByteBuffer(byte[] buffer) : this(buffer, 0)
-        {
-        }
-
-        public ByteBuffer(byte[] buffer, int pos)
+        public ByteBuffer(byte[] buffer)
         {
             _buffer = buffer;
-            _pos = pos;
         }
 
         public int Position
         {
             get { return _pos; }
-            set { _pos = value; }
+            internal set { _pos = value; }
         }
 
         public int Length
@@ -31,7 +26,7 @@ namespace FlatBuffers
             get { return _buffer.Length; }
         }
 
-        public byte[] Data
+        internal byte[] Data
         {
             get { return _buffer; }
         }
@@ -39,7 +34,7 @@ namespace FlatBuffers
         /// <summary>
         /// The bytes from Position to the end: what a finished builder holds.
         /// </summary>
-        public byte[] ToSizedArray()
+        internal byte[] ToSizedArray()
         {
             byte[] result = new byte[_buffer.Length - _pos];
             Buffer.BlockCopy(_buffer, _pos, result, 0, result.Length);
@@ -71,27 +66,27 @@ namespace FlatBuffers
             return BinaryPrimitives.ReadSingleLittleEndian(_buffer.AsSpan(index));
         }
 
-        public void PutByte(int index, byte value)
+        internal void PutByte(int index, byte value)
         {
             _buffer[index] = value;
         }
 
-        public void PutSbyte(int index, sbyte value)
+        internal void PutSbyte(int index, sbyte value)
         {
             _buffer[index] = (byte)value;
         }
 
-        public void PutShort(int index, short value)
+        internal void PutShort(int index, short value)
         {
             BinaryPrimitives.WriteInt16LittleEndian(_buffer.AsSpan(index), value);
         }
 
-        public void PutInt(int index, int value)
+        internal void PutInt(int index, int value)
         {
             BinaryPrimitives.WriteInt32LittleEndian(_buffer.AsSpan(index), value);
         }
 
-        public void PutFloat(int index, float value)
+        internal void PutFloat(int index, float value)
         {
             BinaryPrimitives.WriteSingleLittleEndian(_buffer.AsSpan(index), value);
         }

@@ -31,17 +31,9 @@ namespace FlatBuffers
         }
 
         /// <summary>
-        /// After Finish: the buffer whose Position is the root offset.
-        /// </summary>
-        public ByteBuffer DataBuffer
-        {
-            get { return _bb; }
-        }
-
-        /// <summary>
         /// Bytes written so far, which is also the offset of the last thing written.
         /// </summary>
-        public int Offset
+        private int Offset
         {
             get { return _bb.Length - _space; }
         }
@@ -51,7 +43,7 @@ namespace FlatBuffers
             return _bb.ToSizedArray();
         }
 
-        public void Pad(int size)
+        private void Pad(int size)
         {
             for (int i = 0; i < size; i++)
             {
@@ -63,7 +55,7 @@ namespace FlatBuffers
         /// Pads so that after additionalBytes more bytes a value of this size is aligned, growing
         /// the buffer when it runs out of room.
         /// </summary>
-        public void Prep(int size, int additionalBytes)
+        private void Prep(int size, int additionalBytes)
         {
             if (size > _minAlign)
             {
@@ -79,33 +71,33 @@ namespace FlatBuffers
             Pad(alignSize);
         }
 
-        public void AddByte(byte x)
+        private void AddByte(byte x)
         {
             Prep(1, 0);
             _bb.PutByte(--_space, x);
         }
 
-        public void AddSbyte(sbyte x)
+        private void AddSbyte(sbyte x)
         {
             Prep(1, 0);
             _bb.PutSbyte(--_space, x);
         }
 
-        public void AddShort(short x)
+        private void AddShort(short x)
         {
             Prep(2, 0);
             _space -= 2;
             _bb.PutShort(_space, x);
         }
 
-        public void AddInt(int x)
+        private void AddInt(int x)
         {
             Prep(4, 0);
             _space -= 4;
             _bb.PutInt(_space, x);
         }
 
-        public void AddFloat(float x)
+        private void AddFloat(float x)
         {
             Prep(4, 0);
             _space -= 4;
@@ -264,7 +256,8 @@ namespace FlatBuffers
         }
 
         /// <summary>
-        /// Writes the root offset, preceded in the buffer by the 4-byte file identifier.
+        /// Writes the root offset, followed in the buffer by the 4-byte file identifier; the
+        /// finished bytes are SizedByteArray().
         /// </summary>
         public void Finish(int rootTable, string fileIdentifier)
         {
@@ -280,7 +273,7 @@ namespace FlatBuffers
             Finish(rootTable);
         }
 
-        public void Finish(int rootTable)
+        private void Finish(int rootTable)
         {
             Prep(_minAlign, 4);
             AddOffset(rootTable);

@@ -9,11 +9,6 @@ namespace FlatBuffers
         protected int bb_pos;
         protected ByteBuffer bb;
 
-        public ByteBuffer ByteBuffer
-        {
-            get { return bb; }
-        }
-
         /// <summary>
         /// Offset of a field from the table start, read from the vtable; 0 when the field is
         /// absent (the vtable is shorter or its slot is 0).

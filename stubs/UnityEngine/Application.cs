@@ -70,13 +70,10 @@ namespace UnityEngine
             get { return screenHeight; }
         }
 
-        public static bool fullScreen = true;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             screenWidth = width;
             screenHeight = height;
-            fullScreen = fullscreen;
         }
     }
 
@@ -125,26 +122,6 @@ namespace UnityEngine
             "Character", "IgnoreRender", "RoadAndCollider", "Sign"
         };
 
-        int mask;
-
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
-
-        public static implicit operator int(LayerMask m)
-        {
-            return m.mask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask m = new LayerMask();
-            m.mask = intVal;
-            return m;
-        }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))
@@ -153,29 +130,10 @@ namespace UnityEngine
             }
             return Array.IndexOf(names, layerName);
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Length ? names[layer] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                {
-                    m |= 1 << l;
-                }
-            }
-            return m;
-        }
     }
 
     // Keys are held or released by the host (SetKey); each frame takes a snapshot, so GetKeyDown
-    // is true on the first frame a key is held and GetKeyUp on the first frame after.
+    // is true on the first frame a key is held.
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
@@ -200,19 +158,9 @@ namespace UnityEngine
             current = new HashSet<KeyCode>(held);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return current.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return current.Contains(key) && !previous.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return !current.Contains(key) && previous.Contains(key);
         }
     }
 

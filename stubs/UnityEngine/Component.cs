@@ -150,16 +150,6 @@ namespace UnityEngine
             return owner.GetComponentInParent<T>();
         }
 
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-        {
-            return owner.GetComponentsInParent(type, includeInactive);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentsInParent<T>(includeInactive);
-        }
-
         /* Messages */
 
         public void SendMessage(string methodName)
@@ -181,16 +171,6 @@ namespace UnityEngine
         {
             owner.SendMessage(methodName, value, options);
         }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessageUpwards(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.BroadcastMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -209,11 +189,6 @@ namespace UnityEngine
                 isEnabled = value;
                 InternalEnabledChanged();
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && owner != null && owner.isLive && owner.activeInHierarchy; }
         }
 
         // `enabled` changed; MonoBehaviour sends OnEnable/OnDisable here.

@@ -350,7 +350,7 @@ namespace UnityEngine
             return c == null ? default(T) : (T)c;
         }
 
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        Component[] GetComponentsInParent(Type type, bool includeInactive)
         {
             List<Component> result = new List<Component>();
             for (Transform t = transformComponent; t != null; t = t.parentTransform)
@@ -361,11 +361,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return Cast<T>(GetComponentsInParent(typeof(T), includeInactive));
         }
 
         public Component GetComponentInParent(Type type)
@@ -429,23 +424,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transformComponent; t != null; t = t.parentTransform)
-            {
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transformComponent.children.ToArray())
-            {
-                child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
         /* Find */
 
         // Active objects only. A name with "/" is a path from a root object ("/Root/Child").
@@ -500,17 +478,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
         }
 
         /* Destroy */

@@ -16,8 +16,6 @@ namespace UnityEngine
         // OnEnable sent and no OnDisable since.
         internal bool running;
 
-        public bool useGUILayout = true;
-
         internal override void InternalActivate()
         {
             if (!awoken)
@@ -149,12 +147,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
+            PlayerLoop.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()
@@ -165,21 +158,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             PlayerLoop.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return PlayerLoop.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -239,11 +217,6 @@ namespace UnityEngine
             }
             withArg = false;
             return null;
-        }
-
-        internal static bool Has(MonoBehaviour target, string name)
-        {
-            return Lookup(target.GetType(), name).Length > 0;
         }
 
         // Calls the message; exceptions are logged, as Unity does, and the loop goes on.

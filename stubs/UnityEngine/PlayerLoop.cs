@@ -33,7 +33,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string methodName;
             public double time;
-            public float repeatRate;
             public bool cancelled;
         }
 
@@ -316,13 +315,12 @@ namespace UnityEngine
 
         /* Invoke */
 
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
         {
             InvokeEntry e = new InvokeEntry();
             e.owner = owner;
             e.methodName = methodName;
             e.time = Time.timeDouble + time;
-            e.repeatRate = repeatRate;
             invokes.Add(e);
         }
 
@@ -338,18 +336,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in invokes)
-            {
-                if (e.owner == (object)owner && (methodName == null || e.methodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.ToArray())
@@ -358,17 +344,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (e.repeatRate > 0f)
-                {
-                    e.time += e.repeatRate;
-                }
-                else
-                {
-                    invokes.Remove(e);
-                }
+                invokes.Remove(e);
                 if (e.owner.isDestroyed)
                 {
-                    invokes.Remove(e);
                     continue;
                 }
                 try

@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The UI resources (Assets/Resources: the assets, UI/*) read by the game's own loaders: every
+// panel type pushed by the navigation controller of a scene's UI root, and the start countdown.
+public class ResourcesUITests : IDisposable
+{
+    const float Frame = 1f / 60f;
+
+    readonly string saveFolder;
+
+    public ResourcesUITests()
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assets", "Resources", "AudioController.json")))
+        {
+            dir = dir.Parent;
+        }
+        Resources.rootPath = Path.Combine(dir.FullName, "Assets", "Resources");
+        saveFolder = Path.Combine(Path.GetTempPath(), "resources-ui-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(saveFolder);
+        Application.persistentDataPath = saveFolder;
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(saveFolder, true);
+    }
+
+    static void RunFrames(int count)
+    {
+        for (int i = 0; i < count; ++i)
+        {
+            PlayerLoop.RunFrame(Frame);
+        }
+    }
+
+    [Fact]
+    public void EveryPanelTypeLoadsAndIsPushedByTheGameUIRoot()
+    {
+        Assert.True(SceneInfos.instance[SceneType.Game].canGoBack);
+        Assert.Equal(SceneType.Title, SceneInfos.instance[SceneType.Game].backScene);
+        Assert.False(SceneInfos.instance[SceneType.Title].canGoBack);
+        foreach (BindingDataType type in Enum.GetValues(typeof(BindingDataType)))
+        {
+            Assert.Equal(type.ToString(), BindingInfos.instance[type].name);
+        }
+
+        // The result panel hides the runner as it opens.
+        Game.character = PrefabUtil.Instantiate("InGame/_Character").GetComponent<CharacterControl>();
+        GameObject root = PrefabUtil.Instantiate("UI/UIRoot_Game");
+        UINavigationController nav = root.GetComponent<UINavigationController>();
+        try
+        {
+            // The scene's own panels, HUD first; it stays shown under every other panel.
+            nav.OnChangeScene();
+            RunFrames(2);
+            Assert.IsType<PanelInGame>(nav.topPanel);
+            UIPanelController hud = nav.GetPanel(PanelType.Static, false);
+            Assert.NotNull(hud.transform.Find("Distance").GetComponent<BindUILabel>());
+
+            foreach (PanelType type in Enum.GetValues(typeof(PanelType)))
+            {
+                PanelPrefab entry = PanelPrefabs.instance[type];
+                Assert.Equal(type.ToString(), entry.name);
+                if (type == PanelType.Static || type == PanelType.InGame)
+                {
+                    continue;
+                }
+
+                // Some open another panel at once (the title's sign-in shows the social login).
+                nav.PushPanel(type);
+                Assert.Equal(entry.prefab.name, nav.GetPanel(type, true).name);
+                RunFrames(60);
+                for (int i = 0; i < 600 && nav.isBlocked; ++i)
+                {
+                    RunFrames(1);
+                }
+                Assert.True(hud.gameObject.activeSelf, type.ToString());
+                while (nav.hasOpenedPanel)
+                {
+                    nav.PopPanel();
+                }
+                RunFrames(1);
+            }
+            Assert.False(nav.isBlocked);
+        }
+        finally
+        {
+            Object.Destroy(root);
+            Object.Destroy(Game.character.gameObject);
+            Game.character = null;
+            RunFrames(1);
+        }
+    }
+
+    [Fact]
+    public void StartCounterEndsWhenItsClipReachesTheEnd()
+    {
+        GameObject counter = Object.Instantiate(PrefabUtil.Load<GameObject>("UI/StartCounterPanel"));
+        bool ended = false;
+        counter.GetComponent<CounterAnimControl>().Play(() => ended = true);
+
+        RunFrames(170);
+        Assert.False(ended);
+        RunFrames(15);
+        Assert.True(ended);
+        Object.Destroy(counter);
+        RunFrames(1);
+    }
+}
