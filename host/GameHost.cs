@@ -32,6 +32,7 @@ public static class GameHost
 
     public static void Start(string dataPath, int? seed)
     {
+        Restart();
         string assets = Path.Combine(AppContext.BaseDirectory, "Assets");
         Directory.CreateDirectory(dataPath);
         Application.persistentDataPath = dataPath;
@@ -49,6 +50,32 @@ public static class GameHost
         SceneManager.sceneBuilder = BuildScene;
         SceneManager.LoadScene("Splash");
         RunFrames(1);
+    }
+
+    /// <summary>
+    /// A start after another in the same process (the tests) begins as a new process would: the
+    /// old objects gone, sign-in, time scale and the game's launch state as at launch, and the
+    /// saves read again from their file.
+    /// </summary>
+    static void Restart()
+    {
+        foreach (GameObject old in Object.FindObjectsOfType<GameObject>())
+        {
+            if (old != null && old.transform.parent == null)
+            {
+                Object.DestroyImmediate(old);
+            }
+        }
+        paused = false;
+        PlayerLoop.quitRequested = false;
+        Time.timeScale = 1f;
+        Social.Active = null;
+        G.isInited = false;
+        G.isPaused = false;
+        G.isFirstLoaded = true;
+        typeof(DataContext<GameData>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        Application.persistentDataPath = null;
+        PlayerPrefs.HasKey(string.Empty);
     }
 
     /// <summary>

@@ -71,7 +71,8 @@ namespace UnityEngine
             {
                 return;
             }
-            if (owner != null && owner.isLive && owner.activeInHierarchy)
+            // A whole object being destroyed has already left the active hierarchy.
+            if (owner != null && owner.isLive && owner.activeInHierarchy && !owner.destroying)
             {
                 InternalDeactivate();
             }

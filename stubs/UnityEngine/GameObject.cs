@@ -482,7 +482,7 @@ namespace UnityEngine
 
         /* Destroy */
 
-        bool destroying;
+        internal bool destroying;
 
         internal override void DestroyNow()
         {
@@ -490,8 +490,10 @@ namespace UnityEngine
             {
                 return;
             }
+            Transform p = transformComponent.parentTransform;
+            bool parentGoing = p != null && p.gameObject.destroying;
             destroying = true;
-            if (isLive && activeInHierarchy)
+            if (isLive && activeInHierarchy && !parentGoing)
             {
                 PropagateActive(false);
             }

@@ -1,6 +1,8 @@
 // Stand-in for Unity's WWW and WWWForm: a plain path or a file:// URL is read from disk at once;
 // http(s):// goes through HttpClient in the background, so with no network the caller sees an
-// error. A coroutine may yield it: it waits while the request is not done.
+// error. The player loop runs frames faster than the clock, so an answer still on its way is
+// waited for when its state is first asked: the network takes no game time. A coroutine may
+// yield it: it waits while the request is not done.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,6 +65,7 @@ namespace UnityEngine
         string failure;
         byte[] body;
         Texture2D decoded;
+        System.Threading.Tasks.Task fetch;
 
         public WWW(string url) : this(url, (byte[])null)
         {
@@ -78,7 +81,7 @@ namespace UnityEngine
             requestUrl = url;
             if (url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
             {
-                System.Threading.Tasks.Task.Run(() => Fetch(url, postData));
+                fetch = System.Threading.Tasks.Task.Run(() => Fetch(url, postData));
             }
             else
             {
@@ -105,7 +108,14 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { lock (gate) { return done; } }
+            get
+            {
+                if (fetch != null)
+                {
+                    fetch.Wait();
+                }
+                lock (gate) { return done; }
+            }
         }
 
         public float progress
