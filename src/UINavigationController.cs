@@ -227,10 +227,12 @@ public sealed class UINavigationController : MonoBehaviour
         }
 
         // In the stack before OnPanelPushed, so the panel already sees itself as the top one.
+        // The configs apply first: a panel not yet started shows without its Before/After hooks
+        // (its list or model is made in OnStart), the panels below hide with theirs.
         panels.Add(panel);
-        panel.OnPanelPushed(type, this, depth, z);
-
         ApplyTopPanelConfig();
+
+        panel.OnPanelPushed(type, this, depth, z);
     }
 
     /// <summary>

@@ -393,251 +393,56 @@ namespace UnityEngine
         }
     }
 
-    // PNG for Texture2D: 8-bit grey, RGB, palette, grey-alpha and RGBA images, not interlaced;
-    // written as 8-bit RGBA. Rows are kept bottom first, as Unity does.
+    // PNG for Texture2D, handed to the BigGustave package; rows are kept bottom first, as Unity
+    // does.
     internal static class PngCodec
     {
-        static readonly byte[] Signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
-        static uint[] crcTable;
-
-        internal static Color[] Decode(byte[] data, out int width, out int height)
+        public static Color[] Decode(byte[] data, out int width, out int height)
         {
             width = 0;
             height = 0;
-            if (data == null || data.Length < 8)
-            {
-                return null;
-            }
-            for (int i = 0; i < 8; i++)
-            {
-                if (data[i] != Signature[i])
-                {
-                    return null;
-                }
-            }
+            BigGustave.Png png;
             try
             {
-                int depth = 0;
-                int colorType = 0;
-                int interlace = 0;
-                byte[] palette = null;
-                byte[] alphas = null;
-                MemoryStream idat = new MemoryStream();
-                int pos = 8;
-                while (pos + 8 <= data.Length)
-                {
-                    int len = ReadInt(data, pos);
-                    string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
-                    int start = pos + 8;
-                    if (type == "IHDR")
-                    {
-                        width = ReadInt(data, start);
-                        height = ReadInt(data, start + 4);
-                        depth = data[start + 8];
-                        colorType = data[start + 9];
-                        interlace = data[start + 12];
-                    }
-                    else if (type == "PLTE")
-                    {
-                        palette = new byte[len];
-                        Array.Copy(data, start, palette, 0, len);
-                    }
-                    else if (type == "tRNS")
-                    {
-                        alphas = new byte[len];
-                        Array.Copy(data, start, alphas, 0, len);
-                    }
-                    else if (type == "IDAT")
-                    {
-                        idat.Write(data, start, len);
-                    }
-                    else if (type == "IEND")
-                    {
-                        break;
-                    }
-                    pos = start + len + 4;
-                }
-                int channels = colorType == 0 ? 1 : colorType == 2 ? 3 : colorType == 3 ? 1 : colorType == 4 ? 2 : colorType == 6 ? 4 : 0;
-                if (depth != 8 || interlace != 0 || channels == 0 || width <= 0 || height <= 0)
-                {
-                    return null;
-                }
-                byte[] raw;
-                idat.Position = 0;
-                using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionMode.Decompress))
-                using (MemoryStream outStream = new MemoryStream())
-                {
-                    z.CopyTo(outStream);
-                    raw = outStream.ToArray();
-                }
-                int stride = width * channels;
-                byte[] prev = new byte[stride];
-                byte[] cur = new byte[stride];
-                Color[] result = new Color[width * height];
-                for (int y = 0; y < height; y++)
-                {
-                    int rowStart = y * (stride + 1);
-                    int filter = raw[rowStart];
-                    for (int i = 0; i < stride; i++)
-                    {
-                        int a = i >= channels ? cur[i - channels] : 0;
-                        int b = prev[i];
-                        int c = i >= channels ? prev[i - channels] : 0;
-                        int x = raw[rowStart + 1 + i];
-                        int v;
-                        switch (filter)
-                        {
-                            case 1: v = x + a; break;
-                            case 2: v = x + b; break;
-                            case 3: v = x + ((a + b) >> 1); break;
-                            case 4: v = x + Paeth(a, b, c); break;
-                            default: v = x; break;
-                        }
-                        cur[i] = (byte)v;
-                    }
-                    int row = height - 1 - y;
-                    for (int px = 0; px < width; px++)
-                    {
-                        int o = px * channels;
-                        Color col;
-                        switch (colorType)
-                        {
-                            case 0: col = Grey(cur[o], 255); break;
-                            case 2: col = Rgba(cur[o], cur[o + 1], cur[o + 2], 255); break;
-                            case 3:
-                                int idx = cur[o];
-                                col = Rgba(palette[idx * 3], palette[idx * 3 + 1], palette[idx * 3 + 2], alphas != null && idx < alphas.Length ? alphas[idx] : (byte)255);
-                                break;
-                            case 4: col = Grey(cur[o], cur[o + 1]); break;
-                            default: col = Rgba(cur[o], cur[o + 1], cur[o + 2], cur[o + 3]); break;
-                        }
-                        result[row * width + px] = col;
-                    }
-                    byte[] swap = prev;
-                    prev = cur;
-                    cur = swap;
-                }
-                return result;
+                png = BigGustave.Png.Open(new MemoryStream(data));
             }
             catch (Exception)
             {
                 return null;
             }
-        }
-
-        internal static byte[] Encode(Color[] pixels, int width, int height)
-        {
-            byte[] raw = new byte[height * (width * 4 + 1)];
-            int k = 0;
-            for (int y = height - 1; y >= 0; y--)
+            width = png.Width;
+            height = png.Height;
+            Color[] colors = new Color[width * height];
+            for (int y = 0; y < height; y++)
             {
-                raw[k++] = 0;
                 for (int x = 0; x < width; x++)
                 {
-                    Color c = pixels[y * width + x];
-                    raw[k++] = ToByte(c.r);
-                    raw[k++] = ToByte(c.g);
-                    raw[k++] = ToByte(c.b);
-                    raw[k++] = ToByte(c.a);
+                    BigGustave.Pixel p = png.GetPixel(x, height - 1 - y);
+                    colors[y * width + x] = new Color(p.R / 255f, p.G / 255f, p.B / 255f, p.A / 255f);
                 }
             }
-            byte[] packed;
-            using (MemoryStream zs = new MemoryStream())
+            return colors;
+        }
+
+        public static byte[] Encode(Color[] colors, int width, int height)
+        {
+            BigGustave.PngBuilder builder = BigGustave.PngBuilder.Create(width, height, true);
+            for (int y = 0; y < height; y++)
             {
-                using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(zs, System.IO.Compression.CompressionLevel.Optimal))
+                for (int x = 0; x < width; x++)
                 {
-                    z.Write(raw, 0, raw.Length);
+                    Color c = colors[y * width + x];
+                    builder.SetPixel(new BigGustave.Pixel(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a), false), x, height - 1 - y);
                 }
-                packed = zs.ToArray();
             }
-            using (MemoryStream png = new MemoryStream())
-            {
-                png.Write(Signature, 0, 8);
-                byte[] header = new byte[13];
-                WriteInt(header, 0, width);
-                WriteInt(header, 4, height);
-                header[8] = 8;
-                header[9] = 6;
-                Chunk(png, "IHDR", header);
-                Chunk(png, "IDAT", packed);
-                Chunk(png, "IEND", new byte[0]);
-                return png.ToArray();
-            }
+            MemoryStream stream = new MemoryStream();
+            builder.Save(stream);
+            return stream.ToArray();
         }
 
-        static void Chunk(Stream s, string type, byte[] body)
-        {
-            byte[] len = new byte[4];
-            WriteInt(len, 0, body.Length);
-            s.Write(len, 0, 4);
-            byte[] typed = new byte[4 + body.Length];
-            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, typed, 0);
-            Array.Copy(body, 0, typed, 4, body.Length);
-            s.Write(typed, 0, typed.Length);
-            byte[] crc = new byte[4];
-            WriteInt(crc, 0, (int)Crc(typed));
-            s.Write(crc, 0, 4);
-        }
-
-        static uint Crc(byte[] bytes)
-        {
-            if (crcTable == null)
-            {
-                uint[] table = new uint[256];
-                for (uint n = 0; n < 256; n++)
-                {
-                    uint c = n;
-                    for (int i = 0; i < 8; i++)
-                    {
-                        c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-                    }
-                    table[n] = c;
-                }
-                crcTable = table;
-            }
-            uint crc = 0xFFFFFFFFu;
-            foreach (byte b in bytes)
-            {
-                crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
-            }
-            return crc ^ 0xFFFFFFFFu;
-        }
-
-        static int Paeth(int a, int b, int c)
-        {
-            int p = a + b - c;
-            int pa = Math.Abs(p - a);
-            int pb = Math.Abs(p - b);
-            int pc = Math.Abs(p - c);
-            return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
-        }
-
-        static int ReadInt(byte[] d, int i)
-        {
-            return (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3];
-        }
-
-        static void WriteInt(byte[] d, int i, int v)
-        {
-            d[i] = (byte)(v >> 24);
-            d[i + 1] = (byte)(v >> 16);
-            d[i + 2] = (byte)(v >> 8);
-            d[i + 3] = (byte)v;
-        }
-
-        static byte ToByte(float v)
+        static byte Byte(float v)
         {
             return (byte)Mathf.RoundToInt(Mathf.Clamp01(v) * 255f);
-        }
-
-        static Color Grey(byte v, byte a)
-        {
-            return new Color(v / 255f, v / 255f, v / 255f, a / 255f);
-        }
-
-        static Color Rgba(byte r, byte g, byte b, byte a)
-        {
-            return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
         }
     }
 
