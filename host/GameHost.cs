@@ -59,6 +59,11 @@ public static class GameHost
     /// </summary>
     static void Restart()
     {
+        // The ad stand-in keeps its banner apart from the scene objects.
+        if (SingletonMB<AdsControl>.IsExistInstance())
+        {
+            AdsControl.HideBanner();
+        }
         foreach (GameObject old in Object.FindObjectsOfType<GameObject>())
         {
             if (old != null && old.transform.parent == null)
@@ -185,23 +190,24 @@ public static class GameHost
         {
             return "blocked: the touch reaches no widget";
         }
-        GameObject target = null;
-        if (name != null)
+        GameObject target = FindWidget(name);
+        if (name != null && target == null)
         {
-            target = FindWidget(name);
-            if (target == null)
-            {
-                return "no widget named " + name;
-            }
+            return "no widget named " + name;
         }
         input.pending = target;
         input.hasPending = true;
         RunFrames(Mathf.RoundToInt(TAP_TIME / FRAME_TIME));
-        return null;
+        return (name != null && target.name != name) ? name + " is covered: the touch lands on a backdrop" : null;
     }
 
+    /// <summary>
+    /// A panel's backdrop covers the screen, so a touch that misses the panel's own widgets lands
+    /// on the backdrop and reaches no panel below. Without a name, the touch misses every widget.
+    /// </summary>
     static GameObject FindWidget(string name)
     {
+        FieldInfo backdropField = typeof(UIPanelController).GetField("backdropTouch", BindingFlags.Instance | BindingFlags.NonPublic);
         foreach (UIPanel panel in OpenPanels())
         {
             foreach (GameObject go in VisibleObjects(panel.transform))
@@ -210,6 +216,12 @@ public static class GameHost
                 {
                     return go;
                 }
+            }
+            UIPanelController controller = panel.GetComponent<UIPanelController>();
+            UIButton backdrop = (controller != null) ? backdropField.GetValue(controller) as UIButton : null;
+            if (backdrop != null && backdrop.gameObject.activeInHierarchy)
+            {
+                return backdrop.gameObject;
             }
         }
         return null;
@@ -223,7 +235,7 @@ public static class GameHost
         StringBuilder sb = new StringBuilder();
         foreach (UIPanel panel in OpenPanels())
         {
-            sb.AppendLine("[" + panel.name + "]");
+            sb.AppendLine("[" + panel.name.Replace("(Clone)", "") + "]");
             foreach (GameObject go in VisibleObjects(panel.transform))
             {
                 UIButton button = go.GetComponent<UIButton>();
@@ -242,6 +254,10 @@ public static class GameHost
                     sb.AppendLine("  label " + go.name + ": " + label.text);
                 }
             }
+        }
+        if (GoogleMobileAds.Api.BannerView.anyShown)
+        {
+            sb.AppendLine("[banner ad]");
         }
         return sb.ToString().TrimEnd();
     }

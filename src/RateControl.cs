@@ -187,6 +187,10 @@ public sealed class RateControl : SingletonMB<RateControl>
 	/// <param name="useNativeRate">Use native rate.</param>
 	public void ShowPrompt(bool useNativeRate = false)
 	{
+		// Records the prompt, so the Once repeat type and the Time rule can see it.
+		EncryptedPlayerPrefs.SetInt( ASKED, 1 );
+		EncryptedPlayerPrefs.SetInt( LAST_ASKED_TIME, TimeUtil.GetTimeStamp() );
+
 		UnityUtil.OpenMarketForReview();
 	}
 }
