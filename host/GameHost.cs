@@ -90,9 +90,14 @@ public static class GameHost
     /// </summary>
     public static void BuildScene(string name)
     {
+        // The 3D camera looks down on the track from behind the runner's start; the runner keeps
+        // this offset as it follows.
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        camera.AddComponent<Camera>().fieldOfView = 25f;
+        camera.AddComponent<CameraFieldOfViewModifier>();
+        camera.transform.position = new Vector3(8f, 13f, -8f);
+        camera.transform.rotation = Quaternion.Euler(50f, -45f, 0f);
 
         GameObject ui = PrefabUtil.Instantiate("UI/UIRoot_" + name);
         ui.name = "UI Root";

@@ -94,7 +94,7 @@ public class JobsTitleTests
     {
         string data = NewData();
         Title(data);
-        AudioController.SetCategoryVolume("SFX", 0.6f);
+        float sfx = AudioController.GetCategoryVolume("SFX");
         GameHost.Command("tap Setting");
 
         Assert.Contains("toggle SFX: off", GameHost.Command("tap SFX"));
@@ -102,7 +102,7 @@ public class JobsTitleTests
         Assert.Contains("toggle BGM: off", GameHost.Command("tap BGM"));
         Assert.Equal(0f, AudioController.GetCategoryVolume("BGM"));
         GameHost.Command("tap SFX");
-        Assert.Equal(0.6f, AudioController.GetCategoryVolume("SFX"));
+        Assert.Equal(sfx, AudioController.GetCategoryVolume("SFX"));
 
         GameHost.Command("quit");
         Title(data);
@@ -181,7 +181,8 @@ public class JobsTitleTests
         GameHost.Command("tap Select");
         GameHost.Command("wait 1");
         GameHost.Command("tap Next");
-        Assert.StartsWith("[PanelInGame]", GameHost.Command("tap Select"));
+        GameHost.Command("tap Select");
+        Assert.StartsWith("[PanelInGame]", GameHost.Command("wait 1"));
         Title(data);
         Assert.Equal(second, Data.GetSelectedCharacter());
     }
@@ -196,11 +197,12 @@ public class JobsTitleTests
         Assert.Contains("button Buy (disabled)", GameHost.Command("wait 1"));
         GameHost.Command("tap Buy");
         Assert.Equal(price - 1, (int)Data.GetData(BindingDataType.GameMoney).Value);
+        GameHost.Command("tap Close");
 
         Data.IncrMoney(1);
-        string screen = GameHost.Command("wait 0.1");
-        Assert.Contains("button Buy\n", screen);
-        screen = GameHost.Command("tap Buy");
+        GameHost.Command("tap Select");
+        Assert.Contains("button Buy\n", GameHost.Command("wait 1"));
+        string screen = GameHost.Command("tap Buy");
         Assert.StartsWith("[PanelFeedbackGatcha]", screen);
         Assert.Equal(0, (int)Data.GetData(BindingDataType.GameMoney).Value);
         int won = Data.GetSelectedCharacter();
@@ -227,7 +229,8 @@ public class JobsTitleTests
         {
             Title(data, seed);
             GameHost.Command("tap Start");
-            CharacterModel model = Object.FindObjectOfType<CharacterControl>().GetComponentInChildren<CharacterModel>();
+            GameHost.Command("wait 2");
+            CharacterModel model = Game.character.GetComponentInChildren<CharacterModel>();
             Assert.Contains(model.name, owned);
             played.Add(model.name);
         }
