@@ -53,16 +53,29 @@ public static class GameHost
     }
 
     /// <summary>
-    /// A start after another in the same process (the tests) begins as a new process would: the
-    /// old objects gone, sign-in, time scale and the game's launch state as at launch, and the
-    /// saves read again from their file.
+    /// Ends the game as the end of its process would: every object goes, with its updates and
+    /// coroutines, and time runs at its normal scale again. Tests call it when they are done.
     /// </summary>
-    static void Restart()
+    public static void Stop()
     {
         // The ad stand-in keeps its banner apart from the scene objects.
         if (SingletonMB<AdsControl>.IsExistInstance())
         {
             AdsControl.HideBanner();
+        }
+        // The shared rewarded-video object outlives the objects: no handler of the old game
+        // stays on it, and no video is loaded.
+        GoogleMobileAds.Api.RewardBasedVideoAd video = GoogleMobileAds.Api.RewardBasedVideoAd.Instance;
+        foreach (FieldInfo f in video.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+        {
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+            {
+                f.SetValue(video, null);
+            }
+            else if (f.FieldType == typeof(bool))
+            {
+                f.SetValue(video, false);
+            }
         }
         foreach (GameObject old in Object.FindObjectsOfType<GameObject>())
         {
@@ -72,13 +85,25 @@ public static class GameHost
             }
         }
         paused = false;
-        PlayerLoop.quitRequested = false;
         Time.timeScale = 1f;
+    }
+
+    /// <summary>
+    /// A start after another in the same process (the tests) begins as a new process would: the
+    /// old game stopped, sign-in and the game's launch state as at launch, and the saves read
+    /// again from their file.
+    /// </summary>
+    static void Restart()
+    {
+        Stop();
+        PlayerLoop.quitRequested = false;
         Social.Active = null;
         G.isInited = false;
         G.isPaused = false;
         G.isFirstLoaded = true;
+        // The game's data made again from the saves, and no promotion list yet.
         typeof(DataContext<GameData>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(PromotionControl).GetField("infos", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new List<PromotionInfo>());
         Application.persistentDataPath = null;
         PlayerPrefs.HasKey(string.Empty);
     }

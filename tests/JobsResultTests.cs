@@ -11,8 +11,13 @@ using Xunit;
 /// Jobs 21-27 (after the run: result screen, reward slots, rating, promotion, ads), each driven
 /// through the host's own scene building and commands on a fresh save folder.
 /// </summary>
-public class JobsResultTests
+public class JobsResultTests : IDisposable
 {
+    public void Dispose()
+    {
+        GameHost.Stop();
+    }
+
     static GameData data
     {
         get { return DataContext<GameData>.instance; }
@@ -64,10 +69,14 @@ public class JobsResultTests
     }
 
     /// <summary>
-    /// Plays runs until a result shows the slot button named button.
+    /// Plays runs until a result shows the slot button named button (a tier-2 slot).
     /// </summary>
     static string PlayUntilSlot(string button)
     {
+        // Once the free reward is claimed, the tier-1 slots come by chance.
+        Play();
+        GameHost.Command("tap Free");
+        GameHost.Command("back");
         for (int i = 0; i < 40; i++)
         {
             string screen = Play();
@@ -154,7 +163,8 @@ public class JobsResultTests
         Assert.Equal(before + 2 * amount, coins);
 
         // The next claim waits the slot's second step (60 s), counted on the wall clock.
-        string screen = GameHost.Command("tap Close");
+        GameHost.Command("tap Close");
+        string screen = GameHost.Command("wait 0.2");
         Assert.Contains("button Free (disabled)", screen);
         string remain = Label(screen, "Remain");
         Assert.InRange(string.CompareOrdinal(remain, "00:55"), 0, int.MaxValue);
@@ -190,9 +200,9 @@ public class JobsResultTests
 
         // Coins a user would gather over many runs.
         data.IncrMoney(price);
+        Assert.Contains("button Character\n", Play());
         int before = coins;
         int owned = data.GetCubies().Count + data.GetCupets().Count;
-        Assert.Contains("button Character\n", Play());
         screen = GameHost.Command("tap Character");
         Assert.StartsWith("[PanelFeedbackGatcha]", screen);
         Assert.Equal(before - price, coins);
@@ -203,9 +213,6 @@ public class JobsResultTests
     public void Job25_RatingSlotOpensTheReviewPageOnce()
     {
         Open(25);
-        Play();
-        GameHost.Command("tap Free");
-        GameHost.Command("back");
         PlayUntilSlot("Rate");
         string log = Log(() => GameHost.Command("tap Rate"));
         Assert.Contains("OpenURL: ", log);

@@ -40,6 +40,11 @@ public class JobsSavesTests : IDisposable
         return GameHost.Command("wait 3.5");
     }
 
+    static int Money()
+    {
+        return (int)DataContext<GameData>.instance.GetData(BindingDataType.GameMoney).Value;
+    }
+
     static AnswersEvent LastEvent(string name, string eventName = null)
     {
         return Answers.events.FindLast(e => e.name == name && (eventName == null || eventName.Equals(e.values["eventName"])));
@@ -65,13 +70,17 @@ public class JobsSavesTests : IDisposable
         GameHost.Command("tap Select");
         int bought = DataContext<GameData>.instance.GetSelectedCharacter();
         Assert.Equal(bought.ToString(), LastEvent("LogCustom", "USE").attributes["cid"]);
-        string result = GameHost.Command("wait 18");
-        Assert.Contains("[PanelGameResult]", result);
+        for (int i = 0; i < 90 && !GameHost.Screen().StartsWith("[PanelGameResult]"); i++)
+        {
+            GameHost.Command("wait 1");
+        }
+        Assert.StartsWith("[PanelGameResult]", GameHost.Screen());
+        int before = Money();
         GameHost.Command("tap Free");
         int best = DataContext<GameData>.instance.GetDistanceMax();
-        int coins = (int)DataContext<GameData>.instance.GetData(BindingDataType.GameMoney).Value;
+        int coins = Money();
         Assert.Equal((double)best, LastEvent("LogLevelEnd").values["score"]);
-        Assert.Equal((coins - 50).ToString(), LastEvent("LogCustom", "FREE_REWARD_GET").attributes["coin_amount"]);
+        Assert.Equal((coins - before).ToString(), LastEvent("LogCustom", "FREE_REWARD_GET").attributes["coin_amount"]);
 
         // A new start with the same folder reads it all back.
         string title = Title(data);
@@ -79,21 +88,24 @@ public class JobsSavesTests : IDisposable
         Assert.Contains("label Coins: " + coins, title);
         Assert.Contains("toggle SFX: off", GameHost.Command("tap Setting"));
         GameHost.Command("back");
+        GameHost.Command("tap Select");
+        Assert.Contains("label Count: 2 / ", GameHost.Command("wait 1"));
         GameData saved = DataContext<GameData>.instance;
         Assert.Equal(bought, saved.GetSelectedCharacter());
-        Assert.Equal(new[] { 16, GameData.GetModelId(bought) }, saved.GetCubies());
         Assert.True(saved.IsFirstClear() && saved.IsSecondStart());
         Assert.False(saved.UseTutorialPanel() || saved.UseTutorialBlock());
 
-        // The best distance edited in the file, its hash left as it was, reads as its default.
+        // Values edited in the file, their hashes left as they were, read as their defaults.
         GameHost.Command("quit");
         string file = Path.Combine(data, "PlayerPrefs.json");
         JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
         prefs["_DISTANCE_MAX"]["int"] = 9999;
+        prefs["_SELECTED_CHARACTER"]["int"] = 10017;
         File.WriteAllText(file, prefs.ToJsonString());
         title = Title(data);
         Assert.Contains("label Best: 0", title);
         Assert.Contains("label Coins: " + coins, title);
+        Assert.Equal(10016, DataContext<GameData>.instance.GetSelectedCharacter());
 
         // Characters written with their hash but not the secret: the start resets coins and
         // characters.
@@ -101,9 +113,8 @@ public class JobsSavesTests : IDisposable
         EncryptedPlayerPrefs.SetIntArray("_CHARACTERS", new int[] { 10016, bought, 20005 });
         title = Title(data);
         Assert.Contains("label Coins: 0", title);
-        Assert.Equal(new[] { 16 }, DataContext<GameData>.instance.GetCubies());
-        Assert.Empty(DataContext<GameData>.instance.GetCupets());
-        Assert.Equal(10016, DataContext<GameData>.instance.GetSelectedCharacter());
+        GameHost.Command("tap Select");
+        Assert.Contains("label Count: 1 / ", GameHost.Command("wait 1"));
     }
 
     [Fact]

@@ -1,14 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 // Jobs 2-10 through the host: the title menu, the back key, the long pause, settings, credits and
 // characters, each from a fresh save folder, driven by the host's own commands.
-public class JobsTitleTests
+public class JobsTitleTests : IDisposable
 {
+    public void Dispose()
+    {
+        GameHost.Stop();
+    }
+
     static string NewData()
     {
         return Path.Combine(Path.GetTempPath(), "jobs-title-" + Guid.NewGuid().ToString("N"));
@@ -39,7 +44,7 @@ public class JobsTitleTests
             Assert.StartsWith("[PanelTitle]", GameHost.Command("wait 0.8"));
 
             Assert.StartsWith("[PanelSetting]", GameHost.Command("tap Setting"));
-            GameHost.Command("back");
+            GameHost.Command("tap Close");
 
             Social.signInSucceeds = true;
             Assert.StartsWith("[PanelSocialLogin]", GameHost.Command("tap Rank"));
@@ -224,7 +229,7 @@ public class JobsTitleTests
         Assert.True(Data.IsRandomCharacter());
 
         string[] owned = { "P_Cubie_016", "P_Cupet_001" };
-        System.Collections.Generic.HashSet<string> played = new System.Collections.Generic.HashSet<string>();
+        HashSet<string> played = new HashSet<string>();
         for (int seed = 1; seed <= 4; seed++)
         {
             Title(data, seed);

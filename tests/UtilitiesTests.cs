@@ -112,8 +112,9 @@ public class UtilitiesTests
         Assert.Equal("00:59", TimeUtil.ConvertTime_HHMMSS(59.9f));
         Assert.Equal("00:01:05", TimeUtil.ConvertTime_HHMMSS(-65, true));
 
+        // The stamp is rounded to the nearest second.
         DateTime back = TimeUtil.ConvertTimeStampToDateTime(TimeUtil.GetTimeStamp());
-        Assert.InRange((DateTime.UtcNow - back).TotalSeconds, 0, 5);
+        Assert.InRange((DateTime.UtcNow - back).TotalSeconds, -1, 5);
     }
 
     [Fact]

@@ -98,6 +98,12 @@ namespace UnityEngine.SocialPlatforms
             Action wait = null;
             wait = () =>
             {
+                // A platform replaced meanwhile (a new launch) drops the answer.
+                if (Social.Active.localUser != this)
+                {
+                    PlayerLoop.afterUpdate -= wait;
+                    return;
+                }
                 left -= Time.unscaledDeltaTime;
                 if (left > 0f)
                 {
