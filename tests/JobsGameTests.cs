@@ -11,9 +11,23 @@ using Object = UnityEngine.Object;
 // Jobs 11-20 through the host: a run started from the title's Start, with its door and countdown,
 // running, jumping, turning, the super jump, coins and speed items, death, the tutorial, pause and
 // continue. Each test starts from a fresh save folder and drives the host's own commands.
-public class JobsGameTests
+public class JobsGameTests : IDisposable
 {
     const string Action = "tap Action";
+
+    static readonly List<string> saveFolders = new List<string>();
+
+    // Lets an open ad, a death's delayed game over and the like finish in this test's game, so
+    // nothing of it reaches the next test; then removes the test's save folders.
+    public void Dispose()
+    {
+        GameHost.Command("wait 6");
+        foreach (string folder in saveFolders)
+        {
+            Directory.Delete(folder, true);
+        }
+        saveFolders.Clear();
+    }
 
     static CharacterControl Runner
     {
@@ -34,7 +48,9 @@ public class JobsGameTests
     // has been played (flag 2).
     static string StartGame(bool tutorial = false, int seed = 1)
     {
-        GameHost.Start(Path.Combine(Path.GetTempPath(), "jobs-game-" + Guid.NewGuid().ToString("N")), seed);
+        string folder = Path.Combine(Path.GetTempPath(), "jobs-game-" + Guid.NewGuid().ToString("N"));
+        saveFolders.Add(folder);
+        GameHost.Start(folder, seed);
         GameHost.Command("wait 3.5");
         if (!tutorial)
         {

@@ -77,7 +77,9 @@ public class JobsResultTests : IDisposable
         Play();
         GameHost.Command("tap Free");
         GameHost.Command("back");
-        for (int i = 0; i < 40; i++)
+        // The slots' chances come from the game's own unseeded generator: about one result in
+        // four reaches tier 2, so the bound is wide.
+        for (int i = 0; i < 200; i++)
         {
             string screen = Play();
             if (screen.Contains("button " + button + "\n"))
@@ -136,6 +138,9 @@ public class JobsResultTests : IDisposable
         Assert.True(UnityEngine.Object.FindObjectOfType<PanelResult>().GetComponentInChildren<CharacterModel>().IsPlaying(CharacterAnimationType.Cry));
         Assert.StartsWith("[PanelSetting]", GameHost.Command("tap Setting"));
         GameHost.Command("back");
+        GameHost.Command("tap Select");
+        Until("[PanelSelect]");
+        Assert.StartsWith("[PanelGameResult]", GameHost.Command("tap Close"));
         Assert.Contains("Social.ShowLeaderboardUI", Log(() => GameHost.Command("tap Rank")));
 
         // One play after the first clear is not enough for the interstitial counter.

@@ -32,6 +32,18 @@ public class JobsTitleTests : IDisposable
     }
 
     [Fact]
+    public void StartShowsTheSplashAndATapAfterItsShortestWaitOpensTheTitle()
+    {
+        GameHost.Start(NewData(), 1);
+        Assert.True(G.isInited);
+        Assert.StartsWith("[PanelSplash]", GameHost.Command("wait 0.3"));
+        // Too early: the tap is ignored.
+        Assert.StartsWith("[PanelSplash]", GameHost.Command("tap"));
+        GameHost.Command("wait 0.5");
+        Assert.Contains("[PanelTitle]", GameHost.Command("tap"));
+    }
+
+    [Fact]
     public void TitleMenuSignsInChecksPromotionAndOpensSettingRankAndGame()
     {
         Social.signInSucceeds = false;

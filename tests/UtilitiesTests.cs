@@ -92,6 +92,10 @@ public class UtilitiesTests
         Assert.Equal(-1, a.IndexOfAny(new[] { '+', '/', '=' }));
         Assert.Equal("coins=120 ✓", ConvertUtil.Decrypt(a, ConvertUtil.ENC_PASS));
         Assert.Equal("coins=120 ✓", ConvertUtil.Decrypt(b, ConvertUtil.ENC_PASS));
+        // The keyed cipher works in 256-bit blocks: 40 UTF-8 bytes make two.
+        string encoded = ConvertUtil.Encode(new string('c', 40));
+        Assert.Equal(64, Convert.FromBase64String(encoded.Replace("-", "+").Replace("_", "/").Replace(",", "=")).Length);
+        Assert.Equal(new string('c', 40), ConvertUtil.Decode(encoded));
 
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", ConvertUtil.MD5("abc"));
         Assert.Equal(ConvertUtil.MD5("abc"), ConvertUtil.MD5Sum("abc"));
