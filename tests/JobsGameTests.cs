@@ -227,7 +227,7 @@ public class JobsGameTests : IDisposable
         // At the turn: fully slowed, then the tap turns the runner and time goes back to normal.
         int heading = Runner.GetDirectionIndex();
         Until(() => GameHost.Screen().Contains("button Tutorial"));
-        Until(() => Time.timeScale == SingletonSO<GameSettings>.instance.tutorialTimeScale);
+        Until(() => Time.timeScale == GameSettings.instance.tutorialTimeScale);
         GameHost.Command("tap Tutorial");
         Assert.NotEqual(heading, Runner.GetDirectionIndex());
         Until(() => Time.timeScale == 1f);
@@ -268,7 +268,7 @@ public class JobsGameTests : IDisposable
     {
         StartGame();
         UntilRunning();
-        Steer(() => DataContext<GameData>.instance.GetDistance() >= SingletonSO<GameSettings>.instance.continueMinDistance, 20f);
+        Steer(() => DataContext<GameData>.instance.GetDistance() >= GameSettings.instance.continueMinDistance, 20f);
         return Until(() => GameHost.Screen().StartsWith("[PanelGameContinue]"), 10f);
     }
 
@@ -279,9 +279,9 @@ public class JobsGameTests : IDisposable
         // No coins banked yet: Buy is off; taps on the screen around the panel speed the counter.
         Assert.Contains("button Buy (disabled)", screen);
         Assert.Equal(10, Label(screen, "Counter"));
-        GameHost.Command("tap Backdrop");
-        GameHost.Command("tap Backdrop");
-        Assert.True(Label(GameHost.Command("tap Backdrop"), "Counter") <= 7);
+        GameHost.Command("tap");
+        GameHost.Command("tap");
+        Assert.True(Label(GameHost.Command("tap"), "Counter") <= 7);
 
         float speed = Field<float>(Runner, "speedScale");
         List<MapObjectInfo> checkPoints = Field<List<MapObjectInfo>>(Runner, "checkPoints");
@@ -291,7 +291,7 @@ public class JobsGameTests : IDisposable
         screen = Until(() => GameHost.Screen().Contains("[StartCounterPanel"));
         Assert.StartsWith("[PanelInGame]", screen);
         Assert.Equal(back.pos, Runner.transform.localPosition);
-        Assert.Equal(Mathf.Max(1f, speed * (1f - SingletonSO<GameSettings>.instance.continueSpeedScaleDecr)), Field<float>(Runner, "speedScale"), 4);
+        Assert.Equal(Mathf.Max(1f, speed * (1f - GameSettings.instance.continueSpeedScaleDecr)), Field<float>(Runner, "speedScale"), 4);
         UntilRunning();
 
         // The offer is made once a game: back on it goes on to the result flow.
@@ -406,8 +406,8 @@ public class JobsGameTests : IDisposable
         Assert.Equal(0f, Runner.transform.position.y, 3);
         AssertDeathFlow();
 
-        // A missed jump over a gap: the runner falls against the far road's side, well above the
-        // death zone.
+        // A missed jump over a gap (seed 2 starts on g1_03, whose gap comes before any jump): the
+        // runner falls against the far road's side, well above the death zone.
         StartGame(seed: 2);
         UntilRunning();
         Steer(() => !Runner.isPlaying, 20f, gaps: false);
