@@ -101,6 +101,7 @@ public static class GameHost
         G.isInited = false;
         G.isPaused = false;
         G.isFirstLoaded = true;
+        Game.isOpenedAds = false;
         // The game's data made again from the saves, and no promotion list yet.
         typeof(DataContext<GameData>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(PromotionControl).GetField("infos", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new List<PromotionInfo>());
