@@ -5,16 +5,6 @@ using Xunit;
 // Tweens through the game's DOTweenUtil and DOTweenExtension, played by the player loop.
 public class DOTweenTests
 {
-    const float Frame = 1f / 60f;
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            PlayerLoop.RunFrame(Frame);
-        }
-    }
-
     [Fact]
     public void DelayedCallFiresOnceAfterItsDelayInRealTime()
     {
@@ -24,11 +14,11 @@ public class DOTweenTests
         {
             int calls = 0;
             DOTweenUtil.DelayedCall(0.5f, () => calls++);
-            RunFrames(27);
+            Frames.Run(27);
             Assert.Equal(0, calls);
-            RunFrames(6);
+            Frames.Run(6);
             Assert.Equal(1, calls);
-            RunFrames(60);
+            Frames.Run(60);
             Assert.Equal(1, calls);
         }
         finally
@@ -44,18 +34,18 @@ public class DOTweenTests
         try
         {
             Tweener slow = DOTweenUtil.DOTimeScale(0.3f, 0.2f);
-            RunFrames(3);
+            Frames.Run(3);
             Assert.InRange(Time.timeScale, 0.31f, 0.99f);
-            RunFrames(60);
+            Frames.Run(60);
             Assert.Equal(0.3f, Time.timeScale);
             Assert.False(slow.IsPlaying());
 
             // SceneGame kills a running time-scale tween before setting the scale itself.
             Tweener back = DOTweenUtil.DOTimeScale(1f, 0.4f);
-            RunFrames(3);
+            Frames.Run(3);
             back.Kill();
             float left = Time.timeScale;
-            RunFrames(60);
+            Frames.Run(60);
             Assert.InRange(left, 0.31f, 0.99f);
             Assert.Equal(left, Time.timeScale);
         }
@@ -72,9 +62,9 @@ public class DOTweenTests
         int completed = 0;
         widget.DOFade(0.25f, 0.5f).OnComplete(() => completed++);
 
-        RunFrames(15);
+        Frames.Run(15);
         Assert.InRange(widget.alpha, 0.26f, 0.99f);
-        RunFrames(30);
+        Frames.Run(30);
         Assert.Equal(0.25f, widget.alpha);
         Assert.Equal(1, completed);
     }

@@ -15,16 +15,6 @@ using Object = UnityEngine.Object;
 // requests.
 public class GameClassesTests
 {
-    const float Frame = 1f / 60f;
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; ++i)
-        {
-            PlayerLoop.RunFrame(Frame);
-        }
-    }
-
     /// <summary>
     /// Runs frames until done() or ten seconds, for answers coming from another thread.
     /// </summary>
@@ -33,7 +23,7 @@ public class GameClassesTests
         DateTime end = DateTime.UtcNow.AddSeconds(10);
         while (!done() && DateTime.UtcNow < end)
         {
-            PlayerLoop.RunFrame(Frame);
+            PlayerLoop.RunFrame(Frames.TIME);
             Thread.Sleep(2);
         }
     }
@@ -117,7 +107,7 @@ public class GameClassesTests
             Assert.False(nav.hasOpenedPanel);
             // A pushed panel keeps touches out until its start has waited one end of frame.
             Assert.True(nav.isBlocked);
-            RunFrames(2);
+            Frames.Run(2);
             Assert.False(nav.isBlocked);
 
             nav.PushPanel(PanelType.Select);
@@ -145,7 +135,7 @@ public class GameClassesTests
             // The scene's own panel stays.
             nav.PopPanel();
             Assert.Same(title, nav.topPanel);
-            RunFrames(1);
+            Frames.Run(1);
             Assert.True(setting == null);
         }
         finally
@@ -156,7 +146,7 @@ public class GameClassesTests
             {
                 Object.Destroy(entry.prefab.gameObject);
             }
-            RunFrames(1);
+            Frames.Run(1);
         }
     }
 
@@ -178,21 +168,21 @@ public class GameClassesTests
         task.Finished += (bool manual) => finished.Add(manual);
         Assert.Single(log);         // runs at once up to its first yield
 
-        RunFrames(2);
+        Frames.Run(2);
         Assert.Equal(3, log.Count);
 
         task.Pause();
-        RunFrames(3);
+        Frames.Run(3);
         Assert.True(task.Paused);
         Assert.True(task.Running);
         Assert.Equal(3, log.Count);
 
         task.Unpause();
-        RunFrames(1);
+        Frames.Run(1);
         Assert.Equal(4, log.Count);
 
         task.Stop();
-        RunFrames(3);
+        Frames.Run(3);
         Assert.False(task.Running);
         Assert.Equal(4, log.Count);
         Assert.Equal(new[] { true }, finished);
@@ -230,14 +220,14 @@ public class GameClassesTests
             // An object from no pool is destroyed.
             GameObject loose = new GameObject("loose");
             loose.Recycle();
-            RunFrames(1);
+            Frames.Run(1);
             Assert.True(loose == null);
         }
         finally
         {
             Object.Destroy(prefab);
             Object.Destroy(parent);
-            RunFrames(1);
+            Frames.Run(1);
         }
     }
 

@@ -10,16 +10,6 @@ using Object = UnityEngine.Object;
 // the input camera.
 public class NGUITests
 {
-    const float Frame = 1f / 60f;
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; ++i)
-        {
-            PlayerLoop.RunFrame(Frame);
-        }
-    }
-
     /// <summary>
     /// Serialized fields are written the way a prefab would fill them.
     /// </summary>
@@ -63,21 +53,21 @@ public class NGUITests
         EventDelegate.Add(counter.onChange, () => changes++);
 
         TweenLabelCounter.Begin(go, 2f, 10);
-        RunFrames(30);
+        Frames.Run(30);
         Assert.Equal("3", label.text);      // half a second of two: ceil(2.5)
 
         // A tap on the continue screen: one more second of the two.
         counter.IncrCount(1);
-        RunFrames(31);
+        Frames.Run(31);
         Assert.Equal("10", label.text);
         Assert.Equal(1, finished);
         Assert.False(counter.enabled);
         Assert.Equal(6, changes);          // 1, 2, 3, then 8, 9, 10
 
-        RunFrames(10);
+        Frames.Run(10);
         Assert.Equal(1, finished);
         Object.Destroy(go);
-        RunFrames(1);
+        Frames.Run(1);
     }
 
     [Fact]
@@ -106,7 +96,7 @@ public class NGUITests
         go.SetActive(true);
         Assert.Equal((start + 20) + " coins", bind.uiLabel.text);
         Object.Destroy(go);
-        RunFrames(1);
+        Frames.Run(1);
     }
 
     [Fact]
@@ -122,7 +112,7 @@ public class NGUITests
         bind.uiToggle = toggle;
         SetField(bind, "dataType", BindingDataType.SettingUseSFX);
         go.SetActive(true);
-        RunFrames(1);
+        Frames.Run(1);
         Assert.Equal(before, toggle.value);
 
         // As the settings panel wires it: a change of the toggle toggles the saved flag.
@@ -137,7 +127,7 @@ public class NGUITests
         Assert.Equal(before, (bool)data.GetData(BindingDataType.SettingUseSFX).Value);
         Assert.Equal(before, toggle.value);
         Object.Destroy(go);
-        RunFrames(1);
+        Frames.Run(1);
     }
 
     [Fact]
@@ -180,6 +170,6 @@ public class NGUITests
         Object.Destroy(panel);
         Object.Destroy(catcher);
         UICamera.fallThrough = null;
-        RunFrames(1);
+        Frames.Run(1);
     }
 }

@@ -8,8 +8,6 @@ using Object = UnityEngine.Object;
 // panel type pushed by the navigation controller of a scene's UI root, and the start countdown.
 public class ResourcesUITests : IDisposable
 {
-    const float Frame = 1f / 60f;
-
     readonly string saveFolder;
 
     public ResourcesUITests()
@@ -28,14 +26,6 @@ public class ResourcesUITests : IDisposable
     public void Dispose()
     {
         Directory.Delete(saveFolder, true);
-    }
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; ++i)
-        {
-            PlayerLoop.RunFrame(Frame);
-        }
     }
 
     [Fact]
@@ -57,7 +47,7 @@ public class ResourcesUITests : IDisposable
         {
             // The scene's own panels, HUD first; it stays shown under every other panel.
             nav.OnChangeScene();
-            RunFrames(2);
+            Frames.Run(2);
             Assert.IsType<PanelInGame>(nav.topPanel);
             UIPanelController hud = nav.GetPanel(PanelType.Static, false);
             Assert.NotNull(hud.transform.Find("Distance").GetComponent<BindUILabel>());
@@ -74,17 +64,17 @@ public class ResourcesUITests : IDisposable
                 // Some open another panel at once (the title's sign-in shows the social login).
                 nav.PushPanel(type);
                 Assert.Equal(entry.prefab.name, nav.GetPanel(type, true).name);
-                RunFrames(60);
+                Frames.Run(60);
                 for (int i = 0; i < 600 && nav.isBlocked; ++i)
                 {
-                    RunFrames(1);
+                    Frames.Run(1);
                 }
                 Assert.True(hud.gameObject.activeSelf, type.ToString());
                 while (nav.hasOpenedPanel)
                 {
                     nav.PopPanel();
                 }
-                RunFrames(1);
+                Frames.Run(1);
             }
             Assert.False(nav.isBlocked);
         }
@@ -93,7 +83,7 @@ public class ResourcesUITests : IDisposable
             Object.Destroy(root);
             Object.Destroy(Game.character.gameObject);
             Game.character = null;
-            RunFrames(1);
+            Frames.Run(1);
         }
     }
 
@@ -104,11 +94,11 @@ public class ResourcesUITests : IDisposable
         bool ended = false;
         counter.GetComponent<CounterAnimControl>().Play(() => ended = true);
 
-        RunFrames(170);
+        Frames.Run(170);
         Assert.False(ended);
-        RunFrames(15);
+        Frames.Run(15);
         Assert.True(ended);
         Object.Destroy(counter);
-        RunFrames(1);
+        Frames.Run(1);
     }
 }

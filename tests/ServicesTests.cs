@@ -66,12 +66,12 @@ public class ServicesTests
         // The video is still playing a second later; it reports once watched to its end.
         for (var i = 0; i < 60; i++)
         {
-            PlayerLoop.RunFrame(1f / 60f);
+            PlayerLoop.RunFrame(Frames.TIME);
         }
         Assert.Null(watched);
         for (var i = 0; i < 300 && watched == null; i++)
         {
-            PlayerLoop.RunFrame(1f / 60f);
+            PlayerLoop.RunFrame(Frames.TIME);
         }
         Assert.True(watched);
     }

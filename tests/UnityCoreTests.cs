@@ -13,16 +13,6 @@ using Object = UnityEngine.Object;
 // own PrefabUtil, SingletonMB, Task and scripts.
 public class UnityCoreTests
 {
-    const float Frame = 1f / 60f;
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; ++i)
-        {
-            PlayerLoop.RunFrame(Frame);
-        }
-    }
-
     // tests/UnityCore/Resources, found from the test binaries up.
     static string TestResources()
     {
@@ -115,11 +105,11 @@ public class UnityCoreTests
             task.Finished += delegate (bool manual) { manualFinish = manual; };
 
             // Half a second at half speed is 60 frames of 1/60 s.
-            RunFrames(59);
+            Frames.Run(59);
             Assert.False(done);
-            RunFrames(1);
+            Frames.Run(1);
             Assert.True(done);
-            RunFrames(1);
+            Frames.Run(1);
             Assert.Equal(false, manualFinish);
         }
         finally
@@ -142,17 +132,17 @@ public class UnityCoreTests
         child.transform.parent = go.transform;
         go.AddComponent<CFX_AutodestructWhenNoChildren>();
 
-        RunFrames(1);
+        Frames.Run(1);
         Assert.False(go == null);
 
         Object.Destroy(child);
         Assert.Equal(1, go.transform.childCount);
-        RunFrames(1);
+        Frames.Run(1);
         Assert.True(child == null);
         Assert.False(go == null);
 
         // The next Update sees no children and destroys its own object, gone once the frame ends.
-        RunFrames(1);
+        Frames.Run(1);
         Assert.True(go == null);
         Assert.False(go);
     }

@@ -9,16 +9,6 @@ using Xunit;
 // AnimationEndListener.
 public class UnitySystemsTests
 {
-    const float Frame = 1f / 60f;
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            PlayerLoop.RunFrame(Frame);
-        }
-    }
-
     [Fact]
     public void ScaleTextureSamplesTheSourceBilinearly()
     {
@@ -118,11 +108,11 @@ public class UnitySystemsTests
         int ends = 0;
         listener.SetSpeed(2f);
         listener.Play(() => ends++);
-        RunFrames(27);                      // 0.45 s at double speed: 0.9 of the 1 s clip
+        Frames.Run(27);                      // 0.45 s at double speed: 0.9 of the 1 s clip
         Assert.Equal(0, ends);
-        RunFrames(4);                       // past the end
+        Frames.Run(4);                       // past the end
         Assert.Equal(1, ends);
-        RunFrames(60);                      // the looping clip passes its end twice more
+        Frames.Run(60);                      // the looping clip passes its end twice more
         Assert.Equal(1, ends);
         Assert.True(anim.IsPlaying("Count"));
 

@@ -255,7 +255,7 @@ public class UtilitiesTests
         dispatch();
         kept.SetActive(true);
         Object.Destroy(gone);
-        PlayerLoop.RunFrame(1f / 60f);
+        PlayerLoop.RunFrame(Frames.TIME);
         dispatch();
         Assert.Equal(new[] { "disable", "destroy", "destroy", "disable" }, got);
 
