@@ -28,23 +28,6 @@ public class GameClassesTests
         }
     }
 
-    /// <summary>
-    /// Serialized fields are written the way a prefab or the scene would fill them.
-    /// </summary>
-    static void SetField(object target, string name, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
     static void UseTempData()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-classes-tests-" + Guid.NewGuid().ToString("N"));
@@ -62,8 +45,8 @@ public class GameClassesTests
         PanelBase panel = go.AddComponent<PanelBase>();
         UIPanelControllerConfig config = new UIPanelControllerConfig();
         config.hidePreviousPanels = hidePreviousPanels;
-        SetField(panel, "uiPanel", uiPanel);
-        SetField(panel, "config", config);
+        Serialized.Set(panel, "uiPanel", uiPanel);
+        Serialized.Set(panel, "config", config);
 
         PanelPrefab entry = new PanelPrefab();
         entry.name = name;
@@ -82,7 +65,7 @@ public class GameClassesTests
         {
             list.Add(PanelTemplate(type.ToString(), type == PanelType.Select));
         }
-        SetField(prefabs, "panelPrefabs", list);
+        Serialized.Set(prefabs, "panelPrefabs", list);
         FieldInfo prefabsInstance = typeof(SingletonSO<PanelPrefabs>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
         prefabsInstance.SetValue(null, prefabs);
 
@@ -93,9 +76,9 @@ public class GameClassesTests
         GameObject blocker = new GameObject("BlockerPanel");
         blocker.transform.parent = root.transform;
         blocker.SetActive(false);
-        SetField(nav, "sceneType", SceneType.Title);
-        SetField(nav, "scenePanels", new List<PanelType> { PanelType.Title });
-        SetField(nav, "blockerPanel", blocker);
+        Serialized.Set(nav, "sceneType", SceneType.Title);
+        Serialized.Set(nav, "scenePanels", new List<PanelType> { PanelType.Title });
+        Serialized.Set(nav, "blockerPanel", blocker);
         root.SetActive(true);
 
         try

@@ -10,23 +10,6 @@ using Object = UnityEngine.Object;
 // the input camera.
 public class NGUITests
 {
-    /// <summary>
-    /// Serialized fields are written the way a prefab would fill them.
-    /// </summary>
-    static void SetField(object target, string name, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
     static GameData FreshGameData()
     {
         if (string.IsNullOrEmpty(Application.persistentDataPath))
@@ -44,7 +27,7 @@ public class NGUITests
         go.SetActive(false);
         UILabel label = go.AddComponent<UILabel>();
         TweenLabelCounter counter = go.AddComponent<TweenLabelCounter>();
-        SetField(counter, "uiLabel", label);
+        Serialized.Set(counter, "uiLabel", label);
         go.SetActive(true);
 
         int finished = 0;
@@ -80,7 +63,7 @@ public class NGUITests
         BindUILabel bind = go.AddComponent<BindUILabel>();
         bind.uiLabel = go.AddComponent<UILabel>();
         bind.format = "{0} coins";
-        SetField(bind, "dataType", BindingDataType.GameMoney);
+        Serialized.Set(bind, "dataType", BindingDataType.GameMoney);
         go.SetActive(true);
 
         int start = (int)data.GetData(BindingDataType.GameMoney).Value;
@@ -110,7 +93,7 @@ public class NGUITests
         UIToggle toggle = go.AddComponent<UIToggle>();
         BindUIToggle bind = go.AddComponent<BindUIToggle>();
         bind.uiToggle = toggle;
-        SetField(bind, "dataType", BindingDataType.SettingUseSFX);
+        Serialized.Set(bind, "dataType", BindingDataType.SettingUseSFX);
         go.SetActive(true);
         Frames.Run(1);
         Assert.Equal(before, toggle.value);
