@@ -182,7 +182,12 @@ public sealed class PanelSelect : PanelBase
     {
         // The tutorial flag is set before changing scene, so the game scene sees it on load.
         if (DataContext<GameData>.instance.UseTutorialPanel())
+        {
             DataContext<GameData>.instance.SetTutorialFlag(1);
+            // State 0 shows the paged tutorial first; its Play starts the game.
+            navigationController.PushPanel(PanelType.Tutorial);
+            return;
+        }
         
         navigationController.ChangeScene(SceneType.Game);
     }

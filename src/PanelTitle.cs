@@ -116,6 +116,9 @@ public sealed class PanelTitle : PanelBase
         if(DataContext<GameData>.instance.UseTutorialPanel())
         {
             DataContext<GameData>.instance.SetTutorialFlag(1);
+            // State 0 shows the paged tutorial first; its Play starts the game.
+            navigationController.PushPanel(PanelType.Tutorial);
+            return;
         }
 
         navigationController.ChangeScene(SceneType.Game, false);

@@ -55,8 +55,13 @@ public class JobsGameTests : IDisposable
         if (!tutorial)
         {
             DataContext<GameData>.instance.SetTutorialFlag(2);
+            return GameHost.Command("tap Start");
         }
-        return GameHost.Command("tap Start");
+        // A fresh save: the paged tutorial first, its pages, then Play starts the game.
+        Assert.StartsWith("[PanelTutorial]", GameHost.Command("tap Start"));
+        Assert.Contains("button Next", GameHost.Command("tap Next"));
+        Assert.Contains("button Play", GameHost.Command("tap Next"));
+        return GameHost.Command("tap Play");
     }
 
     // Lets the game run in short steps until done holds; fails after the given game seconds.

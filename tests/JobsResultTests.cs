@@ -36,6 +36,8 @@ public class JobsResultTests : IDisposable
         string dir = Path.Combine(Path.GetTempPath(), "jobs-result-" + Guid.NewGuid().ToString("N"));
         GameHost.Start(dir, seed);
         Until("[PanelTitle]");
+        // A save that has seen the paged tutorial.
+        DataContext<GameData>.instance.SetTutorialFlag(1);
     }
 
     /// <summary>

@@ -70,6 +70,9 @@ public class JobsSavesTests : IDisposable
         GameHost.Command("tap Select");
         int bought = DataContext<GameData>.instance.GetSelectedCharacter();
         Assert.Equal(bought.ToString(), LastEvent("LogCustom", "USE").attributes["cid"]);
+        GameHost.Command("tap Next");
+        GameHost.Command("tap Next");
+        GameHost.Command("tap Play");
         for (int i = 0; i < 90 && !GameHost.Screen().StartsWith("[PanelGameResult]"); i++)
         {
             GameHost.Command("wait 1");

@@ -19,11 +19,17 @@ public class JobsTitleTests : IDisposable
         return Path.Combine(Path.GetTempPath(), "jobs-title-" + Guid.NewGuid().ToString("N"));
     }
 
-    // A start on the title, past the first sign-in and the promotion check.
+    // A start on the title, past the first sign-in and the promotion check, on a save that has
+    // seen the paged tutorial.
     static string Title(string data, int seed = 1)
     {
         GameHost.Start(data, seed);
-        return GameHost.Command("wait 3.5");
+        string screen = GameHost.Command("wait 3.5");
+        if (Data.UseTutorialPanel())
+        {
+            Data.SetTutorialFlag(1);
+        }
+        return screen;
     }
 
     static GameData Data
@@ -63,7 +69,8 @@ public class JobsTitleTests : IDisposable
             Assert.StartsWith("[PanelTitle]", GameHost.Command("wait 0.5"));
             Assert.Equal("Leaderboard", Social.shownScreens.Last());
 
-            Assert.StartsWith("[PanelInGame]", GameHost.Command("tap Start"));
+            // A fresh save's first Start shows the paged tutorial, whose Play starts the game.
+            Assert.StartsWith("[PanelTutorial]", GameHost.Command("tap Start"));
         }
         finally
         {
