@@ -21,7 +21,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
     public static AudioObject Play(string audioID, float volume, float delay = 0f, float startTime = 0f)
     {
-        return Instance.PlayItem(audioID, volume, delay, startTime);
+        return Instance.PlayItem(audioID, delay, startTime);
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     {
         var controller = Instance;
         controller.StopMusicInternal();
-        controller.music = controller.PlayItem(audioID, volume, delay, startTime);
+        controller.music = controller.PlayItem(audioID, delay, startTime);
         return controller.music;
     }
 
@@ -128,7 +128,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     /// <summary>
     /// An id no category holds plays nothing and returns null.
     /// </summary>
-    AudioObject PlayItem(string audioID, float volume, float delay, float startTime)
+    AudioObject PlayItem(string audioID, float delay, float startTime)
     {
         foreach (var category in AudioCategories)
         {
@@ -136,7 +136,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             {
                 if (item.Name == audioID)
                 {
-                    var o = new AudioObject(item, category, volume, delay + item.Length - startTime);
+                    var o = new AudioObject(item, delay + item.Length - startTime);
                     playing.Add(o);
                     return o;
                 }

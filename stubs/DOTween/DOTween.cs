@@ -87,14 +87,14 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Calls back once after the delay; by default real time, whatever Time.timeScale is.
+        /// Calls back once after the delay, in real time, whatever Time.timeScale is.
         /// </summary>
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+        public static Tween DelayedCall(float delay, TweenCallback callback)
         {
             Sequence s = DOTween.Sequence();
             s.duration = Math.Max(0f, delay);
             s.onComplete = callback;
-            s.ignoreTimeScale = ignoreTimeScale;
+            s.ignoreTimeScale = true;
             return s;
         }
     }

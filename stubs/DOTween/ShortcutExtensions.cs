@@ -50,7 +50,6 @@ namespace DG.Tweening
                 },
                 (c, f) => Quaternion.Euler(TweenMath.Lerp(c.startValue, c.endValue, f)));
             t.plugOptions.rotateMode = mode;
-            t.SetTarget(target);
             return t;
         }
 
@@ -92,7 +91,6 @@ namespace DG.Tweening
                 });
             t.plugOptions.offsets = offsets;
             t.ease = Ease.Linear;
-            t.SetTarget(target);
             return t;
         }
 
@@ -123,7 +121,6 @@ namespace DG.Tweening
                     return v;
                 });
             t.plugOptions.axis = axis;
-            t.SetTarget(target);
             return t;
         }
 

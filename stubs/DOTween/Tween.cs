@@ -1,5 +1,5 @@
 // Stand-in for DOTween's Tween and Tweener: a timed change played by the tween runner, with
-// loops, ease, time-scale choice, target and completion callback.
+// loops, ease, time-scale choice and completion callback.
 using System;
 
 namespace DG.Tweening
@@ -20,7 +20,6 @@ namespace DG.Tweening
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.Unset;
         internal bool ignoreTimeScale;
-        internal object target;
         internal TweenCallback onComplete;
         internal Sequence parent;
 
@@ -95,22 +94,6 @@ namespace DG.Tweening
                     onComplete();
                 }
             }
-        }
-
-        internal void Kill(bool completeFirst)
-        {
-            if (!active)
-            {
-                return;
-            }
-            if (completeFirst && !complete && loops >= 0)
-            {
-                Goto(TotalDuration);
-            }
-            active = false;
-            playing = false;
-            DOTween.Remove(this);
-            OnKill();
         }
 
         /// <summary>

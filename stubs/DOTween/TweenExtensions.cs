@@ -1,12 +1,14 @@
-// Stand-in for DOTween's tween settings and control extensions (SetEase, SetLoops, SetUpdate,
-// SetTarget, OnComplete, Insert, Play, Pause, Kill, IsPlaying).
+// Stand-in for DOTween's tween settings and control extensions (SetEase, SetLoops, SetTarget,
+// OnComplete, Insert, Play, Pause, Kill, IsPlaying).
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
+        /// <summary>
+        /// Nothing here looks tweens up by target, so it is not kept.
+        /// </summary>
         public static T SetTarget<T>(this T t, object target) where T : Tween
         {
-            t.target = target;
             return t;
         }
 
@@ -23,15 +25,6 @@ namespace DG.Tweening
         {
             t.loops = loops < 0 ? -1 : (loops == 0 ? 1 : loops);
             t.loopType = loopType;
-            return t;
-        }
-
-        /// <summary>
-        /// True: the tween runs in real time, whatever Time.timeScale is.
-        /// </summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.ignoreTimeScale = isIndependentUpdate;
             return t;
         }
 
@@ -70,12 +63,18 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Stops the tween where it is (or at its end, calling OnComplete, when complete is
-        /// true); a killed tween never plays again.
+        /// Stops the tween where it is; a killed tween never plays again.
         /// </summary>
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
-            t.Kill(complete);
+            if (!t.active)
+            {
+                return;
+            }
+            t.active = false;
+            t.playing = false;
+            DOTween.Remove(t);
+            t.OnKill();
         }
 
         public static bool IsPlaying(this Tween t)

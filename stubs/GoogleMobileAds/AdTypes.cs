@@ -6,27 +6,20 @@ namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize Banner = new AdSize();
 
-        internal readonly int width;
-        internal readonly int height;
-
-        AdSize(int width, int height)
+        AdSize()
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
     public enum AdPosition
     {
-        Top,
         Bottom,
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public class Reward : EventArgs

@@ -16,12 +16,9 @@ namespace GoogleMobileAds.Api
         bool destroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        // Loads here never fail, so this is never raised.
+        // Loads here never fail and a banner is never tapped, so these are never raised.
 #pragma warning disable 0067
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-#pragma warning restore 0067
-        // A banner is never tapped here, so this is never raised.
-#pragma warning disable 0067
         public event EventHandler<EventArgs> OnAdOpening;
 #pragma warning restore 0067
 

@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games' PlayGamesPlatform: the sign-in service is not rebuilt. Activate
-// only records that the platform was chosen; sign-in itself goes through UnityEngine.Social.
+// only logs, when DebugLogEnabled; sign-in itself goes through UnityEngine.Social.
 using UnityEngine;
 
 namespace GooglePlayGames
@@ -8,11 +8,8 @@ namespace GooglePlayGames
     {
         public static bool DebugLogEnabled;
 
-        internal static bool activated;
-
         public static void Activate()
         {
-            activated = true;
             if (DebugLogEnabled)
             {
                 Debug.Log("[PlayGames] Activate");

@@ -24,20 +24,6 @@ public static class NGUITools
     }
 
     /// <summary>
-    /// An empty child object on the parent's layer.
-    /// </summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    /// <summary>
     /// SetActive that accepts a missing object.
     /// </summary>
     public static void SetActive(GameObject go, bool state)

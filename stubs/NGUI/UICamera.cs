@@ -10,7 +10,6 @@ public class UICamera : MonoBehaviour
 {
     public enum ControlScheme
     {
-        Mouse,
         Touch,
         Controller,
     }

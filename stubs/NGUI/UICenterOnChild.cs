@@ -1,15 +1,13 @@
 // Stand-in for NGUI's UICenterOnChild: sits on the object holding a scroll view's items and moves
 // the scroll view so that one item sits at the centre of the clip area. The move happens at once;
-// then onCenter gets the centred item and onFinished runs.
+// then onCenter gets the centred item.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
     public delegate void OnCenterCallback(GameObject centeredObject);
-    public delegate void OnFinished();
 
     public OnCenterCallback onCenter;
-    public OnFinished onFinished;
 
     GameObject mCenteredObject;
 
@@ -80,10 +78,6 @@ public class UICenterOnChild : MonoBehaviour
         if (onCenter != null)
         {
             onCenter(mCenteredObject);
-        }
-        if (onFinished != null)
-        {
-            onFinished();
         }
     }
 

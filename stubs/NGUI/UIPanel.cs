@@ -66,17 +66,7 @@ public class UIPanel : UIRect
         get
         {
             Vector4 r = finalClipRegion;
-            float x0 = r.x - r.z * 0.5f;
-            float x1 = r.x + r.z * 0.5f;
-            float y0 = r.y - r.w * 0.5f;
-            float y1 = r.y + r.w * 0.5f;
-            return new Vector3[]
-            {
-                new Vector3(x0, y0, 0f),
-                new Vector3(x0, y1, 0f),
-                new Vector3(x1, y1, 0f),
-                new Vector3(x1, y0, 0f),
-            };
+            return Corners(r.x - r.z * 0.5f, r.y - r.w * 0.5f, r.x + r.z * 0.5f, r.y + r.w * 0.5f);
         }
     }
 

@@ -17,6 +17,17 @@ public abstract class UIRect : MonoBehaviour
     /// </summary>
     public abstract Vector3[] localCorners { get; }
 
+    protected static Vector3[] Corners(float left, float bottom, float right, float top)
+    {
+        return new Vector3[]
+        {
+            new Vector3(left, bottom, 0f),
+            new Vector3(left, top, 0f),
+            new Vector3(right, top, 0f),
+            new Vector3(right, bottom, 0f),
+        };
+    }
+
     public Vector3[] worldCorners
     {
         get

@@ -10,8 +10,6 @@ public class UIScrollView : MonoBehaviour
     {
         Horizontal,
         Vertical,
-        Unrestricted,
-        Custom,
     }
 
     public Movement movement = Movement.Horizontal;
@@ -34,12 +32,12 @@ public class UIScrollView : MonoBehaviour
 
     public bool canMoveHorizontally
     {
-        get { return movement == Movement.Horizontal || movement == Movement.Unrestricted || movement == Movement.Custom; }
+        get { return movement == Movement.Horizontal; }
     }
 
     public bool canMoveVertically
     {
-        get { return movement == Movement.Vertical || movement == Movement.Unrestricted || movement == Movement.Custom; }
+        get { return movement == Movement.Vertical; }
     }
 
     /// <summary>

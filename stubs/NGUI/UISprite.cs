@@ -10,7 +10,6 @@ public class UISprite : UIWidget
     public UIAtlas atlas
     {
         get { return mAtlas; }
-        set { mAtlas = value; }
     }
 
     public string spriteName
@@ -22,7 +21,7 @@ public class UISprite : UIWidget
     /// <summary>
     /// Takes the sprite's size in the atlas; an unknown sprite leaves the size alone.
     /// </summary>
-    public override void MakePixelPerfect()
+    public void MakePixelPerfect()
     {
         UISpriteData data = (mAtlas != null) ? mAtlas.GetSprite(mSpriteName) : null;
         if (data != null)

@@ -1,31 +1,12 @@
 // Stand-in for NGUI's UITweener: the base of tweens. While enabled, each Update moves the factor
-// from 0 to 1 over duration (after delay), in scaled or unscaled time, and hands the eased factor
-// to OnUpdate. Style Once stops at the end (or at 0 when played in reverse), disables the
-// component and runs onFinished; Loop starts over; PingPong turns around at each end.
-// Serialized fields: method, style, ignoreTimeScale, delay, duration, onFinished.
+// from 0 to 1 over duration (after delay), in unscaled time, and hands it to OnUpdate. At the end
+// (or at 0 when played in reverse) it stops, disables the component and runs onFinished.
+// Serialized fields: delay, duration, onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method
-    {
-        Linear,
-        EaseIn,
-        EaseOut,
-        EaseInOut,
-    }
-
-    public enum Style
-    {
-        Once,
-        Loop,
-        PingPong,
-    }
-
-    public Method method = Method.Linear;
-    public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float delay = 0f;
     public float duration = 1f;
 
@@ -60,7 +41,7 @@ public abstract class UITweener : MonoBehaviour
 
     protected void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        float delta = Time.unscaledDeltaTime;
 
         if (!mStarted)
         {
@@ -82,29 +63,7 @@ public abstract class UITweener : MonoBehaviour
         float step = amountPerDelta;
         mFactor += step * delta;
 
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f || mFactor < 0f)
-            {
-                mFactor -= Mathf.Floor(mFactor);
-            }
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-        }
-
-        bool finished = style == Style.Once &&
-            (duration <= 0f || (mFactor >= 1f && step > 0f) || (mFactor <= 0f && step < 0f));
+        bool finished = duration <= 0f || (mFactor >= 1f && step > 0f) || (mFactor <= 0f && step < 0f);
 
         if (finished)
         {
@@ -120,24 +79,11 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies the eased factor through OnUpdate.
+    /// Applies the factor through OnUpdate.
     /// </summary>
     public void Sample(float factor, bool isFinished)
     {
-        float val = Mathf.Clamp01(factor);
-        switch (method)
-        {
-            case Method.EaseIn:
-                val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-                break;
-            case Method.EaseOut:
-                val = Mathf.Sin(0.5f * Mathf.PI * val);
-                break;
-            case Method.EaseInOut:
-                val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-                break;
-        }
-        OnUpdate(val, isFinished);
+        OnUpdate(Mathf.Clamp01(factor), isFinished);
     }
 
     public void PlayForward()
@@ -179,12 +125,12 @@ public abstract class UITweener : MonoBehaviour
     public virtual void SetEndToCurrentValue() { }
 
     /// <summary>
-    /// Subclasses apply the factor (0..1, eased) to what they tween.
+    /// Subclasses apply the factor (0..1) to what they tween.
     /// </summary>
     protected abstract void OnUpdate(float factor, bool isFinished);
 
     /// <summary>
-    /// Gets or adds the tween on go and starts it forward from factor 0, once, linear.
+    /// Gets or adds the tween on go and starts it forward from factor 0.
     /// </summary>
     public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
     {
@@ -198,8 +144,6 @@ public abstract class UITweener : MonoBehaviour
         comp.delay = delay;
         comp.mFactor = 0f;
         comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
-        comp.style = Style.Once;
-        comp.method = Method.Linear;
         comp.enabled = true;
         return comp;
     }

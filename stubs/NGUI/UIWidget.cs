@@ -46,7 +46,7 @@ public class UIWidget : UIRect
     /// <summary>
     /// The draw call that renders this widget; none exists without a renderer.
     /// </summary>
-    public UIDrawCall drawCall { get; set; }
+    public UIDrawCall drawCall { get; }
 
     public override Vector3[] localCorners
     {
@@ -54,21 +54,8 @@ public class UIWidget : UIRect
         {
             float x = mWidth * 0.5f;
             float y = mHeight * 0.5f;
-            return new Vector3[]
-            {
-                new Vector3(-x, -y, 0f),
-                new Vector3(-x, y, 0f),
-                new Vector3(x, y, 0f),
-                new Vector3(x, -y, 0f),
-            };
+            return Corners(-x, -y, x, y);
         }
-    }
-
-    /// <summary>
-    /// Gives the widget the natural size of its content; a plain widget has none.
-    /// </summary>
-    public virtual void MakePixelPerfect()
-    {
     }
 
     protected override void OnAnchor(float left, float bottom, float right, float top)

@@ -19,11 +19,6 @@ namespace UnityEngine
             throw NoJava(methodName);
         }
 
-        public void Call(string methodName, params object[] args)
-        {
-            throw NoJava(methodName);
-        }
-
         public T CallStatic<T>(string methodName, params object[] args)
         {
             throw NoJava(methodName);

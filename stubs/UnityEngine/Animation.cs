@@ -3,7 +3,7 @@
 // events sent as messages (SendMessage) when play passes their time. Time moves in the player loop
 // (PlayerLoop.afterUpdate, scaled time) while the component is enabled on an active object.
 // On a prefab: { "type": "Animation", "clip": {"res": "Anim/Countdown"},
-//   "animations": [ {"res": "Anim/Countdown"}, ... ], "playAutomatically": false, "wrapMode": "Once" }
+//   "animations": [ {"res": "Anim/Countdown"}, ... ], "playAutomatically": false }
 // where each clip is an asset file (see AnimationClip). The default clip is one of the states too.
 using System;
 using System.Collections;
@@ -15,16 +15,7 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
-        PingPong = 4,
-        ClampForever = 8,
-    }
-
-    public enum PlayMode
-    {
-        StopSameLayer = 0,
-        StopAll = 4,
     }
 
     [Serializable]
@@ -32,42 +23,11 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public string stringParameter;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
-        public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
-
-        // The value the receiver gets: the first parameter set, else the event itself (a receiver
-        // without a parameter is called all the same).
-        internal object argument
-        {
-            get
-            {
-                if (!string.IsNullOrEmpty(stringParameter))
-                {
-                    return stringParameter;
-                }
-                if (objectReferenceParameter != null)
-                {
-                    return objectReferenceParameter;
-                }
-                if (intParameter != 0)
-                {
-                    return intParameter;
-                }
-                if (floatParameter != 0f)
-                {
-                    return floatParameter;
-                }
-                return this;
-            }
-        }
     }
 
     // A clip is an asset file of its own, referred to as {"res": "path"}:
     // { "type": "AnimationClip", "name": "Run", "length": 0.5, "wrapMode": "Loop",
-    //   "events": [ { "time": 0.5, "functionName": "OnEnd", "stringParameter": "" } ] }
+    //   "events": [ { "time": 0.5, "functionName": "OnEnd" } ] }
     public sealed class AnimationClip : Object
     {
         [SerializeField] float m_Length;
@@ -114,7 +74,6 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        internal Animation owner;
         internal AnimationClip stateClip;
         internal string stateName;
         internal bool playing;
@@ -122,12 +81,10 @@ namespace UnityEngine
         internal bool fromStart;
         float stateTime;
         float stateSpeed = 1f;
-        WrapMode stateWrap = WrapMode.Default;
 
         public string name
         {
             get { return stateName; }
-            set { stateName = value; }
         }
 
         public AnimationClip clip
@@ -152,33 +109,9 @@ namespace UnityEngine
             set { stateSpeed = value; }
         }
 
-        public bool enabled
-        {
-            get { return playing; }
-            set { playing = value; }
-        }
-
-        public WrapMode wrapMode
-        {
-            get { return stateWrap; }
-            set { stateWrap = value; }
-        }
-
         internal WrapMode effectiveWrap
         {
-            get
-            {
-                WrapMode w = stateWrap;
-                if (w == WrapMode.Default && stateClip != null)
-                {
-                    w = stateClip.wrapMode;
-                }
-                if (w == WrapMode.Default && owner != null)
-                {
-                    w = owner.wrapMode;
-                }
-                return w == WrapMode.Default ? WrapMode.Once : w;
-            }
+            get { return stateClip == null || stateClip.wrapMode == WrapMode.Default ? WrapMode.Once : stateClip.wrapMode; }
         }
 
         internal void Stop()
@@ -193,7 +126,6 @@ namespace UnityEngine
         [SerializeField] AnimationClip m_Animation;
         [SerializeField] List<AnimationClip> animations = new List<AnimationClip>();
         [SerializeField] bool m_PlayAutomatically = true;
-        [SerializeField] WrapMode m_WrapMode = WrapMode.Default;
 
         static bool hooked;
         static readonly List<Animation> running = new List<Animation>();
@@ -211,12 +143,6 @@ namespace UnityEngine
         {
             get { return m_PlayAutomatically; }
             set { m_PlayAutomatically = value; }
-        }
-
-        public WrapMode wrapMode
-        {
-            get { return m_WrapMode; }
-            set { m_WrapMode = value; }
         }
 
         public bool isPlaying
@@ -251,7 +177,6 @@ namespace UnityEngine
             if (s == null)
             {
                 s = new AnimationState();
-                s.owner = this;
                 s.stateName = newName;
                 States().Add(s);
             }
@@ -267,7 +192,7 @@ namespace UnityEngine
 
         // Plays the state and stops the others. A state that is playing goes on from where it is;
         // a stopped one starts from its time (0 unless set).
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        public bool Play(string animation)
         {
             AnimationState s = Find(animation);
             if (s == null)
@@ -292,9 +217,9 @@ namespace UnityEngine
         }
 
         // No blending here: a cross-fade plays the state as Play does.
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
+        public void CrossFade(string animation)
         {
-            Play(animation, mode);
+            Play(animation);
         }
 
         public void Stop()
@@ -405,7 +330,7 @@ namespace UnityEngine
         }
 
         // Moves each playing state on by dt times its speed and sends the events passed on the
-        // way; a state that is not looping stops at its end (ClampForever holds there).
+        // way; a state that is not looping stops at its end.
         void Step(float dt)
         {
             foreach (AnimationState s in States().ToArray())
@@ -438,11 +363,6 @@ namespace UnityEngine
                         Collect(s, to, len, false, fired);
                     }
                 }
-                else if (wrap == WrapMode.PingPong && len > 0f)
-                {
-                    Collect(s, from, to, inclusiveStart, fired);
-                    to = Mathf.Repeat(to, len * 2f);
-                }
                 else
                 {
                     float clamped = Mathf.Clamp(to, 0f, len);
@@ -452,7 +372,7 @@ namespace UnityEngine
                 }
 
                 s.time = to;
-                if (ended && wrap != WrapMode.ClampForever)
+                if (ended)
                 {
                     s.Stop();
                 }
@@ -463,7 +383,8 @@ namespace UnityEngine
                     {
                         break;
                     }
-                    owner.SendMessage(e.functionName, e.argument, e.messageOptions);
+                    // The receiver gets the event (one without a parameter is called all the same).
+                    owner.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
                 }
             }
         }

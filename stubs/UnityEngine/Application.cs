@@ -166,26 +166,18 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public enum AnisotropicFiltering
     {
-        Disable = 0,
-        Enable = 1,
-        ForceEnable = 2
+        Enable = 1
     }
 
     public enum RuntimePlatform

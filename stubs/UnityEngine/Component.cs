@@ -1,9 +1,7 @@
 // Stand-in for Unity's Component (a part attached to one GameObject) and Behaviour (a component
-// that can be enabled and disabled). Component forwards the GameObject's lookups and messages.
+// that can be enabled and disabled). Component forwards the GameObject's lookups.
 // Engine components written in other stand-in files hook into the life cycle through the internal
 // virtuals below.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -30,12 +28,6 @@ namespace UnityEngine
                     owner.name = value;
                 }
             }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         public bool CompareTag(string tag)
@@ -86,24 +78,9 @@ namespace UnityEngine
 
         /* Lookups on the GameObject */
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return owner.GetComponents(type);
         }
 
         public T[] GetComponents<T>()
@@ -111,24 +88,9 @@ namespace UnityEngine
             return owner.GetComponents<T>();
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return owner.GetComponentInChildren(type, includeInactive);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return owner.GetComponentsInChildren(type, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -141,36 +103,9 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return owner.GetComponentInParent(type);
-        }
-
         public T GetComponentInParent<T>()
         {
             return owner.GetComponentInParent<T>();
-        }
-
-        /* Messages */
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
         }
     }
 

@@ -21,11 +21,6 @@ namespace UnityEngine
             Write("Error: ", message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(null, string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             Write("Exception: ", exception);

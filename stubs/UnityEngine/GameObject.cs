@@ -26,14 +26,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         // A template (prefab loaded from Resources) is never part of the scene.
         internal GameObject(string name, bool template)
         {
@@ -204,12 +196,10 @@ namespace UnityEngine
             // [RequireComponent] types come first, unless already there.
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                Type t = req.m_Type0;
+                if (t != null && t != componentType && GetComponent(t) == null)
                 {
-                    if (t != null && t != componentType && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
+                    AddComponent(t);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -262,8 +252,7 @@ namespace UnityEngine
         // T may be an interface, as in Unity.
         public T GetComponent<T>()
         {
-            object c = GetComponent(typeof(T));
-            return c == null ? default(T) : (T)c;
+            return As<T>(GetComponent(typeof(T)));
         }
 
         public Component GetComponent(string type)
@@ -339,15 +328,9 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            object c = GetComponentInChildren(typeof(T), includeInactive);
-            return c == null ? default(T) : (T)c;
+            return As<T>(GetComponentInChildren(typeof(T), includeInactive));
         }
 
         Component[] GetComponentsInParent(Type type, bool includeInactive)
@@ -371,31 +354,16 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            object c = GetComponentInParent(typeof(T));
+            return As<T>(GetComponentInParent(typeof(T)));
+        }
+
+        // A found component as T, or T's default when there is none.
+        static T As<T>(object c)
+        {
             return c == null ? default(T) : (T)c;
         }
 
-        static T[] Cast<T>(Component[] all)
-        {
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++)
-            {
-                result[i] = (T)(object)all[i];
-            }
-            return result;
-        }
-
         /* Messages */
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
@@ -406,21 +374,16 @@ namespace UnityEngine
         // Inactive objects get no messages.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             if (activeInHierarchy)
             {
                 foreach (Component c in components.ToArray())
                 {
                     MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && !mb.isDestroyed && MessageCache.Send(mb, methodName, value))
+                    if (mb != null && !mb.isDestroyed)
                     {
-                        received = true;
+                        MessageCache.Send(mb, methodName, value);
                     }
                 }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
 
@@ -517,7 +480,6 @@ namespace UnityEngine
 
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's MonoBehaviour: a script component whose messages (Awake, OnEnable, Start,
 // Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause, and whatever SendMessage names)
-// are found by name through reflection whatever their access; coroutines and Invoke run on the
-// player loop (PlayerLoop.cs). Also the yield instructions coroutines wait on.
+// are found by name through reflection whatever their access; coroutines run on the player loop
+// (PlayerLoop.cs). Also the yield instructions coroutines wait on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +68,6 @@ namespace UnityEngine
         internal override void InternalDestroy()
         {
             PlayerLoop.StopCoroutines(this, null);
-            PlayerLoop.CancelInvokes(this, null);
             if (awoken)
             {
                 MessageCache.Call(this, "OnDestroy");
@@ -95,16 +94,11 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
             if (!CanStartCoroutine())
             {
                 return null;
             }
-            IEnumerator routine = MessageCache.Invoke(this, methodName, value, true) as IEnumerator;
+            IEnumerator routine = MessageCache.Invoke(this, methodName) as IEnumerator;
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -128,36 +122,9 @@ namespace UnityEngine
             PlayerLoop.StopCoroutines(this, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            PlayerLoop.StopCoroutine(this, null, routine);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
-            PlayerLoop.StopCoroutine(this, routine, null);
-        }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.StopCoroutines(this, null);
-        }
-
-        /* Invoke */
-
-        public void Invoke(string methodName, float time)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            PlayerLoop.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            PlayerLoop.CancelInvokes(this, methodName);
+            PlayerLoop.StopCoroutine(this, routine);
         }
     }
 
@@ -250,20 +217,17 @@ namespace UnityEngine
             Send(target, name, null);
         }
 
-        // Calls and returns the result (StartCoroutine by name, Invoke).
-        internal static object Invoke(MonoBehaviour target, string name, object value, bool logMissing)
+        // Calls and returns the result (StartCoroutine by name).
+        internal static object Invoke(MonoBehaviour target, string name)
         {
             bool withArg;
-            MethodInfo m = Pick(Lookup(target.GetType(), name), value, out withArg);
+            MethodInfo m = Pick(Lookup(target.GetType(), name), null, out withArg);
             if (m == null)
             {
-                if (logMissing)
-                {
-                    Debug.LogError("Method '" + name + "' not found on " + target.GetType().Name);
-                }
+                Debug.LogError("Method '" + name + "' not found on " + target.GetType().Name);
                 return null;
             }
-            return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, withArg ? new object[] { value } : null, null);
+            return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, withArg ? new object[] { null } : null, null);
         }
     }
 
@@ -275,7 +239,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;

@@ -78,30 +78,13 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             CheckOriginal(original);
-            return ObjectCopier.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
+            return ObjectCopier.Clone(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             CheckOriginal(original);
-            return ObjectCopier.Clone(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            CheckOriginal(original);
-            return ObjectCopier.Clone(original, parent, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            CheckOriginal(original);
-            return ObjectCopier.Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
+            return ObjectCopier.Clone(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -114,21 +97,6 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
         static void CheckOriginal(Object original)
         {
             if (original == null)
@@ -139,13 +107,8 @@ namespace UnityEngine
 
         /* Destroy */
 
-        // Destroyed at the end of the frame (after LateUpdate), or after t seconds of scaled time.
+        // Destroyed at the end of the frame (after LateUpdate).
         public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             if (obj == null)
             {
@@ -156,15 +119,10 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not allowed.");
                 return;
             }
-            PlayerLoop.QueueDestroy(obj, t);
+            PlayerLoop.QueueDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
-        {
-            DestroyImmediate(obj, false);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
             if (obj == null)
             {
@@ -217,11 +175,16 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            Object[] found = FindObjectsOfType(typeof(T), false);
-            T[] result = new T[found.Length];
-            for (int i = 0; i < found.Length; i++)
+            return Cast<T>(FindObjectsOfType(typeof(T), false));
+        }
+
+        // The array as T[] (GameObject's typed lookups use it too).
+        internal static T[] Cast<T>(Object[] all)
+        {
+            T[] result = new T[all.Length];
+            for (int i = 0; i < all.Length; i++)
             {
-                result[i] = (T)found[i];
+                result[i] = (T)(object)all[i];
             }
             return result;
         }

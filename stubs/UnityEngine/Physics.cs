@@ -6,7 +6,7 @@
 // checked against the triggers, and OnTriggerEnter/OnTriggerExit are sent to both objects.
 // On a prefab (fields by their property names):
 //   { "type": "BoxCollider", "center": [0, 0.5, 0], "size": [1, 1, 1], "isTrigger": true, "enabled": true }
-//   { "type": "SphereCollider", "center": [0, 0, 0], "radius": 0.5, "isTrigger": true }
+//   { "type": "SphereCollider", "center": [0, 0, 0], "isTrigger": true }
 //   { "type": "CharacterController", "center": [0, 0.5, 0], "radius": 0.25, "height": 1 }
 // GetComponent<Collider>() gives the first collider in component order.
 using System;
@@ -14,15 +14,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4,
-    }
-
     public class Collider : Component
     {
         [SerializeField] bool m_Enabled = true;
@@ -90,11 +81,11 @@ namespace UnityEngine
             return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
         }
 
-        // Distance along the ray to where it enters this collider, with the face normal; a ray that
-        // starts inside misses, as in Unity.
-        internal virtual bool RayHit(Ray ray, out float distance, out Vector3 normal)
+        // Distance along the ray to where it enters this collider; a ray that starts inside misses,
+        // as in Unity.
+        internal virtual bool RayHit(Ray ray, out float distance)
         {
-            return Physics.RayBox(ray, WorldBounds(), out distance, out normal);
+            return Physics.RayBox(ray, WorldBounds(), out distance);
         }
 
         internal virtual bool Overlaps(Collider other)
@@ -142,12 +133,6 @@ namespace UnityEngine
             set { m_Center = value; }
         }
 
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
         internal Vector3 worldCenter
         {
             get { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, m_Center); }
@@ -168,10 +153,9 @@ namespace UnityEngine
             return new Bounds(worldCenter, new Vector3(r, r, r) * 2f);
         }
 
-        internal override bool RayHit(Ray ray, out float distance, out Vector3 normal)
+        internal override bool RayHit(Ray ray, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 c = worldCenter;
             float r = worldRadius;
             Vector3 oc = ray.origin - c;
@@ -188,7 +172,6 @@ namespace UnityEngine
                 return false;
             }
             distance = t;
-            normal = (ray.GetPoint(t) - c).normalized;
             return true;
         }
 
@@ -210,21 +193,9 @@ namespace UnityEngine
     // Details of a collision during CharacterController.Move.
     public class ControllerColliderHit
     {
-        internal CharacterController mover;
         internal Collider hitCollider;
-        internal Vector3 hitPoint;
-        internal Vector3 hitNormal;
-        internal Vector3 direction;
-        internal float length;
 
-        public CharacterController controller { get { return mover; } }
-        public Collider collider { get { return hitCollider; } }
         public GameObject gameObject { get { return hitCollider.gameObject; } }
-        public Transform transform { get { return hitCollider.transform; } }
-        public Vector3 point { get { return hitPoint; } }
-        public Vector3 normal { get { return hitNormal; } }
-        public Vector3 moveDirection { get { return direction; } }
-        public float moveLength { get { return length; } }
     }
 
     // An upright box of radius by height around its centre. Move stops on solid colliders and
@@ -235,7 +206,6 @@ namespace UnityEngine
         [SerializeField] float m_Radius = 0.5f;
         [SerializeField] float m_Height = 2f;
 
-        [NonSerialized] CollisionFlags flags;
         [NonSerialized] bool grounded;
 
         public Vector3 center
@@ -273,13 +243,12 @@ namespace UnityEngine
 
         // Moves by motion, vertical first, then x, then z, each stopped at the first solid face in
         // the way.
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
-            flags = CollisionFlags.None;
             grounded = false;
             if (!isLiveCollider)
             {
-                return flags;
+                return;
             }
 
             List<Collider> solids = Physics.SolidsAround(gameObject);
@@ -302,20 +271,12 @@ namespace UnityEngine
                 }
                 if (axis == 1)
                 {
-                    flags |= motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above;
                     grounded = motion.y < 0f;
                 }
                 else
                 {
-                    flags |= CollisionFlags.Sides;
                     ControllerColliderHit hit = new ControllerColliderHit();
-                    hit.mover = this;
                     hit.hitCollider = hitCol;
-                    hit.hitNormal = Vector3.zero;
-                    hit.hitNormal[axis] = motion[axis] > 0f ? -1f : 1f;
-                    hit.hitPoint = box.center - hit.hitNormal * box.extents[axis];
-                    hit.direction = motion.normalized;
-                    hit.length = motion.magnitude;
                     hits.Add(hit);
                 }
             }
@@ -326,35 +287,24 @@ namespace UnityEngine
             {
                 gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
             }
-            return flags;
         }
     }
 
     public struct RaycastHit
     {
         internal Collider hitCollider;
-        internal Vector3 hitPoint;
-        internal Vector3 hitNormal;
         internal float hitDistance;
 
-        public Collider collider { get { return hitCollider; } }
         public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
-        public Vector3 point { get { return hitPoint; } set { hitPoint = value; } }
-        public Vector3 normal { get { return hitNormal; } set { hitNormal = value; } }
-        public float distance { get { return hitDistance; } set { hitDistance = value; } }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // Faces closer than this count as touching, not overlapping.
         const float Skin = 0.001f;
-
-        // As in Unity, raycasts hit triggers unless told otherwise.
-        public static bool queriesHitTriggers = true;
 
         static bool hooked;
         // The colliders on active objects, read again when one is added or activated.
@@ -397,19 +347,17 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in LiveColliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers))
+                // As in Unity, raycasts hit triggers too.
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
                 float d;
-                Vector3 n;
-                if (c.RayHit(ray, out d, out n) && d <= maxDistance && (!found || d < hitInfo.hitDistance))
+                if (c.RayHit(ray, out d) && d <= maxDistance && (!found || d < hitInfo.hitDistance))
                 {
                     found = true;
                     hitInfo.hitCollider = c;
                     hitInfo.hitDistance = d;
-                    hitInfo.hitNormal = n;
-                    hitInfo.hitPoint = ray.GetPoint(d);
                 }
             }
             return found;
@@ -477,7 +425,7 @@ namespace UnityEngine
             foreach (Collider c in solids)
             {
                 Bounds b = c.WorldBounds();
-                if (!OverlapOnOthers(box, b, axis))
+                if (!BoxesOverlap(box, b, Skin, axis))
                 {
                     continue;
                 }
@@ -503,23 +451,12 @@ namespace UnityEngine
             return allowed;
         }
 
-        static bool OverlapOnOthers(Bounds a, Bounds b, int axis)
+        // Overlap by more than skin on every axis but skipAxis.
+        internal static bool BoxesOverlap(Bounds a, Bounds b, float skin, int skipAxis = -1)
         {
             for (int i = 0; i < 3; i++)
             {
-                if (i != axis && (a.min[i] >= b.max[i] - Skin || a.max[i] <= b.min[i] + Skin))
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        internal static bool BoxesOverlap(Bounds a, Bounds b, float skin)
-        {
-            for (int i = 0; i < 3; i++)
-            {
-                if (a.min[i] >= b.max[i] - skin || a.max[i] <= b.min[i] + skin)
+                if (i != skipAxis && (a.min[i] >= b.max[i] - skin || a.max[i] <= b.min[i] + skin))
                 {
                     return false;
                 }
@@ -528,10 +465,9 @@ namespace UnityEngine
         }
 
         // Slab test; misses when the ray starts inside the box.
-        internal static bool RayBox(Ray ray, Bounds b, out float distance, out Vector3 normal)
+        internal static bool RayBox(Ray ray, Bounds b, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             if (b.Contains(ray.origin))
             {
                 return false;
@@ -575,7 +511,6 @@ namespace UnityEngine
                 return false;
             }
             distance = tMin;
-            normal[enterAxis] = ray.direction[enterAxis] > 0f ? -1f : 1f;
             return true;
         }
 

@@ -15,18 +15,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
         // enter is the distance along the ray to the plane. A ray parallel to the plane gives
         // false with enter 0; a plane behind the ray gives false with a negative enter.
         public bool Raycast(Ray ray, out float enter)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: RunFrame runs ONE frame in Unity's order, called by the host
 // and the tests. Time advances -> Input key state -> FixedUpdate (fixed steps of scaled time) ->
-// Start (before a script's first Update) -> Update -> coroutines and Invoke timers ->
+// Start (before a script's first Update) -> Update -> coroutines ->
 // afterUpdate (physics and animation) -> LateUpdate -> end of frame (WaitForEndOfFrame) ->
 // pending Destroys -> a scene load asked for during the frame.
 // Awake and OnEnable run at once when an object is created, instantiated or activated, as in
@@ -24,23 +24,8 @@ namespace UnityEngine
 
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<DestroyEntry> destroys = new List<DestroyEntry>();
+        static readonly List<Object> destroys = new List<Object>();
         static double fixedTimeLeft;
-
-        class InvokeEntry
-        {
-            public MonoBehaviour owner;
-            public string methodName;
-            public double time;
-            public bool cancelled;
-        }
-
-        class DestroyEntry
-        {
-            public Object target;
-            public double time;
-        }
 
         public static void RunFrame(float deltaTime)
         {
@@ -55,13 +40,7 @@ namespace UnityEngine
                 while (fixedTimeLeft >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
                 {
                     fixedTimeLeft -= Time.fixedDeltaTime;
-                    foreach (MonoBehaviour mb in behaviours.ToArray())
-                    {
-                        if (IsRunning(mb) && mb.started)
-                        {
-                            MessageCache.Call(mb, "FixedUpdate");
-                        }
-                    }
+                    SendToStarted("FixedUpdate");
                 }
 
                 foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -72,29 +51,16 @@ namespace UnityEngine
                         MessageCache.Call(mb, "Start");
                     }
                 }
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                {
-                    if (IsRunning(mb) && mb.started)
-                    {
-                        MessageCache.Call(mb, "Update");
-                    }
-                }
+                SendToStarted("Update");
 
                 ResumeCoroutines(false);
-                RunInvokes();
 
                 if (afterUpdate != null)
                 {
                     afterUpdate();
                 }
 
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                {
-                    if (IsRunning(mb) && mb.started)
-                    {
-                        MessageCache.Call(mb, "LateUpdate");
-                    }
-                }
+                SendToStarted("LateUpdate");
 
                 inEndOfFrame = true;
                 ResumeCoroutines(true);
@@ -132,6 +98,18 @@ namespace UnityEngine
             return !mb.isDestroyed && mb.running && mb.owner.isLive;
         }
 
+        // FixedUpdate, Update and LateUpdate go to the running scripts that have had Start.
+        static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+            {
+                if (IsRunning(mb) && mb.started)
+                {
+                    MessageCache.Call(mb, message);
+                }
+            }
+        }
+
         internal static void Register(MonoBehaviour mb)
         {
             behaviours.Add(mb);
@@ -148,7 +126,6 @@ namespace UnityEngine
         {
             Coroutine co = new Coroutine();
             co.owner = owner;
-            co.routine = routine;
             co.methodName = methodName;
             co.stack.Push(routine);
             coroutines.Add(co);
@@ -301,11 +278,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator routine)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.owner == (object)owner && ((handle != null && co == (object)handle) || (routine != null && co.routine == routine)))
+                if (co.owner == (object)owner && handle != null && co == (object)handle)
                 {
                     co.done = true;
                     coroutines.Remove(co);
@@ -313,79 +290,26 @@ namespace UnityEngine
             }
         }
 
-        /* Invoke */
-
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
-        {
-            InvokeEntry e = new InvokeEntry();
-            e.owner = owner;
-            e.methodName = methodName;
-            e.time = Time.timeDouble + time;
-            invokes.Add(e);
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (e.owner == (object)owner && (methodName == null || e.methodName == methodName))
-                {
-                    e.cancelled = true;
-                    invokes.Remove(e);
-                }
-            }
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (e.cancelled || Time.timeDouble + 1e-6 < e.time)
-                {
-                    continue;
-                }
-                invokes.Remove(e);
-                if (e.owner.isDestroyed)
-                {
-                    continue;
-                }
-                try
-                {
-                    MessageCache.Invoke(e.owner, e.methodName, null, true);
-                }
-                catch (Exception ex)
-                {
-                    Debug.LogException(ex);
-                }
-            }
-        }
-
         /* Destroy */
 
-        internal static void QueueDestroy(Object obj, float t)
+        internal static void QueueDestroy(Object obj)
         {
-            if (obj.destroyPending && t <= 0f)
+            if (obj.destroyPending)
             {
                 return;
             }
             obj.destroyPending = true;
-            DestroyEntry e = new DestroyEntry();
-            e.target = obj;
-            e.time = Time.timeDouble + t;
-            destroys.Add(e);
+            destroys.Add(obj);
         }
 
         static void RunDestroys()
         {
-            foreach (DestroyEntry e in destroys.ToArray())
+            foreach (Object obj in destroys.ToArray())
             {
-                if (Time.timeDouble + 1e-6 >= e.time)
+                destroys.Remove(obj);
+                if (!obj.isDestroyed)
                 {
-                    destroys.Remove(e);
-                    if (!e.target.isDestroyed)
-                    {
-                        e.target.DestroyNow();
-                    }
+                    obj.DestroyNow();
                 }
             }
         }

@@ -2,7 +2,6 @@
 // Application.persistentDataPath. The file is read when first needed (again when the path
 // changes) and written after every change. A value read as another type than it was saved with
 // gives the default, as in Unity. A class, not a static one, since the game extends it.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -8,8 +8,6 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 0.000001f;
-
         public float x;
         public float y;
         public float z;
@@ -50,7 +48,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return ToEuler(Normalize(this)); }
-            set { this = Euler(value); }
         }
 
         // Reads the angles off the rotation matrix of Ry * Rx * Rz.
@@ -247,17 +244,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
-        }
-
-        // Same rotation when closer than about 0.1 degree (q and -q are the same rotation).
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return Math.Abs(Dot(a, b)) > 1f - kEpsilon;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
         }
 
         public bool Equals(Quaternion other)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's cameras and renderers: Camera (main, rect, field of view, the viewport
 // conversions as real perspective or orthographic maths from its transform and the screen size),
-// Renderer/MeshRenderer holding their materials, Material, Shader, Texture and Texture2D holding
+// Renderer holding its materials, Material, Shader, Texture and Texture2D holding
 // real pixels (read from and written as PNG), ParticleSystem as a plain count of living
 // particles, and AssetBundle as far as it is named. Nothing is drawn.
 // On a prefab: { "type": "Camera", "fieldOfView": 25, "orthographic": true, "orthographicSize": 1,
@@ -128,17 +128,11 @@ namespace UnityEngine
     {
         [SerializeField] Shader m_Shader;
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] Texture m_MainTexture;
         [SerializeField] int m_RenderQueue = -1;
 
         // For the loader: a material asset file holds its values.
         Material()
         {
-        }
-
-        public Material(Shader shader)
-        {
-            m_Shader = shader;
         }
 
         // A copy of the source's values.
@@ -147,7 +141,6 @@ namespace UnityEngine
             name = source.name;
             m_Shader = source.m_Shader;
             m_Color = source.m_Color;
-            m_MainTexture = source.m_MainTexture;
             m_RenderQueue = source.m_RenderQueue;
         }
 
@@ -163,12 +156,6 @@ namespace UnityEngine
             set { m_Color = value; }
         }
 
-        public Texture mainTexture
-        {
-            get { return m_MainTexture; }
-            set { m_MainTexture = value; }
-        }
-
         public int renderQueue
         {
             get { return m_RenderQueue; }
@@ -176,20 +163,13 @@ namespace UnityEngine
         }
     }
 
-    // On a prefab: { "type": "MeshRenderer", "sharedMaterial": {"res": "Materials/Body"} }, the
+    // On a prefab: { "type": "Renderer", "sharedMaterial": {"res": "Materials/Body"} }, the
     // material an asset file { "type": "Material", "color": [1, 1, 1, 1] }. The code that greys or
     // fades a model copies the first renderer's material, so a renderer needs one.
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         [SerializeField] List<Material> m_Materials = new List<Material>();
         [NonSerialized] bool instanced;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         public Material sharedMaterial
         {
@@ -214,7 +194,6 @@ namespace UnityEngine
                 Instance();
                 return m_Materials.ToArray();
             }
-            set { m_Materials = new List<Material>(value); }
         }
 
         void Instance()
@@ -236,15 +215,8 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer
-    {
-    }
-
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB32 = 5,
-        RGB24 = 3,
         RGBA32 = 4,
     }
 
@@ -260,16 +232,14 @@ namespace UnityEngine
         [SerializeField] protected int m_Height;
         [SerializeField] TextureWrapMode m_WrapMode = TextureWrapMode.Repeat;
 
-        public virtual int width
+        public int width
         {
             get { return m_Width; }
-            set { m_Width = value; }
         }
 
-        public virtual int height
+        public int height
         {
             get { return m_Height; }
-            set { m_Height = value; }
         }
 
         public TextureWrapMode wrapMode
@@ -338,11 +308,6 @@ namespace UnityEngine
             return r < 0 ? r + size : r;
         }
 
-        public Color[] GetPixels()
-        {
-            return GetPixels(0);
-        }
-
         public Color[] GetPixels(int miplevel)
         {
             return (Color[])pixels.Clone();
@@ -363,10 +328,6 @@ namespace UnityEngine
         }
 
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false)
         {
         }
 
@@ -446,23 +407,19 @@ namespace UnityEngine
         }
     }
 
-    // A downloaded bundle keeps its bytes; no assets are read from it here.
+    // A downloaded bundle; no assets are read from it here.
     public class AssetBundle : Object
     {
-        internal byte[] data;
-
         public void Unload(bool unloadAllLoadedObjects)
         {
-            data = null;
         }
     }
 
     // Particles are counted, not drawn: while playing, a system emits its burst at the start and
-    // rateOverTime a second for duration (again and again when looping); each lives startLifetime.
+    // rateOverTime a second for duration; each lives startLifetime.
     public sealed class ParticleSystem : Component
     {
         [SerializeField] float duration = 1f;
-        [SerializeField] bool looping;
         [SerializeField] bool playOnAwake = true;
         [SerializeField] float startLifetime = 1f;
         [SerializeField] float rateOverTime = 10f;
@@ -610,15 +567,7 @@ namespace UnityEngine
             }
             if (playTime >= duration)
             {
-                if (looping)
-                {
-                    playTime -= duration;
-                    Emit(burstCount);
-                }
-                else
-                {
-                    playing = false;
-                }
+                playing = false;
             }
         }
     }

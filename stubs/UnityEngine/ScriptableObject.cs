@@ -1,7 +1,6 @@
 // Stand-in for Unity's ScriptableObject: a data object outside the scene. CreateInstance makes a
 // fresh one and sends it Awake and OnEnable; Resources loads saved ones from their asset files.
 using System;
-using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine
@@ -25,11 +24,6 @@ namespace UnityEngine
                 so.SendLoaded();
             }
             return so;
-        }
-
-        public static ScriptableObject CreateInstance(string className)
-        {
-            return CreateInstance(Resources.FindType(className));
         }
 
         // A new instance without its messages (the loader sets the fields first).

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Time: frame time advanced by the player loop one frame at a time
-// (PlayerLoop.RunFrame). deltaTime and time are scaled by timeScale; the unscaled values and
+// (PlayerLoop.RunFrame). deltaTime is scaled by timeScale; unscaledDeltaTime and
 // realtimeSinceStartup follow the frames given, so runs are the same every time.
 namespace UnityEngine
 {
@@ -44,16 +44,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime
         {
             get { return unscaledDelta; }
-        }
-
-        public static float time
-        {
-            get { return (float)scaledTime; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTotal; }
         }
 
         public static float realtimeSinceStartup

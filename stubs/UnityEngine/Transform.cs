@@ -26,11 +26,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, null) || p.isDestroyed)
@@ -203,26 +198,10 @@ namespace UnityEngine
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         // Ignores the skew a rotated parent with uneven scale would give.
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public Vector3 up
@@ -252,27 +231,19 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers)
         {
-            Rotate(eulers, Space.Self);
+            localRot = localRot * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
         }
 
+        // Only Space.Self is named by the game.
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
-            Quaternion q = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-            if (relativeTo == Space.Self)
-            {
-                localRot = localRot * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
+            Rotate(eulers);
         }
 
     }
 
     public enum Space
     {
-        World = 0,
         Self = 1
     }
 }

@@ -19,18 +19,6 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-
-        public static bool operator ==(Vector4 a, Vector4 b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Vector4 a, Vector4 b)
-        {
-            return !a.Equals(b);
-        }
-
         public bool Equals(Vector4 other)
         {
             return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);

@@ -26,16 +26,6 @@ namespace UnityEngine
             AddField(fieldName, i.ToString());
         }
 
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                Dictionary<string, string> h = new Dictionary<string, string>();
-                h["Content-Type"] = "application/x-www-form-urlencoded";
-                return h;
-            }
-        }
-
         // The fields url-encoded, as the request body.
         public byte[] data
         {
@@ -59,7 +49,6 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient();
 
-        readonly string requestUrl;
         readonly object gate = new object();
         bool done;
         string failure;
@@ -78,7 +67,6 @@ namespace UnityEngine
         // With postData the request is a POST of a url-encoded form.
         public WWW(string url, byte[] postData)
         {
-            requestUrl = url;
             if (url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
             {
                 fetch = System.Threading.Tasks.Task.Run(() => Fetch(url, postData));
@@ -101,11 +89,6 @@ namespace UnityEngine
             return WebUtility.UrlEncode(s);
         }
 
-        public string url
-        {
-            get { return requestUrl; }
-        }
-
         public bool isDone
         {
             get
@@ -116,11 +99,6 @@ namespace UnityEngine
                 }
                 lock (gate) { return done; }
             }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
         }
 
         public override bool keepWaiting
@@ -165,12 +143,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get
-            {
-                AssetBundle bundle = new AssetBundle();
-                bundle.data = bytes;
-                return bundle;
-            }
+            get { return new AssetBundle(); }
         }
 
         public void Dispose()
