@@ -145,7 +145,7 @@ public class NGUITests
         FallThroughCatcher fall = catcher.AddComponent<FallThroughCatcher>();
         int emptyTaps = 0;
         fall.onClick += () => emptyTaps++;
-        Assert.True(UICamera.TapNothing());
+        Assert.True(UICamera.Tap(null));
         Assert.Equal(1, emptyTaps);
         Assert.Equal(1, clicks);
         Assert.False(fall.isPressing);

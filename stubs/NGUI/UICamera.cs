@@ -96,12 +96,4 @@ public class UICamera : MonoBehaviour
         }
         return true;
     }
-
-    /// <summary>
-    /// A touch on empty screen: the same messages to fallThrough, if any.
-    /// </summary>
-    public static bool TapNothing()
-    {
-        return Tap(null);
-    }
 }
