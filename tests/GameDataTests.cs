@@ -44,6 +44,23 @@ public class GameDataTests : IDisposable
     }
 
     [Fact]
+    public void GatchaWithEveryCharacterOwnedSpendsNothing()
+    {
+        GameData data = new GameData();
+        data.IncrMoney(GameSettings.instance.characterPrice);
+        foreach (int id in Constants.CUBIES.Keys)
+        {
+            data.AddCharacter(GameData.GetCharacterId(id, CharacterCategory.Cubie));
+        }
+        foreach (int id in Constants.CUPETS.Keys)
+        {
+            data.AddCharacter(GameData.GetCharacterId(id, CharacterCategory.Cupet));
+        }
+        Assert.Equal(-1, data.BuyGatcha());
+        Assert.Equal(GameSettings.instance.characterPrice, Money(data));
+    }
+
+    [Fact]
     public void BestDistanceIsSavedOnlyWhenARunBeatsIt()
     {
         GameData data = new GameData();
