@@ -47,8 +47,9 @@ public sealed class CharacterSelectList : ScrollViewListBase
     public void Init(CharacterCategory cate)
     {
         // Clearing started makes the first focus after a rebuild call onInitialize instead of
-        // setting up scroll sounds.
+        // setting up scroll sounds; clearing the focus lets the new list's centred item take it.
         started = false;
+        curFocusDataId = -1;
 
         List<ScrollViewItemBase.DataBase> dataList = null;
         int center = 0;

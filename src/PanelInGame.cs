@@ -64,6 +64,15 @@ public sealed class PanelInGame : PanelBase
         }
     }
 
+    /// <summary>
+    /// Back pauses only a run under way, as the pause button does: it shows only then.
+    /// </summary>
+    public override void GoBack()
+    {
+        if (btnPause.gameObject.activeSelf)
+            OnClick_Pause();
+    }
+
     void OnClick_Pause()
     {
         navigationController.PushPanel(PanelType.GameResume);

@@ -109,6 +109,14 @@ public sealed class PanelSelect : PanelBase
         navigationController.ToggleLoadingPanel(false);
     }
 
+    /// <summary>
+    /// Back waits until DoCheckStart has closed the loading cover it opened.
+    /// </summary>
+    public override bool CanGoBack()
+    {
+        return !navigationController.GetLoadingPanel().gameObject.activeSelf;
+    }
+
     protected override void AfterShow(bool visible)
     {
         NGUITools.SetActive(characterList.gameObject, true);

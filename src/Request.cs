@@ -113,6 +113,10 @@ public sealed class Request : MonoBehaviour
 
 	private IEnumerator ProcRequest()
 	{
+		// Increments on every attempt, including retries started through Retry or ProcError,
+		// and those rejected below.
+		retryCount++;
+
 		if( Application.internetReachability == NetworkReachability.NotReachable )
 		{
 			// ProcError stops this coroutine, so the yield keeps the request from going further
@@ -130,8 +134,6 @@ public sealed class Request : MonoBehaviour
 
 		// Font bundles get the longest timeout, and ProcError never retries them.
 		isFontBundle = ( url.IndexOf( "/font/" ) > -1 ) ? true : false;
-		// Increments on every attempt, including retries started through Retry or ProcError.
-		retryCount++;
 
 		reqTimeUTC = TimeUtil.GetTimeStamp();
 		reqTime = Time.realtimeSinceStartup;

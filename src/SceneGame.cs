@@ -17,9 +17,9 @@ public sealed class SceneGame : SceneBase {
     private bool isStarted = false;
 
     public override void GoBack() {
-        // With no panel open, back opens the resume panel instead of leaving the scene.
+        // With no panel open, back goes to the in-game panel instead of leaving the scene.
         if (!navigationController.hasOpenedPanel) {
-            navigationController.PushPanel(PanelType.GameResume);
+            navigationController.topPanel.GoBack();
         } else {
             base.GoBack();
         }

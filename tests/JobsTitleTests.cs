@@ -11,7 +11,7 @@ public class JobsTitleTests : IDisposable
 {
     public void Dispose()
     {
-        GameHost.Stop();
+        TestHost.Stop();
     }
 
     static string NewData()
@@ -23,7 +23,7 @@ public class JobsTitleTests : IDisposable
     // seen the paged tutorial.
     static string Title(string data, int seed = 1)
     {
-        GameHost.Start(data, seed);
+        TestHost.Start(data, seed);
         string screen = GameHost.Command("wait 3.5");
         if (Data.UseTutorialPanel())
         {
@@ -40,7 +40,7 @@ public class JobsTitleTests : IDisposable
     [Fact]
     public void StartShowsTheSplashAndATapAfterItsShortestWaitOpensTheTitle()
     {
-        GameHost.Start(NewData(), 1);
+        TestHost.Start(NewData(), 1);
         Assert.True(G.isInited);
         Assert.StartsWith("[PanelSplash]", GameHost.Command("wait 0.3"));
         // Too early: the tap is ignored.
@@ -55,7 +55,7 @@ public class JobsTitleTests : IDisposable
         Social.signInSucceeds = false;
         try
         {
-            GameHost.Start(NewData(), 1);
+            TestHost.Start(NewData(), 1);
             // The first visit signs in under the social-login panel; the failed sign-in and the
             // promotion check with no network leave the title free.
             Assert.StartsWith("[PanelSocialLogin]", GameHost.Command("wait 2.7"));
@@ -81,7 +81,7 @@ public class JobsTitleTests : IDisposable
     [Fact]
     public void BackKeyKeepsSignInPopsPanelsPausesGameAndQuitsFromTitle()
     {
-        GameHost.Start(NewData(), 1);
+        TestHost.Start(NewData(), 1);
         Assert.StartsWith("[PanelSocialLogin]", GameHost.Command("wait 2.7"));
         Assert.StartsWith("[PanelSocialLogin]", GameHost.Command("back"));
         GameHost.Command("wait 0.8");
@@ -93,8 +93,20 @@ public class JobsTitleTests : IDisposable
         Assert.True(GameHost.quit);
 
         Title(NewData());
+        // Back waits for the loading cover that Select opens.
+        GameHost.Command("tap Select");
+        GameHost.Command("wait 0.2");
+        GameHost.Command("back");
+        Assert.StartsWith("[PanelSelect]", GameHost.Command("wait 2"));
+        Assert.StartsWith("[PanelTitle]", GameHost.Command("back"));
+
+        // Back pauses only a run under way: not during the start or the resume countdown.
         GameHost.Command("tap Start");
+        Assert.StartsWith("[PanelInGame]", GameHost.Command("back"));
+        GameHost.Command("wait 4.5");
         Assert.StartsWith("[PanelGameResume]", GameHost.Command("back"));
+        GameHost.Command("tap Play");
+        Assert.StartsWith("[PanelInGame]", GameHost.Command("back"));
     }
 
     [Fact]
@@ -254,7 +266,7 @@ public class JobsTitleTests : IDisposable
             Title(data, seed);
             GameHost.Command("tap Start");
             GameHost.Command("wait 2");
-            CharacterModel model = Game.character.GetComponentInChildren<CharacterModel>();
+            CharacterModel model = Game.character.GetComponentsInChildren<CharacterModel>()[0];
             Assert.Contains(model.name, owned);
             played.Add(model.name);
         }

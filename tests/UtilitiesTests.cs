@@ -9,8 +9,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The public calls no screen uses (jobs 31 and 33): achievements, and the utilities' rules as
-// their comments state them. FlatBuffers, TextureUtil, StreamingAssetUtil, Task and the pool's
-// spawning are tested in their own files.
+// their comments state them. FlatBuffers, StreamingAssetUtil and Task are tested in their own
+// files.
 public class UtilitiesTests
 {
     /// <summary>
@@ -214,7 +214,10 @@ public class UtilitiesTests
         List<string> got = new List<string>();
         Action<InGameEventType> plain = e => got.Add("plain " + e);
         Action<InGameEventType> tagged = e => got.Add("tagged " + e);
+        Action<InGameEventType> second = e => got.Add("second " + e);
         EventBus.Subscribe(plain);
+        // Two handlers of one object (both lambdas close over got) keep a place each.
+        EventBus.Subscribe(second);
         // Tags compare by Equals: another string with the same text is the same channel.
         EventBus.Subscribe(new string("lane".ToCharArray()), tagged);
         EventBus.Subscribe<InGameEventType>((e, p) => got.Add("param " + p));
@@ -223,7 +226,7 @@ public class UtilitiesTests
         EventBus.Dispatch(InGameEventType.GamePause, 7);
         EventBus.Dispatch("lane", InGameEventType.GameResumeCounter, null);
         EventBus.Dispatch(5);
-        Assert.Equal(new[] { "plain GamePause", "plain GamePause", "param 7", "tagged GameResumeCounter" }, got);
+        Assert.Equal(new[] { "plain GamePause", "second GamePause", "plain GamePause", "second GamePause", "param 7", "tagged GameResumeCounter" }, got);
 
         // An untagged unsubscribe reaches the default tag only.
         got.Clear();
@@ -231,7 +234,7 @@ public class UtilitiesTests
         EventBus.Unsubscribe(plain);
         EventBus.Dispatch(InGameEventType.GamePause);
         EventBus.Dispatch("lane", InGameEventType.GamePause, null);
-        Assert.Equal(new[] { "tagged GamePause" }, got);
+        Assert.Equal(new[] { "second GamePause", "tagged GamePause" }, got);
         EventBus.Clear();
     }
 

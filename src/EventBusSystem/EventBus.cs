@@ -101,12 +101,12 @@ namespace EventBusSystem
         public const string DefaultTag = "default";
 
         /// <summary>
-        /// Inner maps are keyed by the callback delegate's hash code. Subscribing an equal delegate
+        /// Inner maps are keyed by the callback delegate. Subscribing an equal delegate
         /// again replaces the entry instead of adding a second one, and Unsubscribe must pass an
         /// equal delegate.
         /// </summary>
-        private Dictionary<DictionaryKey, Dictionary<int, OnEventWrapper>> eventObservers = new Dictionary<DictionaryKey, Dictionary<int, OnEventWrapper>>();
-        private Dictionary<DictionaryKey, Dictionary<int, OnEventWithParamWrapper>> eventWithParamObservers = new Dictionary<DictionaryKey, Dictionary<int, OnEventWithParamWrapper>>();
+        private Dictionary<DictionaryKey, Dictionary<Delegate, OnEventWrapper>> eventObservers = new Dictionary<DictionaryKey, Dictionary<Delegate, OnEventWrapper>>();
+        private Dictionary<DictionaryKey, Dictionary<Delegate, OnEventWithParamWrapper>> eventWithParamObservers = new Dictionary<DictionaryKey, Dictionary<Delegate, OnEventWithParamWrapper>>();
 
         public void Clear()
         {
@@ -123,9 +123,9 @@ namespace EventBusSystem
             DictionaryKey key = new DictionaryKey(tag, typeof(T));
             if (!eventObservers.ContainsKey(key))
             {
-                eventObservers[key] = new Dictionary<int, OnEventWrapper>();
+                eventObservers[key] = new Dictionary<Delegate, OnEventWrapper>();
             }
-            eventObservers[key][eventCallback.GetHashCode()] = new OnEventWrapper((object type) =>
+            eventObservers[key][eventCallback] = new OnEventWrapper((object type) =>
             {
                 eventCallback((T)type);
             });
@@ -139,9 +139,9 @@ namespace EventBusSystem
             DictionaryKey key = new DictionaryKey(tag, typeof(T));
             if (!eventWithParamObservers.ContainsKey(key))
             {
-                eventWithParamObservers[key] = new Dictionary<int, OnEventWithParamWrapper>();
+                eventWithParamObservers[key] = new Dictionary<Delegate, OnEventWithParamWrapper>();
             }
-            eventWithParamObservers[key][eventCallback.GetHashCode()] = new OnEventWithParamWrapper((object type, object param) =>
+            eventWithParamObservers[key][eventCallback] = new OnEventWithParamWrapper((object type, object param) =>
             {
                 eventCallback((T)type, param);
             });
@@ -157,10 +157,10 @@ namespace EventBusSystem
         public void Unsubscribe<T>(object tag, Action<T> eventCallback)
         {
             DictionaryKey key = new DictionaryKey(tag, typeof(T));
-            Dictionary<int, OnEventWrapper> observers;
+            Dictionary<Delegate, OnEventWrapper> observers;
             if (eventObservers.TryGetValue(key, out observers) && observers != null)
             {
-                observers.Remove(eventCallback.GetHashCode());
+                observers.Remove(eventCallback);
             }
         }
         public void Unsubscribe<T>(Action<T, object> eventCallback)
@@ -170,10 +170,10 @@ namespace EventBusSystem
         public void Unsubscribe<T>(object tag, Action<T, object> eventCallback)
         {
             DictionaryKey key = new DictionaryKey(tag, typeof(T));
-            Dictionary<int, OnEventWithParamWrapper> observers;
+            Dictionary<Delegate, OnEventWithParamWrapper> observers;
             if (eventWithParamObservers.TryGetValue(key, out observers) && observers != null)
             {
-                observers.Remove(eventCallback.GetHashCode());
+                observers.Remove(eventCallback);
             }
         }
         public void Dispatch<T>(T action)
