@@ -1,5 +1,7 @@
-// Stand-in for FlatBuffers' offset types: where a finished table, string or vector sits, counted
-// from the end of the buffer under construction; 0 means "not set".
+// Stand-in for FlatBuffers' offset types of the older class-based C# runtime (the package's
+// Offset<T> takes only structs): where a finished table, string or vector sits, counted from the
+// end of the buffer; 0 means "not set". The package's builder, which does the byte work, returns
+// its own string and vector offsets, converted here.
 namespace FlatBuffers
 {
     public struct Offset<T> where T : class
@@ -20,6 +22,11 @@ namespace FlatBuffers
         {
             Value = value;
         }
+
+        public static implicit operator StringOffset(Google.FlatBuffers.StringOffset offset)
+        {
+            return new StringOffset(offset.Value);
+        }
     }
 
     public struct VectorOffset
@@ -29,6 +36,11 @@ namespace FlatBuffers
         public VectorOffset(int value)
         {
             Value = value;
+        }
+
+        public static implicit operator VectorOffset(Google.FlatBuffers.VectorOffset offset)
+        {
+            return new VectorOffset(offset.Value);
         }
     }
 }
