@@ -32,7 +32,6 @@ public static class GameHost
 
     public static void Start(string dataPath, int? seed)
     {
-        Restart();
         string assets = Path.Combine(AppContext.BaseDirectory, "Assets");
         Directory.CreateDirectory(dataPath);
         Application.persistentDataPath = dataPath;
@@ -50,63 +49,6 @@ public static class GameHost
         SceneManager.sceneBuilder = BuildScene;
         SceneManager.LoadScene("Splash");
         RunFrames(1);
-    }
-
-    /// <summary>
-    /// Ends the game as the end of its process would: every object goes, with its updates and
-    /// coroutines, and time runs at its normal scale again. Tests call it when they are done.
-    /// </summary>
-    public static void Stop()
-    {
-        // The ad stand-in keeps its banner apart from the scene objects.
-        if (SingletonMB<AdsControl>.IsExistInstance())
-        {
-            AdsControl.HideBanner();
-        }
-        // The shared rewarded-video object outlives the objects: no handler of the old game
-        // stays on it, and no video is loaded.
-        GoogleMobileAds.Api.RewardBasedVideoAd video = GoogleMobileAds.Api.RewardBasedVideoAd.Instance;
-        foreach (FieldInfo f in video.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-        {
-            if (typeof(Delegate).IsAssignableFrom(f.FieldType))
-            {
-                f.SetValue(video, null);
-            }
-            else if (f.FieldType == typeof(bool))
-            {
-                f.SetValue(video, false);
-            }
-        }
-        foreach (GameObject old in Object.FindObjectsOfType<GameObject>())
-        {
-            if (old != null && old.transform.parent == null)
-            {
-                Object.DestroyImmediate(old);
-            }
-        }
-        paused = false;
-        Time.timeScale = 1f;
-    }
-
-    /// <summary>
-    /// A start after another in the same process (the tests) begins as a new process would: the
-    /// old game stopped, sign-in and the game's launch state as at launch, and the saves read
-    /// again from their file.
-    /// </summary>
-    static void Restart()
-    {
-        Stop();
-        PlayerLoop.quitRequested = false;
-        Social.Active = null;
-        G.isInited = false;
-        G.isPaused = false;
-        G.isFirstLoaded = true;
-        Game.isOpenedAds = false;
-        // The game's data made again from the saves, and no promotion list yet.
-        typeof(DataContext<GameData>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        typeof(PromotionControl).GetField("infos", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new List<PromotionInfo>());
-        Application.persistentDataPath = null;
-        PlayerPrefs.HasKey(string.Empty);
     }
 
     /// <summary>

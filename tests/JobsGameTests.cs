@@ -50,7 +50,7 @@ public class JobsGameTests : IDisposable
     {
         string folder = Path.Combine(Path.GetTempPath(), "jobs-game-" + Guid.NewGuid().ToString("N"));
         saveFolders.Add(folder);
-        GameHost.Start(folder, seed);
+        TestHost.Start(folder, seed);
         GameHost.Command("wait 3.5");
         if (!tutorial)
         {
@@ -112,8 +112,9 @@ public class JobsGameTests : IDisposable
         Vector3 pos = Runner.transform.position;
         Vector3 cell = new Vector3(Mathf.Round(pos.x + dir.x), 0f, Mathf.Round(pos.z + dir.z));
         float edge = Vector3.Dot(cell - pos, dir) - 0.5f;
+        RaycastHit hit;
         return State == "Running" && Mathf.Abs(pos.y) < 0.05f && edge > 0.05f && edge < 0.35f
-            && !Physics.Raycast(cell + Vector3.up * 0.5f, Vector3.down, 1f);
+            && !Physics.Raycast(cell + Vector3.up * 0.5f, Vector3.down, out hit, 1f);
     }
 
     // Plays as a player would until done holds: a tap in the middle of each sign, before each

@@ -15,7 +15,7 @@ public class JobsResultTests : IDisposable
 {
     public void Dispose()
     {
-        GameHost.Stop();
+        TestHost.Stop();
     }
 
     static GameData data
@@ -34,7 +34,7 @@ public class JobsResultTests : IDisposable
     static void Open(int seed)
     {
         string dir = Path.Combine(Path.GetTempPath(), "jobs-result-" + Guid.NewGuid().ToString("N"));
-        GameHost.Start(dir, seed);
+        TestHost.Start(dir, seed);
         Until("[PanelTitle]");
         // A save that has seen the paged tutorial.
         DataContext<GameData>.instance.SetTutorialFlag(1);
@@ -137,7 +137,7 @@ public class JobsResultTests : IDisposable
         Assert.Contains("label Best: " + data.GetDistanceMax(), screen);
         Assert.Equal(coins.ToString(), Label(screen, "Coins"));
         Assert.Equal(scores + 1, Social.reportedScores.Count);
-        Assert.True(UnityEngine.Object.FindObjectOfType<PanelResult>().GetComponentInChildren<CharacterModel>().IsPlaying(CharacterAnimationType.Cry));
+        Assert.True(UnityEngine.Object.FindObjectOfType<PanelResult>().GetComponentsInChildren<CharacterModel>()[0].IsPlaying(CharacterAnimationType.Cry));
         Assert.StartsWith("[PanelSetting]", GameHost.Command("tap Setting"));
         GameHost.Command("back");
         GameHost.Command("tap Select");
@@ -222,7 +222,8 @@ public class JobsResultTests : IDisposable
         Open(25);
         PlayUntilSlot("Rate");
         string log = Log(() => GameHost.Command("tap Rate"));
-        Assert.Contains("OpenURL: ", log);
+        // The store's review page, as the game computes it (a desktop player has no store).
+        Assert.Contains("OpenURL: " + UnityUtil.GetMarketReviewURL(UnityUtil.GetApplicationID()) + Environment.NewLine, log);
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("_RATE_ASKED", 0));
         Assert.Contains("button Rate (disabled)", GameHost.Screen());
     }
@@ -250,7 +251,7 @@ public class JobsResultTests : IDisposable
             GameHost.Command("tap Setting");
             Assert.Contains("OpenURL: " + root + "app", Log(() => GameHost.Command("tap Banner")));
             GameHost.Command("wait 0.5");
-            Assert.Equal(3, UnityEngine.Object.FindObjectOfType<PanelSetting>().GetComponentInChildren<UITexture>().mainTexture.width);
+            Assert.Equal(3, UnityEngine.Object.FindObjectOfType<PanelSetting>().GetComponentsInChildren<UITexture>()[0].mainTexture.width);
             GameHost.Command("back");
 
             // The next title visit shows the popup, the one after that (same day) does not.
@@ -318,12 +319,12 @@ public class JobsResultTests : IDisposable
         string screen = Until("[PanelAdInterstitial]");
         Assert.DoesNotContain("[banner ad]", screen);
         // The ad panel pauses sound and takes no back key.
-        Assert.NotEmpty(AudioController.GetPlayingAudioObjects(true));
-        Assert.Empty(AudioController.GetPlayingAudioObjects());
+        string music = AudioController.GetCurrentMusic().audioID;
+        Assert.False(AudioController.IsPlaying(music));
         Assert.StartsWith("[PanelAdInterstitial]", GameHost.Command("back"));
         screen = Until("[PanelGameResult]");
         Assert.False(Game.isOpenedAds);
-        Assert.NotEmpty(AudioController.GetPlayingAudioObjects());
+        Assert.True(AudioController.IsPlaying(AudioController.GetCurrentMusic().audioID));
         // First clear and second start are set: the result and the title ask for the banner,
         // the settings popup does not.
         Assert.Contains("[banner ad]", screen);

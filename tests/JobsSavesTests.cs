@@ -36,7 +36,7 @@ public class JobsSavesTests : IDisposable
     static string Title(string data)
     {
         GameHost.Command("quit");
-        GameHost.Start(data, 1);
+        TestHost.Start(data, 1);
         return GameHost.Command("wait 3.5");
     }
 
@@ -128,7 +128,7 @@ public class JobsSavesTests : IDisposable
         string data = NewData();
         Title(data);
         GameHost.Command("quit");
-        GameHost.Start(data, 1);
+        TestHost.Start(data, 1);
         Assert.StartsWith("[PanelSocialLogin]", GameHost.Command("wait 2.7"));
         Assert.StartsWith("[PanelTitle]", GameHost.Command("wait 0.8"));
         AnswersEvent login = LastEvent("LogLogin");
@@ -148,7 +148,7 @@ public class JobsSavesTests : IDisposable
             Title(data);
             Social.signInSucceeds = true;
             GameHost.Command("quit");
-            GameHost.Start(data, 1);
+            TestHost.Start(data, 1);
             Assert.StartsWith("[PanelTitle]", GameHost.Command("wait 2.7"));
             GameHost.Command("wait 0.8");
             Assert.False(SocialControl.instance.canUse);

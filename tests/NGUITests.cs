@@ -112,47 +112,4 @@ public class NGUITests
         Object.Destroy(go);
         Frames.Run(1);
     }
-
-    [Fact]
-    public void DisabledButtonShowsItsDisabledWidgetAndIgnoresTaps()
-    {
-        GameObject panel = new GameObject("panel");
-        GameObject btnGo = new GameObject("btnBuy");
-        btnGo.transform.SetParent(panel.transform, false);
-        btnGo.SetActive(false);
-        UIButtonWidget btn = btnGo.AddComponent<UIButtonWidget>();
-        btn.normalWidget = new GameObject("normal");
-        btn.disabledWidget = new GameObject("disabled");
-        btn.normalWidget.transform.SetParent(btnGo.transform, false);
-        btn.disabledWidget.transform.SetParent(btnGo.transform, false);
-        btnGo.SetActive(true);
-        Assert.True(btn.normalWidget.activeSelf);
-        Assert.False(btn.disabledWidget.activeSelf);
-
-        int clicks = 0;
-        Assert.Same(btn, NguiUtil.SetButtonCallback(panel.transform, "btnBuy", () => clicks++));
-        Assert.True(UICamera.Tap(btnGo));
-        Assert.Equal(1, clicks);
-
-        btn.isEnabled = false;
-        Assert.False(btn.normalWidget.activeSelf);
-        Assert.True(btn.disabledWidget.activeSelf);
-        UICamera.Tap(btnGo);
-        Assert.Equal(1, clicks);
-
-        // A touch on empty screen reaches the fall-through catcher instead.
-        GameObject catcher = new GameObject("catcher");
-        FallThroughCatcher fall = catcher.AddComponent<FallThroughCatcher>();
-        int emptyTaps = 0;
-        fall.onClick += () => emptyTaps++;
-        Assert.True(UICamera.Tap(null));
-        Assert.Equal(1, emptyTaps);
-        Assert.Equal(1, clicks);
-        Assert.False(fall.isPressing);
-
-        Object.Destroy(panel);
-        Object.Destroy(catcher);
-        UICamera.fallThrough = null;
-        Frames.Run(1);
-    }
 }

@@ -83,7 +83,7 @@ public class ResourcesGameTests : IDisposable
         new GameObject("Main Camera");
         GameObject go = PrefabUtil.Instantiate("InGame/_Character", null);
         CharacterControl runner = go.GetComponent<CharacterControl>();
-        CharacterModel model = go.GetComponentInChildren<CharacterModel>(true);
+        CharacterModel model = go.GetComponentsInChildren<CharacterModel>(true)[0];
 
         Assert.Equal(Constants.LAYER_CHAR, go.layer);
         // Signs, items and hurdles react to the runner's own trigger box.

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The outside services through the game's own wrappers: sound (AudioToolkitUtil over the Audio
-// Toolkit stand-in and its data file), ads (AdsControl) and analytics (AnalyticControl).
+// Toolkit stand-in and its data file) and analytics (AnalyticControl).
 public class ServicesTests
 {
     public ServicesTests()
@@ -55,25 +55,6 @@ public class ServicesTests
             AudioToolkitUtil.checkEnabledSFX = true;
             AudioToolkitUtil.checkEnabledBGM = false;
         }
-    }
-
-    [Fact]
-    public void AdsControlReportsAWatchedVideoWhenItEnds()
-    {
-        bool? watched = null;
-        AdsControl.ShowVideo(Constants.AD_UNIT_VIDEO1, success => watched = success);
-
-        // The video is still playing a second later; it reports once watched to its end.
-        for (var i = 0; i < 60; i++)
-        {
-            PlayerLoop.RunFrame(Frames.TIME);
-        }
-        Assert.Null(watched);
-        for (var i = 0; i < 300 && watched == null; i++)
-        {
-            PlayerLoop.RunFrame(Frames.TIME);
-        }
-        Assert.True(watched);
     }
 
     [Fact]

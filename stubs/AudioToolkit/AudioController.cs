@@ -57,19 +57,17 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     /// <summary>
     /// A paused play still counts as playing.
     /// </summary>
+    /// <summary>
+    /// A paused play is not playing.
+    /// </summary>
     public static bool IsPlaying(string audioID)
     {
-        return Instance.playing.Exists(o => o.audioID == audioID);
+        return Instance.playing.Exists(o => o.audioID == audioID && !o.paused);
     }
 
     public static AudioObject GetCurrentMusic()
     {
         return Instance.music;
-    }
-
-    public static List<AudioObject> GetPlayingAudioObjects(bool includePaused = false)
-    {
-        return Instance.playing.FindAll(o => includePaused || !o.paused);
     }
 
     public static AudioCategory GetCategory(string name)

@@ -45,7 +45,7 @@ namespace UnityEngine
         public WrapMode wrapMode
         {
             get { return m_WrapMode; }
-            set { m_WrapMode = value; }
+            private set { m_WrapMode = value; }
         }
 
         public bool legacy
@@ -171,7 +171,7 @@ namespace UnityEngine
             return States().ToArray().GetEnumerator();
         }
 
-        public void AddClip(AnimationClip clip, string newName)
+        void AddClip(AnimationClip clip, string newName)
         {
             AnimationState s = Find(newName);
             if (s == null)

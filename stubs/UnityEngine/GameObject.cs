@@ -322,17 +322,6 @@ namespace UnityEngine
             }
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            Component[] all = GetComponentsInChildren(type, includeInactive);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return As<T>(GetComponentInChildren(typeof(T), includeInactive));
-        }
-
         Component[] GetComponentsInParent(Type type, bool includeInactive)
         {
             List<Component> result = new List<Component>();

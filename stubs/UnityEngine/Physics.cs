@@ -33,12 +33,6 @@ namespace UnityEngine
             set { m_IsTrigger = value; }
         }
 
-        // The world-space box this collider takes.
-        public Bounds bounds
-        {
-            get { return WorldBounds(); }
-        }
-
         internal override void InternalAdded()
         {
             Physics.Hook();
@@ -325,20 +319,10 @@ namespace UnityEngine
 
         /* Raycast */
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-        }
-
+        // The nearest collider on the mask that the ray enters within maxDistance.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        // The nearest collider on the mask that the ray enters within maxDistance.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
+            Ray ray = new Ray(origin, direction);
             hitInfo = new RaycastHit();
             if (ray.direction == Vector3.zero)
             {

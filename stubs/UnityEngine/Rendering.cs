@@ -220,17 +220,10 @@ namespace UnityEngine
         RGBA32 = 4,
     }
 
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-    }
-
     public class Texture : Object
     {
         [SerializeField] protected int m_Width;
         [SerializeField] protected int m_Height;
-        [SerializeField] TextureWrapMode m_WrapMode = TextureWrapMode.Repeat;
 
         public int width
         {
@@ -240,12 +233,6 @@ namespace UnityEngine
         public int height
         {
             get { return m_Height; }
-        }
-
-        public TextureWrapMode wrapMode
-        {
-            get { return m_WrapMode; }
-            set { m_WrapMode = value; }
         }
     }
 
@@ -298,12 +285,9 @@ namespace UnityEngine
             return Color.Lerp(bottom, top, fy);
         }
 
+        // Pixels repeat past the edges.
         int Wrap(int i, int size)
         {
-            if (wrapMode == TextureWrapMode.Clamp)
-            {
-                return Mathf.Clamp(i, 0, size - 1);
-            }
             int r = i % size;
             return r < 0 ? r + size : r;
         }
@@ -311,11 +295,6 @@ namespace UnityEngine
         public Color[] GetPixels(int miplevel)
         {
             return (Color[])pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            SetPixels(colors, 0);
         }
 
         public void SetPixels(Color[] colors, int miplevel)

@@ -91,10 +91,10 @@ namespace UnityEngine.SocialPlatforms
             get { return signedIn; }
         }
 
-        // Answers signInSeconds later in unscaled player-loop time, with Social.signInSucceeds.
+        // Answers half a second later in unscaled player-loop time, with Social.signInSucceeds.
         public void Authenticate(Action<bool> callback)
         {
-            float left = Social.signInSeconds;
+            float left = 0.5f;
             Action wait = null;
             wait = () =>
             {
@@ -126,9 +126,8 @@ namespace UnityEngine
 {
     public static class Social
     {
-        // Whether sign-in succeeds, and how long it takes.
+        // Whether sign-in succeeds.
         public static bool signInSucceeds = true;
-        public static float signInSeconds = 0.5f;
 
         // What was reported and shown, in order: (leaderboard id, score), (achievement id, progress).
         public static readonly List<KeyValuePair<string, long>> reportedScores = new List<KeyValuePair<string, long>>();
