@@ -251,7 +251,8 @@ public class JobsResultTests : IDisposable
             GameHost.Command("tap Setting");
             Assert.Contains("OpenURL: " + root + "app", Log(() => GameHost.Command("tap Banner")));
             GameHost.Command("wait 0.5");
-            Assert.Equal(3, UnityEngine.Object.FindObjectOfType<PanelSetting>().GetComponentsInChildren<UITexture>()[0].mainTexture.width);
+            Texture banner = Serialized.Get<Texture>(UnityEngine.Object.FindObjectOfType<PanelSetting>().GetComponentsInChildren<UITexture>()[0], "mTexture");
+            Assert.Equal(3, Serialized.Get<int>(banner, "m_Width"));
             GameHost.Command("back");
 
             // The next title visit shows the popup, the one after that (same day) does not.

@@ -312,7 +312,7 @@ public class UtilitiesTests
             go.AddComponent<CameraViewport>();
 
             // Turned: 1200 wide, 1000 high; pixel offsets become fractions, y counted from the bottom.
-            Rect rect = go.GetComponent<Camera>().rect;
+            Rect rect = Serialized.Get<Rect>(go.GetComponent<Camera>(), "m_Rect");
             Assert.Equal(1000f / 1200f, rect.width, 4);
             Assert.Equal((1f - 1000f / 1200f) * 0.5f, rect.x, 4);
             Assert.Equal(0.8f, rect.height, 4);

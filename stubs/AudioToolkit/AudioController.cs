@@ -19,7 +19,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         return Play(audioID, 1f, 0f, 0f);
     }
 
-    public static AudioObject Play(string audioID, float volume, float delay = 0f, float startTime = 0f)
+    public static AudioObject Play(string audioID, float volume, float delay, float startTime)
     {
         return Instance.PlayItem(audioID, delay, startTime);
     }
@@ -27,7 +27,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     /// <summary>
     /// The music track is the one current play; a new track replaces it.
     /// </summary>
-    public static AudioObject PlayMusic(string audioID, float volume = 1f, float delay = 0f, float startTime = 0f)
+    public static AudioObject PlayMusic(string audioID, float volume, float delay, float startTime)
     {
         var controller = Instance;
         controller.StopMusicInternal();
@@ -35,7 +35,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         return controller.music;
     }
 
-    public static bool StopMusic(float fadeOut = 0f)
+    public static bool StopMusic(float fadeOut)
     {
         return Instance.StopMusicInternal();
     }
@@ -43,7 +43,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     /// <summary>
     /// Stops every play of the id; false when none was playing.
     /// </summary>
-    public static bool Stop(string audioID, float fadeOut = 0f)
+    public static bool Stop(string audioID, float fadeOut)
     {
         var controller = Instance;
         var count = controller.playing.RemoveAll(o => o.audioID == audioID);
@@ -54,9 +54,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         return count > 0;
     }
 
-    /// <summary>
-    /// A paused play still counts as playing.
-    /// </summary>
     /// <summary>
     /// A paused play is not playing.
     /// </summary>
@@ -107,7 +104,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         category.Volume = volume;
     }
 
-    public static void PauseAll(float fadeOut = 0f)
+    public static void PauseAll(float fadeOut)
     {
         foreach (var o in Instance.playing)
         {
@@ -115,7 +112,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         }
     }
 
-    public static void UnpauseAll(float fadeIn = 0f)
+    public static void UnpauseAll(float fadeIn)
     {
         foreach (var o in Instance.playing)
         {

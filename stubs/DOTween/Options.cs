@@ -17,7 +17,6 @@ namespace DG.Tweening.Plugins.Options
 
     public struct QuaternionOptions
     {
-        public RotateMode rotateMode;
     }
 
     public struct ShakeOptions

@@ -9,8 +9,6 @@ namespace DG.Tweening
 {
     public enum RotateMode
     {
-        // The shortest way to the end rotation.
-        Fast,
         // Through every degree between the start and end angles, so 360 more is one more spin.
         FastBeyond360
     }
@@ -32,25 +30,14 @@ namespace DG.Tweening
             return LocalMoveAxis(target, 2, endValue, duration);
         }
 
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            TweenerCore<Quaternion, Vector3, QuaternionOptions> t = new TweenerCore<Quaternion, Vector3, QuaternionOptions>(
+            return new TweenerCore<Quaternion, Vector3, QuaternionOptions>(
                 () => target.localRotation,
                 x => target.localRotation = x,
                 endValue, duration,
-                c =>
-                {
-                    Vector3 start = c.getter().eulerAngles;
-                    if (c.plugOptions.rotateMode == RotateMode.Fast)
-                    {
-                        // Each angle turns at most half a turn, either way.
-                        start = new Vector3(NearAngle(start.x, c.endValue.x), NearAngle(start.y, c.endValue.y), NearAngle(start.z, c.endValue.z));
-                    }
-                    return start;
-                },
+                c => c.getter().eulerAngles,
                 (c, f) => Quaternion.Euler(TweenMath.Lerp(c.startValue, c.endValue, f)));
-            t.plugOptions.rotateMode = mode;
-            return t;
         }
 
         /// <summary>
@@ -58,7 +45,7 @@ namespace DG.Tweening
         /// strength away, turning by up to randomness degrees from the way back, shrinking to 0
         /// when fadeOut; it ends where it started.
         /// </summary>
-        public static Tweener DOShakePosition(this Camera target, float duration, float strength = 3f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        public static Tweener DOShakePosition(this Camera target, float duration, float strength, int vibrato, float randomness = 90f, bool fadeOut = true)
         {
             Transform tr = target.transform;
             int count = Math.Max(2, (int)Math.Round(vibrato * duration));
@@ -127,21 +114,6 @@ namespace DG.Tweening
         private static float Axis(Vector3 v, int axis)
         {
             return axis == 0 ? v.x : (axis == 1 ? v.y : v.z);
-        }
-
-        // The start angle moved by whole turns to lie within 180 degrees of the end angle.
-        private static float NearAngle(float start, float end)
-        {
-            float delta = (end - start) % 360f;
-            if (delta > 180f)
-            {
-                delta -= 360f;
-            }
-            else if (delta < -180f)
-            {
-                delta += 360f;
-            }
-            return end - delta;
         }
 
         private static Vector3 RandomDirection()

@@ -51,7 +51,7 @@ namespace Fabric.Answers
     {
         public static readonly List<AnswersEvent> events = new List<AnswersEvent>();
 
-        public static void LogLogin(string method, bool? success, Dictionary<string, object> customAttributes = null)
+        public static void LogLogin(string method, bool? success, Dictionary<string, object> customAttributes)
         {
             var e = new AnswersEvent("LogLogin", customAttributes);
             e.values["method"] = method;
@@ -59,25 +59,25 @@ namespace Fabric.Answers
             Add(e);
         }
 
-        public static void LogContentView(string contentName, string contentId = null, Dictionary<string, object> customAttributes = null)
+        public static void LogContentView(string contentName, string contentId)
         {
-            var e = new AnswersEvent("LogContentView", customAttributes);
+            var e = new AnswersEvent("LogContentView", null);
             e.values["contentName"] = contentName;
             e.values["contentId"] = contentId;
             Add(e);
         }
 
-        public static void LogShare(string method, string contentId = null, Dictionary<string, object> customAttributes = null)
+        public static void LogShare(string method, string contentId)
         {
-            var e = new AnswersEvent("LogShare", customAttributes);
+            var e = new AnswersEvent("LogShare", null);
             e.values["method"] = method;
             e.values["contentId"] = contentId;
             Add(e);
         }
 
-        public static void LogPurchase(decimal? price, string currency, bool? success, string itemName, Dictionary<string, object> customAttributes = null)
+        public static void LogPurchase(decimal? price, string currency, bool? success, string itemName)
         {
-            var e = new AnswersEvent("LogPurchase", customAttributes);
+            var e = new AnswersEvent("LogPurchase", null);
             e.values["price"] = price;
             e.values["currency"] = currency;
             e.values["success"] = success;
@@ -85,9 +85,9 @@ namespace Fabric.Answers
             Add(e);
         }
 
-        public static void LogLevelStart(string level, Dictionary<string, object> customAttributes = null)
+        public static void LogLevelStart(string level)
         {
-            var e = new AnswersEvent("LogLevelStart", customAttributes);
+            var e = new AnswersEvent("LogLevelStart", null);
             e.values["level"] = level;
             Add(e);
         }
@@ -101,7 +101,7 @@ namespace Fabric.Answers
             Add(e);
         }
 
-        public static void LogCustom(string eventName, Dictionary<string, object> customAttributes = null)
+        public static void LogCustom(string eventName, Dictionary<string, object> customAttributes)
         {
             var e = new AnswersEvent("LogCustom", customAttributes);
             e.values["eventName"] = eventName;

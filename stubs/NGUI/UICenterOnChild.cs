@@ -9,13 +9,6 @@ public class UICenterOnChild : MonoBehaviour
 
     public OnCenterCallback onCenter;
 
-    GameObject mCenteredObject;
-
-    public GameObject centeredObject
-    {
-        get { return mCenteredObject; }
-    }
-
     protected void Start()
     {
         Recenter();
@@ -74,10 +67,9 @@ public class UICenterOnChild : MonoBehaviour
 
         scroll.MoveRelative(-offset);
 
-        mCenteredObject = target.gameObject;
         if (onCenter != null)
         {
-            onCenter(mCenteredObject);
+            onCenter(target.gameObject);
         }
     }
 

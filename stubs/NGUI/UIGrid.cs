@@ -1,18 +1,16 @@
-// Stand-in for NGUI's UIGrid: lays its active children out in their order on one line, cellWidth
-// apart left to right (Horizontal) or cellHeight apart top to bottom (Vertical). It lays out on
-// Start, and again in the next Update after being enabled or after repositionNow is set.
+// Stand-in for NGUI's UIGrid: lays its active children out in their order, cellHeight apart top
+// to bottom (the game's one grid is Vertical). It lays out on Start, and again in the next Update
+// after being enabled or after repositionNow is set.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement
     {
-        Horizontal,
         Vertical,
     }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public float cellWidth = 200f;
+    public Arrangement arrangement = Arrangement.Vertical;
     public float cellHeight = 200f;
 
     public bool repositionNow = false;
@@ -48,9 +46,7 @@ public class UIGrid : MonoBehaviour
                 continue;
             }
             float z = t.localPosition.z;
-            t.localPosition = (arrangement == Arrangement.Horizontal) ?
-                new Vector3(cellWidth * x, 0f, z) :
-                new Vector3(0f, -cellHeight * x, z);
+            t.localPosition = new Vector3(0f, -cellHeight * x, z);
             ++x;
         }
     }

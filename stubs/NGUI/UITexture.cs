@@ -7,7 +7,6 @@ public class UITexture : UIWidget
 
     public Texture mainTexture
     {
-        get { return mTexture; }
         set { mTexture = value; }
     }
 }

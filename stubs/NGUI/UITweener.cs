@@ -132,7 +132,7 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>
     /// Gets or adds the tween on go and starts it forward from factor 0.
     /// </summary>
-    public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
+    public static T Begin<T>(GameObject go, float duration, float delay) where T : UITweener
     {
         T comp = go.GetComponent<T>();
         if (comp == null)

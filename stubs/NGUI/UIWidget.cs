@@ -12,7 +12,6 @@ public class UIWidget : UIRect
 
     public int depth
     {
-        get { return mDepth; }
         set { mDepth = value; }
     }
 
@@ -33,13 +32,11 @@ public class UIWidget : UIRect
     /// </summary>
     public int width
     {
-        get { return mWidth; }
         set { mWidth = Mathf.Max(2, value); }
     }
 
     public int height
     {
-        get { return mHeight; }
         set { mHeight = Mathf.Max(2, value); }
     }
 

@@ -50,14 +50,12 @@ namespace UnityEngine
 
         public bool legacy
         {
-            get { return m_Legacy; }
             set { m_Legacy = value; }
         }
 
-        // A copy, as in Unity; setting null clears them.
+        // Setting null clears them.
         public AnimationEvent[] events
         {
-            get { return eventList.ToArray(); }
             set { m_Events = value == null ? new List<AnimationEvent>() : new List<AnimationEvent>(value); }
         }
 
@@ -141,7 +139,6 @@ namespace UnityEngine
 
         public bool playAutomatically
         {
-            get { return m_PlayAutomatically; }
             set { m_PlayAutomatically = value; }
         }
 

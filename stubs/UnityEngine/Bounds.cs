@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         private Vector3 m_Center;
         private Vector3 m_Extents;
@@ -49,26 +49,6 @@ namespace UnityEngine
         public float SqrDistance(Vector3 point)
         {
             return (ClosestPoint(point) - point).sqrMagnitude;
-        }
-
-        public bool Equals(Bounds other)
-        {
-            return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Bounds && Equals((Bounds)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("Center: {0}, Extents: {1}", m_Center, m_Extents);
         }
     }
 }

@@ -292,7 +292,7 @@ namespace UnityEngine
 
         // Depth first over this object and its children; inactive objects are skipped unless
         // includeInactive.
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> result = new List<Component>();
             CollectInChildren(type, includeInactive, result);

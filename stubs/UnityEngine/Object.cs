@@ -1,7 +1,7 @@
 // Stand-in for Unity's Object: the base of everything the engine owns. Keeps Unity's null (a
-// destroyed object compares equal to null and is false as a bool), Instantiate (a deep copy of the
-// hierarchy, see ObjectCopier in Resources.cs), Destroy at the end of the frame, DontDestroyOnLoad
-// and FindObjectOfType(s) over the live objects of the scene.
+// destroyed object compares equal to null), Instantiate (a deep copy of the hierarchy, see
+// ObjectCopier in Resources.cs), Destroy at the end of the frame, DontDestroyOnLoad and
+// FindObjectOfType(s) over the live objects of the scene.
 using System;
 using System.Collections.Generic;
 
@@ -48,11 +48,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             Object o = other as Object;
@@ -66,11 +61,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return instanceId;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
         }
 
         /* Instantiate */

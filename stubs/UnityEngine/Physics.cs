@@ -23,7 +23,6 @@ namespace UnityEngine
         // neither blocks nor triggers, and its pairs are dropped without OnTriggerExit.
         public bool enabled
         {
-            get { return m_Enabled; }
             set { m_Enabled = value; }
         }
 
@@ -204,19 +203,16 @@ namespace UnityEngine
 
         public Vector3 center
         {
-            get { return m_Center; }
             set { m_Center = value; }
         }
 
         public float radius
         {
-            get { return m_Radius; }
             set { m_Radius = value; }
         }
 
         public float height
         {
-            get { return m_Height; }
             set { m_Height = value; }
         }
 
@@ -294,8 +290,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        // Unity's Ignore Raycast layer.
+        const int IgnoreRaycastLayer = 2;
 
         // Faces closer than this count as touching, not overlapping.
         const float Skin = 0.001f;
@@ -319,8 +315,8 @@ namespace UnityEngine
 
         /* Raycast */
 
-        // The nearest collider on the mask that the ray enters within maxDistance.
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        // The nearest collider not on the Ignore Raycast layer that the ray enters within maxDistance.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             Ray ray = new Ray(origin, direction);
             hitInfo = new RaycastHit();
@@ -332,7 +328,7 @@ namespace UnityEngine
             foreach (Collider c in LiveColliders())
             {
                 // As in Unity, raycasts hit triggers too.
-                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                if (c.gameObject.layer == IgnoreRaycastLayer)
                 {
                     continue;
                 }

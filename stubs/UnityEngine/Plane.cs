@@ -1,38 +1,14 @@
-// Stand-in for Unity's Plane: the points p with Dot(normal, p) + distance == 0.
-using System;
-
+// Stand-in for Unity's Plane. The game makes no plane (it only names the type in an extension
+// method it never calls), so every plane here is Unity's default one: no normal, met by no ray.
 namespace UnityEngine
 {
-    [Serializable]
     public struct Plane
     {
-        private Vector3 m_Normal;
-        private float m_Distance;
-
-        public Plane(Vector3 inNormal, Vector3 inPoint)
-        {
-            m_Normal = inNormal.normalized;
-            m_Distance = -Vector3.Dot(m_Normal, inPoint);
-        }
-
-        // enter is the distance along the ray to the plane. A ray parallel to the plane gives
-        // false with enter 0; a plane behind the ray gives false with a negative enter.
+        // enter is the distance along the ray to the plane: none, so false with enter 0.
         public bool Raycast(Ray ray, out float enter)
         {
-            float along = Vector3.Dot(ray.direction, m_Normal);
-            float toPlane = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-            if (Mathf.Approximately(along, 0f))
-            {
-                enter = 0f;
-                return false;
-            }
-            enter = toPlane / along;
-            return enter > 0f;
-        }
-
-        public override string ToString()
-        {
-            return string.Format("(normal:{0}, distance:{1:F1})", m_Normal, m_Distance);
+            enter = 0f;
+            return false;
         }
     }
 }

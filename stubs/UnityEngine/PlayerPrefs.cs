@@ -36,10 +36,10 @@ namespace UnityEngine
             Save();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key)
         {
             object v;
-            return Values().TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+            return Values().TryGetValue(key, out v) && v is int ? (int)v : 0;
         }
 
         public static void SetInt(string key, int value)
@@ -47,10 +47,10 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
+        public static float GetFloat(string key)
         {
             object v;
-            return Values().TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+            return Values().TryGetValue(key, out v) && v is float ? (float)v : 0f;
         }
 
         public static void SetFloat(string key, float value)

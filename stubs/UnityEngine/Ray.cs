@@ -25,10 +25,5 @@ namespace UnityEngine
         {
             get { return m_Direction; }
         }
-
-        public override string ToString()
-        {
-            return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction);
-        }
     }
 }

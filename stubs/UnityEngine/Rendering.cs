@@ -37,26 +37,22 @@ namespace UnityEngine
 
         public float fieldOfView
         {
-            get { return m_FieldOfView; }
             set { m_FieldOfView = value; }
         }
 
         public bool orthographic
         {
-            get { return m_Orthographic; }
             set { m_Orthographic = value; }
         }
 
         public float orthographicSize
         {
-            get { return m_OrthographicSize; }
             set { m_OrthographicSize = value; }
         }
 
         // The part of the screen drawn, in viewport fractions.
         public Rect rect
         {
-            get { return m_Rect; }
             set { m_Rect = value; }
         }
 
@@ -158,7 +154,6 @@ namespace UnityEngine
 
         public int renderQueue
         {
-            get { return m_RenderQueue; }
             set { m_RenderQueue = value; }
         }
     }
@@ -222,25 +217,14 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        [SerializeField] protected int m_Width;
-        [SerializeField] protected int m_Height;
-
-        public int width
-        {
-            get { return m_Width; }
-        }
-
-        public int height
-        {
-            get { return m_Height; }
-        }
     }
 
     // Pixels in rows from the bottom, as in Unity.
     public class Texture2D : Texture
     {
+        int m_Width;
+        int m_Height;
         TextureFormat textureFormat;
-        bool mipChain;
         Color[] pixels;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
@@ -252,7 +236,6 @@ namespace UnityEngine
             m_Width = width;
             m_Height = height;
             textureFormat = format;
-            mipChain = mipmap;
             pixels = new Color[Math.Max(0, width * height)];
         }
 
@@ -394,16 +377,15 @@ namespace UnityEngine
         }
     }
 
-    // Particles are counted, not drawn: while playing, a system emits its burst at the start and
-    // rateOverTime a second for duration; each lives startLifetime.
+    // Particles are counted, not drawn: a system plays when its object becomes active; while
+    // playing, it emits its burst at the start and rateOverTime a second for duration; each lives
+    // startLifetime.
     public sealed class ParticleSystem : Component
     {
         [SerializeField] float duration = 1f;
-        [SerializeField] bool playOnAwake = true;
         [SerializeField] float startLifetime = 1f;
         [SerializeField] float rateOverTime = 10f;
         [SerializeField] int burstCount;
-        [SerializeField] int maxParticles = 1000;
         [SerializeField] bool emissionEnabled = true;
 
         static bool hooked;
@@ -420,7 +402,6 @@ namespace UnityEngine
 
             public bool enabled
             {
-                get { return system.emissionEnabled; }
                 set { system.emissionEnabled = value; }
             }
         }
@@ -452,10 +433,7 @@ namespace UnityEngine
 
         internal override void InternalActivate()
         {
-            if (playOnAwake)
-            {
-                Play(false);
-            }
+            Play(false);
         }
 
         internal override void InternalDestroy()
@@ -479,7 +457,7 @@ namespace UnityEngine
 
         void Emit(int count)
         {
-            for (int i = 0; i < count && ages.Count < maxParticles; i++)
+            for (int i = 0; i < count; i++)
             {
                 ages.Add(0f);
             }

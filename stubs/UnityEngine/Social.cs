@@ -29,7 +29,7 @@ namespace UnityEngine.SocialPlatforms
         void ShowLeaderboardUI();
     }
 
-    // The platform used until another is set as Social.Active.
+    // The platform behind Social.Active.
     public sealed class LocalSocialPlatform : ISocialPlatform
     {
         readonly LocalUser user = new LocalUser();
@@ -139,7 +139,6 @@ namespace UnityEngine
         public static ISocialPlatform Active
         {
             get { return active ?? (active = new LocalSocialPlatform()); }
-            set { active = value; }
         }
 
         public static ILocalUser localUser
