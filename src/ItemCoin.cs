@@ -70,7 +70,8 @@ public class ItemCoin : ItemBase, ISerializableMapObject
         // The effect appears at the pivot, not the object origin.
         EventBus.Dispatch<InGameEffectType>(InGameEffectType.GetCoin, pivot.position);
         DataContext<GameData>.instance.IncrEarnedMoney(amount);
-        // Returns the coin to its pool so it can be collected only once.
-        gameObject.Recycle();
+        // Hidden so it can be collected only once; TrackBuilder returns it to its pool once it is
+        // behind, so it is not placed again while still queued there.
+        gameObject.SetActive(false);
     }
 }

@@ -60,7 +60,7 @@ public class ItemSpeed : ItemBase, ISerializableMapObject
         EventBus.Dispatch<InGameEffectType>(effectType, pivot.position);
         // Slows the character by amount through its speed scale.
         Game.character.DecrSpeedScale(amount);
-        // Returned to its pool after one pickup.
-        gameObject.Recycle();
+        // Hidden after one pickup; TrackBuilder returns it to its pool once it is behind.
+        gameObject.SetActive(false);
     }
 }

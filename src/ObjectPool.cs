@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Pools of prefab copies. Spawn takes a pooled copy, or makes one when none is left; Recycle
-/// puts a spawned copy back, inactive, under the pool's object. The pool's object belongs to the
-/// scene, so every pool goes with the scene and is made again by the next one.
+/// Pools of prefab copies. Spawn takes the pooled copy that has waited longest, or makes one
+/// when none is left; Recycle puts a spawned copy back, inactive, under the pool's object. The
+/// pool's object belongs to the scene, so every pool goes with the scene and is made again by
+/// the next one.
 /// </summary>
 public sealed class ObjectPool : MonoBehaviour
 {
@@ -95,8 +96,8 @@ public sealed class ObjectPool : MonoBehaviour
         // Copies destroyed with their parent are dropped on the way.
         while (obj == null && list.Count > 0)
         {
-            obj = list[list.Count - 1];
-            list.RemoveAt(list.Count - 1);
+            obj = list[0];
+            list.RemoveAt(0);
         }
         if (obj == null)
         {

@@ -105,7 +105,7 @@ public class JobsGameTests : IDisposable
         return false;
     }
 
-    // Running on the ground just before a cell with no road.
+    // Running on the ground (Door until the first jump) just before a cell with no road.
     static bool BeforeGap()
     {
         Vector3 dir = Constants.DIRECTIONS[Runner.GetDirectionIndex()];
@@ -113,7 +113,7 @@ public class JobsGameTests : IDisposable
         Vector3 cell = new Vector3(Mathf.Round(pos.x + dir.x), 0f, Mathf.Round(pos.z + dir.z));
         float edge = Vector3.Dot(cell - pos, dir) - 0.5f;
         RaycastHit hit;
-        return State == "Running" && Mathf.Abs(pos.y) < 0.05f && edge > 0.05f && edge < 0.35f
+        return (State == "Running" || State == "Door") && Mathf.Abs(pos.y) < 0.05f && edge > 0.05f && edge < 0.35f
             && !Physics.Raycast(cell + Vector3.up * 0.5f, Vector3.down, out hit, 1f);
     }
 
@@ -221,10 +221,12 @@ public class JobsGameTests : IDisposable
         Assert.Equal(GamePlayMode.Tutorial, Game.mode);
         UntilRunning();
 
-        // At the hurdle: the overlay opens, the action button is off and time slows down.
+        // Before the hurdle: the overlay opens a cell ahead of it, the action button is off and time
+        // slows down; the tap comes once the hurdle is a jump away.
         string screen = Until(() => GameHost.Screen().Contains("button Tutorial"));
         Assert.Contains("button Action (disabled)", screen);
         Assert.True(Time.timeScale < 1f);
+        Until(BeforeHurdle);
         screen = GameHost.Command("tap Tutorial");
         Assert.Equal(1, Field<int>(Runner, "jumpCount"));
         Assert.DoesNotContain("button Tutorial", screen);
@@ -308,6 +310,25 @@ public class JobsGameTests : IDisposable
     }
 
     [Fact]
+    public void AContinueAfterDyingOnAWorldsFirstTrackPutsTheRunnerBackAtThatTracksStart()
+    {
+        StartGame();
+        UntilRunning();
+        // A world's first check point is its start, when the run starts and when a super jump lands.
+        Assert.Equal(Vector3.zero, Field<List<MapObjectInfo>>(Runner, "checkPoints").Single().pos);
+        Steer(() => State == "SuperJump", 60f);
+        Until(() => State == "Running", 3f);
+        Vector3 start = Game.track.worldStartPos;
+
+        // No tap at the first turn (or gap), which lies on the world's first track: the runner falls.
+        Steer(() => !Runner.isPlaying, 10f, turns: false, gaps: false);
+        Until(() => GameHost.Screen().StartsWith("[PanelGameContinue]"), 10f);
+        GameHost.Command("tap Video");
+        Until(() => GameHost.Screen().Contains("[StartCounterPanel"));
+        Assert.Equal(start, Runner.transform.localPosition);
+    }
+
+    [Fact]
     public void RunningRaisesTheDistanceLabelsPlacesPiecesAheadReleasesThoseBehindAndParsesTheNextWorld()
     {
         StartGame();
@@ -333,6 +354,24 @@ public class JobsGameTests : IDisposable
     }
 
     [Fact]
+    public void PiecesBehindAreStillReleasedWhileCoinsAreCollected()
+    {
+        StartGame();
+        UntilRunning();
+        // Collected coins do not go back to their pool while the queue of placed pieces still holds
+        // them, so it keeps emptying behind the runner.
+        Queue<MapObjectBase> placed = Field<Queue<MapObjectBase>>(Game.track, "createdMapObject");
+        int most = 0;
+        Steer(() =>
+        {
+            most = Mathf.Max(most, placed.Count);
+            return DataContext<GameData>.instance.GetDistance() >= 100;
+        }, 60f);
+        Assert.True((int)DataContext<GameData>.instance.GetData(BindingDataType.GameMoneyNow).Value > 20);
+        Assert.InRange(most, 30, 100);
+    }
+
+    [Fact]
     public void ATapInTheJumpSignFliesTheRunnerToTheNextWorldsStartAndTheBackgroundMovesOn()
     {
         StartGame();
@@ -352,7 +391,7 @@ public class JobsGameTests : IDisposable
         // The first world's background goes by below; the next world's fills the screen.
         Steer(() => !backgrounds.Contains(firstWorld), 10f);
         UISprite next = Field<UISprite>(backgrounds[0], "bgSprite");
-        Assert.Equal("bg_game_" + Field<WorldRoulette>(Game.track, "world").currId, next.spriteName);
+        Assert.Equal("bg_game_" + Field<WorldRoulette>(Game.track, "world").currId, Serialized.Get<string>(next, "mSpriteName"));
         Assert.InRange(next.transform.localPosition.y, -100f, 100f);
     }
 
@@ -383,7 +422,8 @@ public class JobsGameTests : IDisposable
         Assert.Equal(coins, Label(screen, "Coins"));
     }
 
-    // After a death: the runner cries, the camera shakes and comes back, then the game is over.
+    // After a death: the runner cries, the camera shakes and comes back, then the game is over (the
+    // continue offer past continueMinDistance).
     static void AssertDeathFlow()
     {
         Assert.False(Runner.isPlaying);
@@ -395,7 +435,7 @@ public class JobsGameTests : IDisposable
         {
             moves += (camera.position != last) ? 1 : 0;
             last = camera.position;
-            return GameHost.Screen().Contains("[PanelGameResultBefore]");
+            return GameHost.Screen().Contains("[PanelGameResultBefore]") || GameHost.Screen().Contains("[PanelGameContinue]");
         }, 3f);
         Assert.True(moves > 5);
         GameHost.Command("wait 0.2");
@@ -405,16 +445,16 @@ public class JobsGameTests : IDisposable
     [Fact]
     public void AHurdleOrABlocksSideEndsTheRunWithCryShakeAndGameOver()
     {
-        StartGame();
+        StartGame(seed: 2);
         UntilRunning();
         Steer(BeforeHurdle, 20f);
         Until(() => !Runner.isPlaying, 1f);
         Assert.Equal(0f, Runner.transform.position.y, 3);
         AssertDeathFlow();
 
-        // A missed jump over a gap (seed 2 starts on g1_03, whose gap comes before any jump): the
+        // A missed jump over a gap (seed 1 starts on g1_03, whose gap comes before any jump): the
         // runner falls against the far road's side, well above the death zone.
-        StartGame(seed: 2);
+        StartGame();
         UntilRunning();
         Steer(() => !Runner.isPlaying, 20f, gaps: false);
         Assert.InRange(Runner.transform.position.y, -1f, -0.05f);

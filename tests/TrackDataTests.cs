@@ -114,10 +114,13 @@ public class TrackDataTests : IDisposable
         foreach (int level in new[] { 1, 2, 3 })
         {
             Assert.NotEmpty(data.GetTracks(level));
-            Assert.All(data.GetTracks(level), t => Assert.True(t.level == level && t.length > 0 && (t.startDirectionIndex == 1 || t.startDirectionIndex == 2)));
+            // Each is longer than visibleForward, so it is not all placed before the run starts or a
+            // super jump lands, and the world's first check point stays its start.
+            Assert.All(data.GetTracks(level), t => Assert.True(t.level == level && t.length > GameSettings.instance.visibleForward && (t.startDirectionIndex == 1 || t.startDirectionIndex == 2)));
         }
         Assert.Throws<KeyNotFoundException>(() => data.GetTracks(4));
         Assert.Equal(Constants.TUTORIAL_TRACK_ID, data.tutorialInfo.id);
+        Assert.True(data.tutorialInfo.length > GameSettings.instance.visibleForward);
     }
 
     [Fact]
@@ -153,10 +156,11 @@ public class TrackDataTests : IDisposable
         data.SetTutorialFlag(1);
         List<MapObjectInfo> world = ParseWorld(infos, GamePlayMode.Tutorial);
         Walk(world, data.tutorialInfo.startDirectionIndex);
-        // One sign on a hurdle's cell and one on a turn.
+        // One sign on the cell before a hurdle (the run goes along -x there), where the jump is
+        // tapped, and one on a turn.
         List<MapObjectInfo> signs = world.Where(o => o.prefabName == "WorldCommons/P_Sign_Tutorial").ToList();
         Assert.Equal(2, signs.Count);
-        Assert.Contains(world, o => o.type == MapObjectType.Obstacle && o.pos == signs[0].pos);
+        Assert.Contains(world, o => o.type == MapObjectType.Obstacle && o.pos == signs[0].pos + Vector3.left);
         Assert.Contains(world, o => o.type == MapObjectType.Turn && o.pos == signs[1].pos);
         // Building the tutorial marks it done: neither the panel nor the block next time.
         Assert.False(data.UseTutorialBlock() || data.UseTutorialPanel());

@@ -14,7 +14,6 @@ public class UISprite : UIWidget
 
     public string spriteName
     {
-        get { return mSpriteName; }
         set { mSpriteName = value ?? ""; }
     }
 
