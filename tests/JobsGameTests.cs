@@ -310,6 +310,27 @@ public class JobsGameTests : IDisposable
     }
 
     [Fact]
+    public void AContinueToACheckPointWhoseRoadWasReleasedPutsTheRunnerOnRebuiltGround()
+    {
+        StartGame();
+        UntilRunning();
+        // Steered to distance 20, then left to fall: the continue goes back three check points,
+        // to one whose road lies behind and is released.
+        Steer(() => DataContext<GameData>.instance.GetDistance() >= 20, 20f);
+        Until(() => GameHost.Screen().StartsWith("[PanelGameContinue]"), 10f);
+        List<MapObjectInfo> checkPoints = Field<List<MapObjectInfo>>(Runner, "checkPoints");
+        Vector3 back = checkPoints[checkPoints.Count - 3].pos;
+        Assert.DoesNotContain(Field<Queue<MapObjectBase>>(Game.track, "createdMapObject"), m => m.info.type == MapObjectType.Road && m.info.pos == back);
+
+        GameHost.Command("tap Video");
+        Until(() => GameHost.Screen().Contains("[StartCounterPanel"));
+        Assert.Equal(back, Runner.transform.localPosition);
+        UntilRunning();
+        // Untouched, the runner runs on to the next gap.
+        Until(BeforeGap, 5f);
+    }
+
+    [Fact]
     public void AContinueAfterDyingOnAWorldsFirstTrackPutsTheRunnerBackAtThatTracksStart()
     {
         StartGame();
