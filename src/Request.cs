@@ -148,6 +148,10 @@ public sealed class Request : MonoBehaviour
 			formData.AddField( "_now", DateTime.UtcNow.ToString() );
 		}
 
+		// A retry's earlier WWW, left by a timeout or an error, is released before the new one.
+		if( null != www )
+			www.Dispose();
+
 		if( ResponseType.AssetBundle == responseType )
 		{	
 			while( false == Caching.ready )
@@ -160,7 +164,7 @@ public sealed class Request : MonoBehaviour
 			// The form object is reused across retries, so the id field is added only on the first
 			// attempt to avoid duplicates.
 			if( retryCount == 1 )
-				formData.AddField( "ZRI", REQ_ID );
+				formData.AddField( "ZRI", reqId );
 
             www = new WWW( url, formData );
         }
@@ -196,6 +200,8 @@ public sealed class Request : MonoBehaviour
 		{
 			// Bundle downloads carry no text body, so an empty response is passed instead.
 			ProcError( ( ResponseType.AssetBundle == responseType ) ? string.Empty : www.text, www.error );
+			// ProcError may have started a retry that now owns www, so this attempt ends here.
+			yield break;
 		}
 		else
 		{
@@ -208,7 +214,7 @@ public sealed class Request : MonoBehaviour
                     if (string.IsNullOrEmpty(www.text))
                     {
                         ProcError(www.text, www.error);
-                        break;
+                        yield break;
                     }
                     
                     ProcResponseText( www.text.Trim() );		
@@ -219,13 +225,13 @@ public sealed class Request : MonoBehaviour
 					if (string.IsNullOrEmpty(www.text))
 					{
                         ProcError(www.text, www.error);
-						break;
+						yield break;
 					}
 
                     string response = secure ? ConvertUtil.Decode(www.text.Trim()) : www.text.Trim();
                     
-					// A body that is not an object or an array is treated as a parse error, not a
-					// transport error, and is never retried.
+					// A body that is not a JSON object is treated as a parse error, not a transport
+					// error, and is never retried.
 					if( false == response.StartsWith( "{" ) && false == response.StartsWith( "[" ) )
 					{
 						ProcParseError( response );
@@ -233,6 +239,11 @@ public sealed class Request : MonoBehaviour
 					}
 
                     Dictionary<string, object> json = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+					if( null == json )
+					{
+						ProcParseError( response );
+						break;
+					}
                                         
                     // Waits one frame after parsing, before callbacks run, to spread the work
                     // across frames.

@@ -53,5 +53,27 @@ public class GameClassesTests
         request = RequestManager.GetText(Request.HttpMethod.Get, "", null, (Request.HttpError error) => errors.Add(error), null);
         RunUntil(() => errors.Count > 1);
         Assert.Equal(3, request.retryCount);
+
+        // With no retry confirm callback the retries start at once, from a failed download and
+        // offline alike, and end after as many tries.
+        foreach (NetworkReachability reach in new[] { NetworkReachability.ReachableViaLocalAreaNetwork, NetworkReachability.NotReachable })
+        {
+            Application.internetReachability = reach;
+            request = RequestManager.instance.gameObject.AddComponent<Request>().SetUrl("http://localhost:" + port + "/none")
+                .SetResponseType(Request.ResponseType.Text).SetFailureCallback((Request.HttpError error) => errors.Add(error));
+            int before = errors.Count;
+            RunUntil(() => errors.Count > before);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Assert.Equal(before + 1, errors.Count);
+            Assert.Equal(3, request.retryCount);
+        }
+
+        // A JSON body that is not an object is a parse error.
+        string array = Path.Combine(Application.persistentDataPath, "array.json");
+        File.WriteAllText(array, "[1, 2]");
+        RequestManager.instance.gameObject.AddComponent<Request>().SetUrl(array).SetResponseType(Request.ResponseType.Json)
+            .SetFailureCallback((Request.HttpError error) => errors.Add(error));
+        RunUntil(() => errors.Count > 4);
+        Assert.Equal(Request.HttpError.InternalServerError, errors[errors.Count - 1]);
     }
 }
