@@ -246,11 +246,15 @@ public class UtilitiesTests
         GameObject kept = new GameObject("disabled");
         GameObject gone = new GameObject("destroyed");
         kept.AddComponent<Probe>().BindUntilDisable<InGameEventType>(e => got.Add("disable"));
-        gone.AddComponent<Probe>().BindUntilDestroy<InGameEventType>("fx", e => got.Add("destroy"));
+        Probe goneProbe = gone.AddComponent<Probe>();
+        goneProbe.BindUntilDestroy<InGameEventType>("fx", e => got.Add("destroy"));
+        // A second binding on the same object ends with it too.
+        goneProbe.BindUntilDestroy<InGameEffectType>(e => got.Add("effect"));
         Action dispatch = () =>
         {
             EventBus.Dispatch(InGameEventType.GamePause);
             EventBus.Dispatch("fx", InGameEventType.GamePause, null);
+            EventBus.Dispatch(InGameEffectType.GetCoin);
         };
 
         dispatch();
@@ -260,7 +264,15 @@ public class UtilitiesTests
         Object.Destroy(gone);
         PlayerLoop.RunFrame(Frames.TIME);
         dispatch();
-        Assert.Equal(new[] { "disable", "destroy", "destroy", "disable" }, got);
+        Assert.Equal(new[] { "disable", "destroy", "effect", "destroy", "effect", "disable" }, got);
+
+        // A handler may start a binding on the event being dispatched; it hears the next one.
+        got.Clear();
+        kept.SetActive(false);
+        EventBus.Subscribe<InGameEventType>(e => kept.SetActive(true));
+        EventBus.Dispatch(InGameEventType.GamePause);
+        EventBus.Dispatch(InGameEventType.GamePause);
+        Assert.Equal(new[] { "disable" }, got);
 
         Object.DestroyImmediate(kept);
         EventBus.Clear();

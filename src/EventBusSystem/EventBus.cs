@@ -191,9 +191,9 @@ namespace EventBusSystem
             if (eventObservers.ContainsKey(key))
             {
                 dispatched = true;
-                // Observers must not subscribe or unsubscribe on the same key while it is being
-                // dispatched, since that changes the map being enumerated.
-                foreach (OnEventWrapper observer in eventObservers[key].Values)
+                // A copy is enumerated, so observers may subscribe or unsubscribe on the same key
+                // while it is being dispatched.
+                foreach (OnEventWrapper observer in new List<OnEventWrapper>(eventObservers[key].Values))
                 {
                     observer(action);
                 }
@@ -202,7 +202,7 @@ namespace EventBusSystem
             if (param != null && eventWithParamObservers.ContainsKey(key))
             {
                 dispatched = true;
-                foreach (OnEventWithParamWrapper observer in eventWithParamObservers[key].Values)
+                foreach (OnEventWithParamWrapper observer in new List<OnEventWithParamWrapper>(eventWithParamObservers[key].Values))
                 {
                     observer(action, param);
                 }
@@ -218,14 +218,14 @@ namespace EventBusSystem
     public class EventBusSubscriberBase : MonoBehaviour
     {
         /// <summary>
-        /// Holds only the latest binding made on this component; enable, disable and destroy act on
-        /// that one.
+        /// Holds every binding made on this component; enable, disable and destroy act on all of
+        /// them.
         /// </summary>
         protected Action<bool> subscribeCaller;
 
         public void SetSubscribeCaller<T>(object tag, Action<T> onEvent)
         {
-            subscribeCaller = (active) =>
+            Action<bool> caller = (active) =>
             {
                 if(active)
                 {
@@ -236,14 +236,15 @@ namespace EventBusSystem
                     SingletonMB<EventBusInternal>.instance.Unsubscribe<T>(tag, onEvent);
                 }
             };
+            subscribeCaller += caller;
             // Subscribes at once, because Awake or OnEnable may have run before this caller was
             // set.
-            subscribeCaller(true);
+            caller(true);
         }
 
         public void SetSubscribeCaller<T>(object tag, Action<T,object> onEvent)
         {
-            subscribeCaller = (active) =>
+            Action<bool> caller = (active) =>
             {
                 if (active)
                 {
@@ -254,7 +255,8 @@ namespace EventBusSystem
                     SingletonMB<EventBusInternal>.instance.Unsubscribe<T>(tag, onEvent);
                 }
             };
-            subscribeCaller(true);
+            subscribeCaller += caller;
+            caller(true);
         }
     }
     
@@ -346,7 +348,7 @@ namespace EventBusSystem
         #endregion
 
         /// <summary>
-        /// Reuses an existing S on the same GameObject, replacing its stored binding.
+        /// Reuses an existing S on the same GameObject, adding to its stored bindings.
         /// </summary>
         static void GetOrAddComponent<T,S>(MonoBehaviour mono, object tag, Action<T> onEvent) where S : EventBusSubscriberBase
         {
