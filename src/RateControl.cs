@@ -40,11 +40,10 @@ public sealed class RateControl : SingletonMB<RateControl>
 	{
 		get
 		{
-			// When unset this returns 0, so a Time rule with a positive amount fails until a
-			// last-asked time is stored.
+			// Before any prompt is recorded the time counts from the first launch.
 			int lastAskedTime = EncryptedPlayerPrefs.GetInt( LAST_ASKED_TIME, 0 );
 			if( lastAskedTime == 0 )
-				return 0;
+				return timeSinceFirstLaunch;
 
 			return TimeUtil.GetTimeStamp() - lastAskedTime;
 		}

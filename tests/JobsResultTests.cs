@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -220,6 +221,10 @@ public class JobsResultTests : IDisposable
     public void Job25_RatingSlotOpensTheReviewPageOnce()
     {
         Open(25);
+        // A Time rule, a minute after the first launch with no prompt yet, is met.
+        EncryptedPlayerPrefs.SetInt("_RATE_FIRST_LAUNCH_TIME", TimeUtil.GetTimeStamp() - 60);
+        RatePromptRule rule = new RatePromptRule { condition = RateCondition.Time, amount = 60 };
+        Assert.True(SingletonMB<RateControl>.instance.ShouldPrompt(RatePromptType.Rules, RatePromptRepeatType.Rated, new List<RatePromptRule> { rule }));
         PlayUntilSlot("Rate");
         string log = Log(() => GameHost.Command("tap Rate"));
         // The store's review page, as the game computes it (a desktop player has no store).
