@@ -23,7 +23,8 @@ public class Singleton<T> where T : class
 				{
 					Type t = typeof( T );
 					// The true flag lets a private or protected constructor of T be used.
-					_instance = (T) Activator.CreateInstance( t, true );
+					if( _instance == null )
+						_instance = (T) Activator.CreateInstance( t, true );
 				}
 			}
 

@@ -47,15 +47,18 @@ public sealed class StreamingAssetUtil
 
         if(string.IsNullOrEmpty(www.error))
         {
+            string text = www.text;
+            www.Dispose();
             try
             {
                 // A failed cache write is ignored; the text is still returned from the bundled
                 // copy.
-                File.WriteAllText(datafile, www.text);
+                File.WriteAllText(datafile, text);
             }
             catch(System.Exception) {}
-            return www.text;
+            return text;
         }
+        www.Dispose();
 
         try
         {
@@ -82,13 +85,16 @@ public sealed class StreamingAssetUtil
 
         if(string.IsNullOrEmpty(www.error))
         {
+            byte[] bytes = www.bytes;
+            www.Dispose();
             try
             {
-                System.IO.File.WriteAllBytes(datafile, www.bytes);
+                System.IO.File.WriteAllBytes(datafile, bytes);
             }
             catch(System.Exception) {}
-            return www.bytes;
+            return bytes;
         }
+        www.Dispose();
 
         try
         {
