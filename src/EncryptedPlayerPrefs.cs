@@ -159,9 +159,8 @@ public sealed class EncryptedPlayerPrefs
 			return _default;
 		}
 		float value = PlayerPrefs.GetFloat(_key);
-		// The hash covers the culture-dependent ToString text. If the culture differs between save
-		// and load, the text differs and the default is returned.
-		if (!CheckEncryption(_key, "float", value.ToString())) {
+		// The hash covers the value's text in the invariant culture, the same on every device.
+		if (!CheckEncryption(_key, "float", value.ToString(System.Globalization.CultureInfo.InvariantCulture))) {
 			return _default;
 		}
 		return value;
@@ -172,7 +171,7 @@ public sealed class EncryptedPlayerPrefs
 	public static float SetFloat(string _key, float _val)
 	{
 		PlayerPrefs.SetFloat(_key, _val);
-		SaveEncryption(_key, "float", _val.ToString());
+		SaveEncryption(_key, "float", _val.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		return _val;
 	}
 	
@@ -210,7 +209,7 @@ public sealed class EncryptedPlayerPrefs
 	 * Retrieve a string array from the PlayerPrefs.*/
 	public static string[] GetStringArray(string _key)
 	{
-		// Stored layout: base64(tag byte + one length byte per string), then '|', then all strings
+		// Stored layout: base64(tag byte + four length bytes per string), then '|', then all strings
 		// concatenated.
 		if(HasKey(_key)){// Split string|bytes
 			string content = GetString(_key);
@@ -226,12 +225,12 @@ public sealed class EncryptedPlayerPrefs
 			
 			//Get string lengths
 			PrepareBytes();
-			// Byte 0 is the type tag, so the string count is one less than the decoded length.
-			int len = lengths.Length-1;
+			// Byte 0 is the type tag, so the string count is the decoded length less one, over four.
+			int len = (lengths.Length-1) / 4;
 			string[] arr = new string[len];
 			int currentString = posSeperation+1;
 			for(int i=0; i<len; ++i){
-				int strLength = lengths[idx++];
+				int strLength = ConvertBytesToInt32(lengths);
 				// Stops when a recorded length would run past the end of the stored text.
 				if( ((currentString+strLength)-1) >= content.Length){
 					Debug.LogError(string.Format("[QUALETRO::EncryptedPlayerPrefs] {0}:: Corrupt preference file for {1}", "GetStringArray", _key));
@@ -263,7 +262,7 @@ public sealed class EncryptedPlayerPrefs
      */
 	public static string[] SetStringArray(string _key, string[] _val)
 	{
-		byte[] lengths = new byte[ _val.Length + 1 ];
+		byte[] lengths = new byte[ 4 * _val.Length + 1 ];
 		lengths[0] = Convert.ToByte(ArrayType.String); //Add type tag
 		
 		PrepareBytes();
@@ -272,9 +271,8 @@ public sealed class EncryptedPlayerPrefs
 			// Null entries are replaced by "" in the caller's array itself.
 			if(string.IsNullOrEmpty(_val[i])) _val[i] = ""; // Seems useless but prevent bugs
 			
-			// One byte per string: each length must fit in 0–255 for the read side to split the
-			// joined text correctly.
-			lengths[idx++] = BitConverter.GetBytes(_val[i].Length)[0];
+			// Four bytes per string, as in the int arrays, so any length is kept.
+			ConvertInt32ToBytes(_val[i].Length, lengths);
 		}
 		
 		SetString(_key, string.Format("{0}|{1}", Convert.ToBase64String(lengths), string.Join("", _val)));

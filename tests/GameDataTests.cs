@@ -41,4 +41,12 @@ public class GameDataTests : IDisposable
         Assert.Equal(-1, data.BuyGatcha());
         Assert.Equal(GameSettings.instance.characterPrice, Money(data));
     }
+
+    [Fact]
+    public void StringArraysKeepStringsOf256CharactersOrMore()
+    {
+        string[] saved = { "cubie", new string('x', 300), "" };
+        EncryptedPlayerPrefs.SetStringArray("_NAMES", saved);
+        Assert.Equal(saved, EncryptedPlayerPrefs.GetStringArray("_NAMES"));
+    }
 }
