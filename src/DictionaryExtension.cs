@@ -28,7 +28,7 @@ public static class DictionaryExtension
     }
 
     /// <summary>
-    /// Returns the default when the dictionary is null or empty.
+    /// Returns the default when the dictionary is null or empty, or the key is missing.
     /// </summary>
     public static T2 Get<T1, T2>(this Dictionary<T1, T2> dict, T1 key, T2 defaultValue)
     {
@@ -38,10 +38,6 @@ public static class DictionaryExtension
         }
 
         T2 value = defaultValue;
-        // TryGetValue overwrites the value with default(T2) when the key is missing, so the passed
-        // default is lost in that case.
-        dict.TryGetValue(key, out value);
-
-        return value;
+        return dict.TryGetValue(key, out value) ? value : defaultValue;
     }
 }

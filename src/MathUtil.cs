@@ -173,7 +173,7 @@ public sealed class MathUtil {
     return SeedRandomRange(0, max);
   }
   public static int SeedRandomRange (int min, int max) {
-    seed = ((seed * 9301) + 49297) % 233280;
+    seed = (int)((((long)seed * 9301) + 49297) % 233280);
     return (min + Mathf.FloorToInt((seed / 233280f) * (max - min + 1)));
   }
   public static int SeedRandomRange (int min, int max, int _seed) {

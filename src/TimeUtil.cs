@@ -78,18 +78,17 @@ public sealed class TimeUtil
         // The boundaries are exclusive, so exactly 86400 seconds still reads as "about 24 hours".
         if(_seconds > DT_DAY)
         {
-            // Integer division happens before rounding, so 172799 seconds gives 1 day, not 2.
-            _seconds = Mathf.RoundToInt(_seconds / DT_DAY);
+            _seconds = Mathf.RoundToInt(_seconds / (float)DT_DAY);
             result = (_seconds == 1) ? TIMEAGO_STRINGS["day"] : string.Format(TIMEAGO_STRINGS["days"], _seconds);
         }
         else if(_seconds > DT_HOUR)
         {
-            _seconds = Mathf.RoundToInt(_seconds / DT_HOUR);
+            _seconds = Mathf.RoundToInt(_seconds / (float)DT_HOUR);
             result = (_seconds == 1) ? TIMEAGO_STRINGS["hour"] : string.Format(TIMEAGO_STRINGS["hours"], _seconds);
         }
         else if(_seconds > DT_MINUTE)
         {
-            _seconds = Mathf.RoundToInt(_seconds / DT_MINUTE);
+            _seconds = Mathf.RoundToInt(_seconds / (float)DT_MINUTE);
             result = (_seconds == 1) ? TIMEAGO_STRINGS["minute"] : string.Format(TIMEAGO_STRINGS["minutes"], _seconds);
         }
         else

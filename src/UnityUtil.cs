@@ -177,16 +177,16 @@ public sealed class UnityUtil
 
     public static void SetClipboard(string content)
     {
-        using(var currentActivity = GetCurrentActivity())
-        {
-            currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(delegate()
-                {
-                    var systemService = currentActivity.Call<AndroidJavaObject>("getSystemService", "clipboard");
-                    var ClipData = new AndroidJavaClass("android.content.ClipData");
-                    var clipData = ClipData.CallStatic<AndroidJavaObject>("newPlainText", "simple text", content);
-                    systemService.Call("setPrimaryClip", clipData);
-                }));
-        }
+        // The runnable runs later on the UI thread, so it releases the activity when done.
+        var currentActivity = GetCurrentActivity();
+        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(delegate()
+            {
+                var systemService = currentActivity.Call<AndroidJavaObject>("getSystemService", "clipboard");
+                var ClipData = new AndroidJavaClass("android.content.ClipData");
+                var clipData = ClipData.CallStatic<AndroidJavaObject>("newPlainText", "simple text", content);
+                systemService.Call("setPrimaryClip", clipData);
+                currentActivity.Dispose();
+            }));
     }
 
     private static void CheckLocale()
@@ -224,9 +224,10 @@ public sealed class UnityUtil
                     languageCode = "zh-tw";
                 }
 
+                // getLanguage gives the bare "zh"; the country tells the traditional regions.
                 if(languageCode == "zh")
                 {
-                    languageCode = "zh-cn";
+                    languageCode = (countryCode == "TW" || countryCode == "HK" || countryCode == "MO") ? "zh-tw" : "zh-cn";
                 }
             }
         }

@@ -82,8 +82,8 @@ public static class stringExtension
     }
 
     /// <summary>
-    /// Missing or empty parts fall back to the default. Results share the cache with the other
-    /// overload, so a hit may have been built with a different default.
+    /// Missing or empty parts fall back to the default. Results are cached under the string and
+    /// the default together, apart from the other overload's.
     /// </summary>
     public static Vector3 ToVector3(this string str, Vector3 defaultValue)
     {
@@ -92,9 +92,10 @@ public static class stringExtension
             return defaultValue;
         }
 
-        if (vector3Lookup.Has(str))
+        string key = string.Format("{0}|{1}|{2}|{3}", str, defaultValue.x, defaultValue.y, defaultValue.z);
+        if (vector3Lookup.Has(key))
         {
-            return vector3Lookup[str];
+            return vector3Lookup[key];
         }
 
         var split = str.Split(',');
@@ -104,7 +105,7 @@ public static class stringExtension
         v.y = (split.Length < 2 || string.IsNullOrEmpty(split[1])) ? defaultValue.y : float.Parse(split[1]);
         v.z = (split.Length < 3 || string.IsNullOrEmpty(split[2])) ? defaultValue.z : float.Parse(split[2]);
 
-        vector3Lookup[str] = v;
+        vector3Lookup[key] = v;
 
         return v;
     }

@@ -110,7 +110,7 @@ public class UtilitiesTests
         Assert.Equal(" less than a minute ago", TimeUtil.ConvertTimeAgo(60));
         Assert.Equal(" 2 minutes from now", TimeUtil.ConvertTimeAgo(-150));
         Assert.Equal(" about 24 hours ago", TimeUtil.ConvertTimeAgo(86400));
-        Assert.Equal(" a day ago", TimeUtil.ConvertTimeAgo(172799));
+        Assert.Equal(" 2 days ago", TimeUtil.ConvertTimeAgo(172799));
 
         Assert.Equal("25:01:01", TimeUtil.ConvertTime_HHMMSS(90061));
         Assert.Equal("00:59", TimeUtil.ConvertTime_HHMMSS(59.9f));
@@ -143,6 +143,8 @@ public class UtilitiesTests
         // The seeded draw repeats and reaches its maximum; the plain one covers both ends.
         Assert.Equal(6, MathUtil.SeedRandomRange(1, 6, 42));
         Assert.Equal(6, MathUtil.SeedRandomRange(1, 6, 42));
+        // A seed near the top of its cycle stays in range.
+        Assert.InRange(MathUtil.SeedRandomRange(1, 6, 233279), 1, 6);
         HashSet<int> seen = new HashSet<int>();
         for (int i = 0; i < 300; i++)
         {
@@ -193,6 +195,20 @@ public class UtilitiesTests
         cache.Add("a", 10);                 // a known key only takes the new value
         Assert.True(cache.Has("c"));
         Assert.Equal(10, cache["a"]);
+    }
+
+    [Fact]
+    public void ExtensionsGiveTheCallersDefaultForWhatIsMissing()
+    {
+        Dictionary<string, int> d = new Dictionary<string, int> { { "a", 1 } };
+        Assert.Equal(1, d.Get("a", 5));
+        Assert.Equal(5, d.Get("b", 5));
+
+        // The same text read without a default and with one, in either order.
+        Assert.Equal(new Vector3(1.25f, 0f, 2f), "1.25,,2".ToVector3());
+        Assert.Equal(new Vector3(1.25f, 7f, 2f), "1.25,,2".ToVector3(new Vector3(7f, 7f, 7f)));
+        Assert.Equal(new Vector3(3.25f, 7f, 2f), "3.25,,2".ToVector3(new Vector3(7f, 7f, 7f)));
+        Assert.Equal(new Vector3(3.25f, 0f, 2f), "3.25,,2".ToVector3());
     }
 
     [Fact]
