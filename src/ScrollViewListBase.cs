@@ -179,7 +179,7 @@ public abstract class ScrollViewListBase : MonoBehaviour
 
         if (dataIndexForCenterOn != -1)
         {
-            CenterOnDirectly(dataIndexForCenterOn);
+            CenterOnDirectly(itemDataList[dataIndexForCenterOn].dataId);
 
             dataIndexForCenterOn = -1;
         }
@@ -295,8 +295,8 @@ public abstract class ScrollViewListBase : MonoBehaviour
                 ScrollViewItemBase itemClass = item.GetComponent<ScrollViewItemBase>();
                 // Names are zero-padded to two digits so that SortAlphabetically keeps numeric
                 // order, e.g. "09" before "10".
-                item.name = string.Format("{0:00}", i);
-                itemClass.Init(i, this);
+                item.name = string.Format("{0:00}", itemList.Count);
+                itemClass.Init(itemList.Count, this);
 
                 itemList.Add(itemClass);
             }

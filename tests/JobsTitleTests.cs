@@ -224,6 +224,25 @@ public class JobsTitleTests : IDisposable
     }
 
     [Fact]
+    public void SelectListCentresTheEntryAtTheGivenPlaceAndNumbersAddedViewsOn()
+    {
+        Title(NewData());
+        GameHost.Command("tap Select");
+        GameHost.Command("wait 1");
+        CharacterSelectList list = UnityEngine.Object.FindObjectOfType<CharacterSelectList>();
+        // Entries whose data ids are not their places in the list.
+        List<ScrollViewItemBase.DataBase> entries = Constants.CUBIES.Keys.Take(9).Select((id, i) =>
+            (ScrollViewItemBase.DataBase)new CharacterSelectItem.Data(10 + i) { cate = CharacterCategory.Cubie, id = id, name = "N" + i, open = true }).ToList();
+        list.Init(Serialized.Get<GameObject>(list, "itemPrefab"), entries.Take(3).ToList(), 2, false);
+        Assert.Contains("label Name: N2", GameHost.Command("wait 1"));
+
+        list.SetDataList(entries);
+        List<ScrollViewItemBase> views = Serialized.Get<List<ScrollViewItemBase>>(list, "itemList");
+        Assert.Equal(Enumerable.Range(0, 9).Select(i => i.ToString("00")), views.Select(v => v.name));
+        Assert.Equal(Enumerable.Range(0, 9), views.Select(v => v.wrapIndex));
+    }
+
+    [Fact]
     public void GatchaBuysAnUnownedCharacterShowsAndSelectsItOnlyWithEnoughCoins()
     {
         Title(NewData());
