@@ -6,7 +6,7 @@ public sealed class DOTweenUtil
 {
     /// <summary>
     /// Tweens the global Time.timeScale from its current value, which also changes the speed of any
-    /// tween that follows scaled time.
+    /// tween that follows scaled time. This one runs in real time, so it reaches even zero.
     /// </summary>
     public static Tweener DOTimeScale(float timeScale, float duration)
     {
@@ -15,7 +15,7 @@ public sealed class DOTweenUtil
                 Time.timeScale = v;
             };
 
-        return DOVirtual.Float(Time.timeScale, timeScale, duration, sb);
+        return DOVirtual.Float(Time.timeScale, timeScale, duration, sb).SetUpdate(true);
     }
 
     public static Tween DelayedCall(float delay, TweenCallback func)

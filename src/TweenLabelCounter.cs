@@ -26,6 +26,9 @@ public class TweenLabelCounter : UITweener
         // from is the number currently shown, so a new Begin continues from there. A duration of
         // zero or less jumps to the target.
         TweenLabelCounter comp = Begin<TweenLabelCounter>(go, duration, 0);
+        // A counter added here has no label set yet: it takes the one it requires.
+        if (comp.uiLabel == null)
+            comp.uiLabel = go.GetComponent<UILabel>();
 
         comp.from = comp.currentCount;
         comp.to = to;

@@ -15,6 +15,7 @@ public class TweenPositionX : TweenPositionProp
     {
         TweenPositionX comp = Begin<TweenPositionX>(go, duration, 0);
 
+        comp.worldSpace = false;
         comp.from = comp.value;
         comp.to = pos;
 
@@ -77,7 +78,7 @@ public class TweenPositionX : TweenPositionProp
             {
                 cachedVector = cachedTransform.localPosition;
                 value -= cachedVector.x;
-                NGUIMath.MoveRect(mRect, value, cachedVector.y);
+                NGUIMath.MoveRect(mRect, value, 0f);
             }
         }
     }

@@ -15,6 +15,7 @@ public class TweenPositionY : TweenPositionProp
     {
         TweenPositionY comp = Begin<TweenPositionY>(go, duration, 0);
 
+        comp.worldSpace = false;
         comp.from = comp.value;
         comp.to = pos;
 
@@ -77,7 +78,7 @@ public class TweenPositionY : TweenPositionProp
             {
                 cachedVector = cachedTransform.localPosition;
                 value -= cachedVector.y;
-                NGUIMath.MoveRect(mRect, cachedVector.x, value);
+                NGUIMath.MoveRect(mRect, 0f, value);
             }
         }
     }

@@ -50,6 +50,33 @@ public class NGUITests
         Frames.Run(10);
         Assert.Equal(1, finished);
         Object.Destroy(go);
+
+        // Begun on an object with only its label, the counter shows on that label.
+        GameObject plain = new GameObject("plain");
+        UILabel plainLabel = plain.AddComponent<UILabel>();
+        TweenLabelCounter.Begin(plain, 0f, 5);
+        Assert.Equal("5", plainLabel.text);
+        Object.Destroy(plain);
+        Frames.Run(1);
+    }
+
+    [Fact]
+    public void PositionTweensMoveAnAnchoredWidgetOnTheirOwnAxisOnly()
+    {
+        GameObject frame = new GameObject("frame");
+        frame.AddComponent<UIWidget>();
+        GameObject go = new GameObject("moved");
+        go.transform.parent = frame.transform;
+        go.AddComponent<UIWidget>().SetAnchor(frame, 0, 20, 0, 20);
+        Assert.Equal(new Vector3(0f, 20f, 0f), go.transform.localPosition);
+
+        TweenPositionX.Begin(go, 0.5f, 30f);
+        Frames.Run(31);
+        Assert.Equal(new Vector3(30f, 20f, 0f), go.transform.localPosition);
+        TweenPositionY.Begin(go, 0.5f, 50f);
+        Frames.Run(31);
+        Assert.Equal(new Vector3(30f, 50f, 0f), go.transform.localPosition);
+        Object.Destroy(frame);
         Frames.Run(1);
     }
 

@@ -6,7 +6,7 @@ using Xunit;
 // The player loop, scenes and Resources are process-wide, as in Unity, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The game's Task, run by the player loop's coroutines.
+// The game's Task, run by the player loop's coroutines, and its time-scale tween.
 public class UnityCoreTests
 {
     [Fact]
@@ -28,6 +28,21 @@ public class UnityCoreTests
             Assert.True(done);
             Frames.Run(1);
             Assert.Equal(false, manualFinish);
+        }
+        finally
+        {
+            Time.timeScale = 1f;
+        }
+    }
+
+    [Fact]
+    public void TimeScaleTweenRunsInRealTimeAndReachesZero()
+    {
+        try
+        {
+            DOTweenUtil.DOTimeScale(0f, 0.5f);
+            Frames.Run(31);
+            Assert.Equal(0f, Time.timeScale);
         }
         finally
         {

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's tween settings and control extensions (SetEase, SetLoops, SetTarget,
-// OnComplete, Insert, Play, Pause, Kill, IsPlaying).
+// SetUpdate, OnComplete, Insert, Play, Pause, Kill, IsPlaying).
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -25,6 +25,15 @@ namespace DG.Tweening
         {
             t.loops = loops < 0 ? -1 : (loops == 0 ? 1 : loops);
             t.loopType = loopType;
+            return t;
+        }
+
+        /// <summary>
+        /// An independent update runs the tween in real time, whatever Time.timeScale is.
+        /// </summary>
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t.ignoreTimeScale = isIndependentUpdate;
             return t;
         }
 
