@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventBusSystem;
 
 /// <summary>
 /// HUD for a running game; its pause button and tutorial follow in-game events.
@@ -14,7 +15,8 @@ public sealed class PanelInGame : PanelBase
     
     protected override void OnAwake()
     {
-        EventBusSystem.EventBus.Subscribe<InGameEventType>(OnInGameEvent);
+        // Bound until destroy, so the bus lets go of a destroyed panel.
+        this.BindUntilDestroy<InGameEventType>(OnInGameEvent);
         EventDelegate.Add(btnPause.onClick, OnClick_Pause);
         // Pause stays hidden until GameStart or GameResume, so it cannot be pressed before play
         // begins.

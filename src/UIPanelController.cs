@@ -85,7 +85,8 @@ public abstract class UIPanelController : MonoBehaviour, IBackButtonTarget
     }
 
     /// <summary>
-    /// Depth, z and backdrop are applied on every push, but OnStart runs only on the first push.
+    /// Depth and z are applied on every push; the backdrop, the blocker and OnStart only on the
+    /// first push.
     /// </summary>
     public virtual void OnPanelPushed(PanelType panelType, UINavigationController navigationController, int panelDepth, int panelZ)
     {
@@ -98,11 +99,10 @@ public abstract class UIPanelController : MonoBehaviour, IBackButtonTarget
 
         SetBackdrop(config.backdropType);
 
-        // The delayed callback started in OnStart lowers this blocker again.
-        navigationController.ToggleBlockerPanel(true);
-
         if (started == false)
         {
+            // The delayed callback started in OnStart lowers this blocker again.
+            navigationController.ToggleBlockerPanel(true);
             started = true;
             OnStart();
         }
@@ -112,7 +112,7 @@ public abstract class UIPanelController : MonoBehaviour, IBackButtonTarget
     {
         GameObject backdrop = null;
 
-        if (type != PanelBackdropType.None)
+        if (type != PanelBackdropType.None && backdropWidget == null)
         {
             GameObject backdropPrefab = PanelBackdropPrefabs.instance[type];
             if (backdropPrefab != null)

@@ -77,6 +77,25 @@ public class ResourcesUITests : IDisposable
                 Frames.Run(1);
             }
             Assert.False(nav.isBlocked);
+
+            // Pushed again, a panel keeps its one backdrop and leaves no blocker up.
+            nav.PushPanel(PanelType.GameResume);
+            UIPanelController again = nav.topPanel;
+            Frames.Run(2);
+            again.OnPanelPushed(PanelType.GameResume, nav, again.panelDepth, (int)again.transform.localPosition.z);
+            Frames.Run(2);
+            Assert.False(nav.isBlocked);
+            Assert.Single(again.GetComponentsInChildren<UIButton>(true), b => b.name == "Backdrop");
+            nav.PopPanel();
+
+            // The HUD destroyed, in-game events no longer reach it.
+            UIPanelController inGame = nav.GetPanel(PanelType.InGame, true);
+            BtnAction action = Serialized.Get<BtnAction>(inGame, "btnAction");
+            Object.Destroy(inGame.gameObject);
+            Frames.Run(1);
+            Serialized.Set(action, "pressedKey", true);
+            EventBusSystem.EventBus.Dispatch(InGameEventType.ResetTouchAction);
+            Assert.True(Serialized.Get<bool>(action, "pressedKey"));
         }
         finally
         {
