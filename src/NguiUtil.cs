@@ -51,13 +51,18 @@ public sealed class NguiUtil
         if (!_uiScroll.canMoveVertically) vConstOffset.y = 0f;
 
         // Only corrections larger than about 0.32 units move the panel, and the result is rounded
-        // to whole units.
+        // to whole units; the clip offset follows the move the panel made.
         if (vConstOffset.sqrMagnitude > (0.1f))
         {
             var vPos = t.localPosition + vConstOffset;
             vPos.x = Mathf.Round(vPos.x);
             vPos.y = Mathf.Round(vPos.y);
+            vConstOffset = vPos - t.localPosition;
             t.localPosition = vPos;
+        }
+        else
+        {
+            vConstOffset = Vector3.zero;
         }
 
         var vUiPanelOffset = uiPanel.clipOffset;
