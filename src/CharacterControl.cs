@@ -315,6 +315,12 @@ public sealed class CharacterControl : MonoBehaviour
         Hide();
     }
 
+    private void OnDestroy()
+    {
+        // The bus outlives the runner, so the handler goes with it.
+        EventBusSystem.EventBus.Unsubscribe<InGameEventType>(OnInGameEvent);
+    }
+
 
 
     public void OnShowIn()

@@ -29,5 +29,6 @@ public class MapBlock : MapObjectBase, ISerializableMapObject
         faceT.SetActive(data.IndexOf("T") > -1);
         faceL.SetActive(data.IndexOf("L") > -1);
         faceF.SetActive(data.IndexOf("F") > -1);
+        faceB.SetActive(data.IndexOf("B") > -1);
     }
 }

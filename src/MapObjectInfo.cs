@@ -49,7 +49,7 @@ public struct MapObjectInfo
                 {
                     var splited = info.Split(':');
                     Constants.WORLD2_PREFAB_NAME_TO_PATH[info] = string.Format(
-						"World1/P_G001_{0}_{1:00}",
+						"World2/P_G002_{0}_{1:00}",
                         Constants.CODE_TO_PREFAB[splited[0]],
                         int.Parse(splited[1])
                     );

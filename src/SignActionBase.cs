@@ -121,6 +121,10 @@ public class SignActionBase : SignBase
 
     public void DestroyCollider()
     {
+        // A delayed SetOn still waiting would turn the destroyed sign back on.
+        if (doSetOn != null) StopCoroutine(doSetOn);
+        doSetOn = null;
+
         on.SetActive(false);
         off.SetActive(false);
         destroyed.SetActive(true);

@@ -33,9 +33,13 @@ public class SignTutorial : SignBase, ISerializableMapObject
     {
         if (!Game.character.Equals(other)) return;
 
-        // Every tutorial type opens on entry, and the sign hides itself three frames later.
+        // Every tutorial type opens on entry, and the sign hides itself three frames later; a Swipe
+        // sign waits for the exit, which hides it and closes the tutorial.
         EventBus.Dispatch<InGameEventType>(InGameEventType.TutorialOpen);
-        StartCoroutine(DestroyAfterDelay(3));
+        if (type != SignTutorialType.Swipe)
+        {
+            StartCoroutine(DestroyAfterDelay(3));
+        }
     }
 
     void OnTriggerExit(Collider other)

@@ -424,7 +424,7 @@ public sealed class TrackBuilder : MonoBehaviour
 
         if (trackInfoIndex == 0)
         {
-            if (objectInfos.Where(o => o.pos == Vector3.zero).Count() == 0)
+            if (objectInfos.Where(o => o.pos == offset).Count() == 0)
             {
                 objectInfos.Insert(
                     0, 
@@ -432,7 +432,7 @@ public sealed class TrackBuilder : MonoBehaviour
                     {
                         type = MapObjectType.Road, 
                         prefabName = MapObjectInfo.GetPrefabName(world.currId, "!4:1"), 
-                        pos = Vector3.zero, 
+                        pos = offset, 
                         rot = Vector3.zero, 
                         extra = string.Empty
                     }
@@ -457,14 +457,15 @@ public sealed class TrackBuilder : MonoBehaviour
                 );
             }
             // When both tracks have a piece on the start cell, the current one is dropped so the
-            // cell is not doubled; when neither has one, a road fills the gap.
+            // cell is not doubled; when neither has one, a road fills the gap. The turn sign just
+            // inserted is not such a piece.
             var overlapLastTrackOnStart = lastObjectInfos.Where(o => o.pos == startGizmo.pos).Count() == 1;
-            var overlapCurrentTrackOnStart = objectInfos.Where(o => o.pos == startGizmo.pos).Count() == 1;
+            var overlapCurrentTrackOnStart = objectInfos.Where(o => o.pos == startGizmo.pos && o.type != MapObjectType.Turn).Count() == 1;
             if (overlapCurrentTrackOnStart == overlapLastTrackOnStart)
             {
                 if (overlapCurrentTrackOnStart)
                 {
-                    objectInfos.Remove(objectInfos.Find(o => o.pos == startGizmo.pos));
+                    objectInfos.Remove(objectInfos.Find(o => o.pos == startGizmo.pos && o.type != MapObjectType.Turn));
                 }
                 else
                 {
@@ -487,7 +488,7 @@ public sealed class TrackBuilder : MonoBehaviour
         {
             if (!lastObjectInfos.IsNullOrEmpty())
             {
-                var overlapLastTrackOnEnd = lastObjectInfos.Where(o => o.pos == endGizmo.pos).Count() == 1;
+                var overlapLastTrackOnEnd = objectInfos.Where(o => o.pos == endGizmo.pos).Count() == 1;
                 if (!overlapLastTrackOnEnd)
                 {
                     objectInfos.Add(
@@ -554,8 +555,8 @@ public sealed class TrackBuilder : MonoBehaviour
     }
 
     /// <summary>
-    /// Per-world entries use the indexer because worlds 1 and 2 resolve to the same paths, where
-    /// Add would throw. The shared names use Add and must stay distinct.
+    /// Per-world entries use the indexer, so a path named again is not added twice. The shared names
+    /// use Add and must stay distinct.
     /// </summary>
     private void CreatePools()
     {

@@ -75,6 +75,11 @@ public class ResourcesGameTests : IDisposable
         Assert.Equal(Vector3.left, road.transform.localPosition);
         Assert.True(road.transform.Find("FaceT").gameObject.activeSelf);
         Assert.False(road.transform.Find("FaceL").gameObject.activeSelf);
+        road.ApplySerializedData("TB");
+        Assert.True(road.transform.Find("FaceB").gameObject.activeSelf);
+
+        // A world's piece missing from its table still comes from that world's folder.
+        Assert.Equal("World2/P_G002_Group_11", MapObjectInfo.GetPrefabName(2, "!6:11"));
     }
 
     [Fact]
@@ -97,6 +102,37 @@ public class ResourcesGameTests : IDisposable
         Assert.True(model.gameObject.activeSelf);
         Assert.True(model.IsPlaying(CharacterAnimationType.Run));
         UnityEngine.Object.DestroyImmediate(go);
+        // Once destroyed, the runner hears no more in-game events.
+        Serialized.Set(runner, "ready", true);
+        EventBusSystem.EventBus.Dispatch(InGameEventType.GamePause);
+        Assert.True(Serialized.Get<bool>(runner, "ready"));
+    }
+
+    [Fact]
+    public void ATurnSignActedOnStaysDestroyedAndASwipeTutorialSignWaitsForTheRunnerToLeave()
+    {
+        TestHost.Stop();
+        new GameObject("Main Camera");
+        Game.character = PrefabUtil.Instantiate("InGame/_Character", null).GetComponent<CharacterControl>();
+        BoxCollider body = Game.character.GetComponent<BoxCollider>();
+
+        // The runner acts on a turn sign whose delayed switch on is still waiting.
+        SignActionBase turn = PrefabUtil.Instantiate("WorldCommons/P_Sign_Turn", null).GetComponent<SignActionBase>();
+        Serialized.Set(turn, "activeDelay", 0.1f);
+        turn.SetOn();
+        turn.DestroyCollider();
+        Frames.Run(10);
+        Assert.False(turn.transform.Find("On").gameObject.activeSelf);
+
+        // A Swipe sign is still there for the exit, which hides it.
+        GameObject sign = PrefabUtil.Instantiate("WorldCommons/P_Sign_Tutorial", null);
+        sign.GetComponent<SignTutorial>().ApplySerializedData("1");
+        sign.SendMessage("OnTriggerEnter", body, SendMessageOptions.DontRequireReceiver);
+        Frames.Run(5);
+        Assert.True(sign.activeSelf);
+        sign.SendMessage("OnTriggerExit", body, SendMessageOptions.DontRequireReceiver);
+        Assert.False(sign.activeSelf);
+        TestHost.Stop();
     }
 
     [Fact]

@@ -50,15 +50,17 @@ public class TrackDataTests : IDisposable
     }
 
     /// <summary>
-    /// Parses the tracks as one world, in order, the way Init and LoadNextTrack do.
+    /// Parses the tracks as one world, in order, the way Init and LoadNextTrack do; a later world
+    /// starts 'start' cells along both -x and z.
     /// </summary>
-    static List<MapObjectInfo> ParseWorld(List<TrackInfo> infos, GamePlayMode mode)
+    static List<MapObjectInfo> ParseWorld(List<TrackInfo> infos, GamePlayMode mode, int start = 0)
     {
         Game.mode = mode;
         TrackBuilder builder = new GameObject("Track").AddComponent<TrackBuilder>();
         typeof(TrackBuilder).GetField("world", Private).SetValue(builder, new WorldRoulette());
         typeof(TrackBuilder).GetField("trackInfoCache", Private).SetValue(builder, new Dictionary<string, string>());
         typeof(TrackBuilder).GetField("trackInfos", Private).SetValue(builder, infos);
+        typeof(TrackBuilder).GetField("lastLength", Private).SetValue(builder, start);
         MethodInfo parse = typeof(TrackBuilder).GetMethod("ParseTrack", Private);
         List<MapObjectInfo> world = new List<MapObjectInfo>();
         for (int i = 0; i < infos.Count; i++)
@@ -69,7 +71,7 @@ public class TrackDataTests : IDisposable
             {
                 // The first check point: a turn on the start cell, heading the door's way.
                 Assert.Equal(MapObjectType.Turn, builder.firstSignInfo.type);
-                Assert.Equal(Vector3.zero, builder.firstSignInfo.pos);
+                Assert.Equal(new Vector3(-start, 0f, start), builder.firstSignInfo.pos);
                 Assert.Equal(infos[0].startDirectionIndex, Quaternion.Euler(builder.firstSignInfo.rot).ToDirIndex());
             }
             world.AddRange((List<MapObjectInfo>)typeof(TrackBuilder).GetField("objectInfos", Private).GetValue(builder));
@@ -139,6 +141,8 @@ public class TrackDataTests : IDisposable
                 Assert.Contains(new Vector3(-first.length, 0f, first.length), passed);
                 int end = first.length + second.length;
                 Assert.Contains(world, o => o.type == MapObjectType.Jump && o.pos == new Vector3(-end, 0f, end));
+                // One road a cell, also at the joint when a turn sign is added there.
+                Assert.All(world.Where(o => o.type == MapObjectType.Road).GroupBy(o => o.pos), cell => Assert.Single(cell));
                 all.AddRange(world);
             }
         }
@@ -147,6 +151,9 @@ public class TrackDataTests : IDisposable
         Assert.Contains(all, o => o.type == MapObjectType.Item);
         Assert.Contains(all, o => o.type == MapObjectType.Obstacle && o.prefabName.StartsWith("WorldCommons/P_Hurdle_"));
         Assert.DoesNotContain(all, o => o.prefabName == "WorldCommons/P_Sign_Tutorial");
+
+        // A later world's first track is placed from that world's start: nothing at the origin.
+        Assert.DoesNotContain(ParseWorld(new List<TrackInfo> { tracks[0] }, GamePlayMode.Game, 30), o => o.pos == Vector3.zero);
     }
 
     [Fact]
