@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using DG.Tweening;
+using EventBusSystem;
 
 
 
@@ -294,7 +295,8 @@ public sealed class CharacterControl : MonoBehaviour
         // bound size.
         alignDistanceMin        = 0.5f - config.alignBoundSize;
 
-        EventBusSystem.EventBus.Subscribe<InGameEventType>(OnInGameEvent);
+        // Bound until destroy, so the bus lets go of a destroyed runner.
+        this.BindUntilDestroy<InGameEventType>(OnInGameEvent);
 
 
 
@@ -313,12 +315,6 @@ public sealed class CharacterControl : MonoBehaviour
         model.Play(CharacterAnimationType.Pause);
 
         Hide();
-    }
-
-    private void OnDestroy()
-    {
-        // The bus outlives the runner, so the handler goes with it.
-        EventBusSystem.EventBus.Unsubscribe<InGameEventType>(OnInGameEvent);
     }
 
 
