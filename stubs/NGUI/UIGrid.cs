@@ -37,7 +37,7 @@ public class UIGrid : MonoBehaviour
     {
         repositionNow = false;
         Transform parent = transform;
-        int x = 0;
+        int row = 0;
         for (int i = 0; i < parent.childCount; ++i)
         {
             Transform t = parent.GetChild(i);
@@ -46,8 +46,8 @@ public class UIGrid : MonoBehaviour
                 continue;
             }
             float z = t.localPosition.z;
-            t.localPosition = new Vector3(0f, -cellHeight * x, z);
-            ++x;
+            t.localPosition = new Vector3(0f, -cellHeight * row, z);
+            ++row;
         }
     }
 }
