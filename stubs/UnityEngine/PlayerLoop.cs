@@ -282,7 +282,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.owner == (object)owner && handle != null && co == (object)handle)
+                if (co.owner == (object)owner && handle != null && co == handle)
                 {
                     co.done = true;
                     coroutines.Remove(co);

@@ -121,8 +121,7 @@ namespace UnityEngine
         {
             get
             {
-                byte[] b = bytes;
-                string s = Encoding.UTF8.GetString(b);
+                string s = Encoding.UTF8.GetString(bytes);
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
