@@ -20,16 +20,16 @@ public sealed class TopDistanceLine : MonoBehaviour
         cam3D = Camera.main;
         cam2D = NGUITools.FindCameraForLayer(gameObject.layer);
 
-        int _distance = DataContext<GameData>.instance.GetDistanceMax();
+        int distance = DataContext<GameData>.instance.GetDistanceMax();
         // With no record yet the marker is hidden, and Update runs only while the object is
         // active.
-        if (_distance == 0)
+        if (distance == 0)
         {
             NGUITools.SetActive(this.gameObject, false);
         }
         else
         {
-            target = new Vector3(-_distance, 0, 0);
+            target = new Vector3(-distance, 0, 0);
             // The distance is laid along -x and then rotated by ROT45 to match the world's
             // diagonal track.
             target = Constants.ROT45 * target;
