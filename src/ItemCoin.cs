@@ -28,7 +28,7 @@ public class ItemCoin : ItemBase, ISerializableMapObject
         // float.Parse uses the current culture, so the data must match the separator written by
         // GetSerializedData.
         var prob = float.Parse(sp[0]);
-        var las = float.Parse(sp[1]);
+        var leastDistance = float.Parse(sp[1]);
 
         if (prob == 0f)
         {
@@ -40,7 +40,7 @@ public class ItemCoin : ItemBase, ISerializableMapObject
             return true;
         }
 
-        if (distance >= las)
+        if (distance >= leastDistance)
         {
             return true;
         }
