@@ -331,28 +331,28 @@ public sealed class TrackBuilder : MonoBehaviour
     {
         var prefabName = "WorldCommons/P_Sign_DoorL";
         var rot = Vector3.zero;
-        var size = Vector3.zero;
+        var roadPos = Vector3.zero;
         switch (directionIndex)
         {
             case 0:
                 prefabName = "WorldCommons/P_Sign_DoorR";
                 rot = new Vector3(0, -90, 0);
-                size = Vector3.left;
+                roadPos = Vector3.left;
                 break;
             case 1:
                 prefabName = "WorldCommons/P_Sign_DoorR";
                 rot = Vector3.zero;
-                size = Vector3.forward;
+                roadPos = Vector3.forward;
                 break;
             case 2:
                 prefabName = "WorldCommons/P_Sign_DoorL";
                 rot = Vector3.zero;
-                size = Vector3.left;
+                roadPos = Vector3.left;
                 break;
             case 3:
                 prefabName = "WorldCommons/P_Sign_DoorL";
                 rot = new Vector3(0, 90, 0);
-                size = Vector3.forward;
+                roadPos = Vector3.forward;
                 break;
         }
         // Type None keeps the door out of the edge pass in _BuildFromCheckPoint.
@@ -364,14 +364,14 @@ public sealed class TrackBuilder : MonoBehaviour
             extra = string.Empty
         });
         createdMapObject.Enqueue(door);
-        var firstStar = CreateMapObject(new MapObjectInfo {
+        var firstRoad = CreateMapObject(new MapObjectInfo {
             type = MapObjectType.Road,
             prefabName = MapObjectInfo.GetPrefabName(world.currId, "!4:1"),
-            pos = size,
+            pos = roadPos,
             rot = Vector3.zero,
             extra = "TLF"
         });
-        createdMapObject.Enqueue(firstStar);
+        createdMapObject.Enqueue(firstRoad);
         return door.GetComponent<SignDoor>();
     }
 
