@@ -1,5 +1,5 @@
 /// <summary>
-/// Values are explicit and not contiguous. None is 0, so default matches no member.
+/// Values are explicit and not contiguous. No member is 0, so default matches none of them.
 /// </summary>
 public enum COORDINATE_SYSTEM
 {
