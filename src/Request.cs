@@ -121,7 +121,7 @@ public sealed class Request : MonoBehaviour
 		{
 			// ProcError stops this coroutine, so the yield keeps the request from going further
 			// when offline.
-			ProcError( "www.text", string.Format( "{0}", 1 ) );
+			ProcError( "www.text", string.Format( "{0}", ( int )HttpError.Offline ) );
 			yield return null;
 		}
 
@@ -184,7 +184,7 @@ public sealed class Request : MonoBehaviour
 
 			if( Application.internetReachability == NetworkReachability.NotReachable )
 			{
-				ProcError( string.Empty, string.Format( "{0}", 1 ) );
+				ProcError( string.Empty, string.Format( "{0}", ( int )HttpError.Offline ) );
 				break;
 			}
 
