@@ -164,13 +164,13 @@ public sealed class GameData : DataContext<GameData> {
     public static int GetCharacterId(int modelId, CharacterCategory cate) {
         // Model id 0 maps to the random-character id 0 rather than 10000 or 20000.
         if (modelId == 0) {
-            return 0;
+            return RANDOM_CHARACTER_ID;
         }
         return modelId + (cate == CharacterCategory.Cubie ? 10000 : 20000);
     }
 
     public static string GetCharacterPrefabName(int id) {
-        if (id == 0) {
+        if (id == RANDOM_CHARACTER_ID) {
             return "UI/RandomCharacter";
         }
         // Model id is zero-padded to three digits, e.g. 10016 becomes "Cubie/P_Cubie_016".
