@@ -125,9 +125,9 @@ namespace EventBusSystem
             {
                 eventObservers[key] = new Dictionary<Delegate, OnEventWrapper>();
             }
-            eventObservers[key][eventCallback] = new OnEventWrapper((object type) =>
+            eventObservers[key][eventCallback] = new OnEventWrapper((object e) =>
             {
-                eventCallback((T)type);
+                eventCallback((T)e);
             });
         }
         public void Subscribe<T>(Action<T, object> eventCallback)
@@ -141,9 +141,9 @@ namespace EventBusSystem
             {
                 eventWithParamObservers[key] = new Dictionary<Delegate, OnEventWithParamWrapper>();
             }
-            eventWithParamObservers[key][eventCallback] = new OnEventWithParamWrapper((object type, object param) =>
+            eventWithParamObservers[key][eventCallback] = new OnEventWithParamWrapper((object e, object param) =>
             {
-                eventCallback((T)type, param);
+                eventCallback((T)e, param);
             });
         }
         public void Unsubscribe<T>(Action<T> eventCallback)
