@@ -43,6 +43,6 @@ public sealed class TextureUtil
             targetList[idx].sharedMaterial = cloneMaterial;
         }
 
-        return cloneMaterial; ;
+        return cloneMaterial;
     }
 }
