@@ -25,13 +25,13 @@ public static class TransformExtension
     /// <summary>
     /// Extends GameObject, not Transform.
     /// </summary>
-    public static T GetOrAddComponent<T>(this GameObject tf) where T : Component
+    public static T GetOrAddComponent<T>(this GameObject go) where T : Component
     {
-        var component = tf.gameObject.GetComponent<T>();
+        var component = go.gameObject.GetComponent<T>();
 
         if (component == null)
         {
-            component = tf.gameObject.AddComponent<T>();
+            component = go.gameObject.AddComponent<T>();
         }
 
         return component;
