@@ -75,8 +75,7 @@ public static class G
 		
 		// The date query changes once per day, so a cached copy of the promotion file is refreshed
 		// daily.
-		string uri = string.Format(Constants.PROMOTION_DATA_URI, suffix) + "?c=" + TimeUtil.GetYYYYMMDD();
-		return uri;
+		return string.Format(Constants.PROMOTION_DATA_URI, suffix) + "?c=" + TimeUtil.GetYYYYMMDD();
 	}
 
 	public static float CalcDistance(Vector3 pos)
