@@ -214,8 +214,7 @@ public sealed class CharacterSelectList : ScrollViewListBase
 
     public CharacterSelectItem.Data GetFocusedItemData()
     {
-        CharacterSelectItem.Data data = GetData(curFocusDataId) as CharacterSelectItem.Data;
-        return data;
+        return GetData(curFocusDataId) as CharacterSelectItem.Data;
     }
 
     public CharacterSelectItem.Data GetItemData(int modelId)
