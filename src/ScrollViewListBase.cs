@@ -46,7 +46,7 @@ public abstract class ScrollViewListBase : MonoBehaviour
     /// <summary>
     /// Both callbacks default to no-op lambdas, so they can be invoked without null checks.
     /// </summary>
-    protected System.Action<ScrollViewItemBase> onFocusItem = ScrollViewItemBase => { };
+    protected System.Action<ScrollViewItemBase> onFocusItem = item => { };
     protected System.Action onBeforeCreatingItems = () => { };
 
 
