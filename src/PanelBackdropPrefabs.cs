@@ -23,11 +23,11 @@ public class PanelBackdropPrefabs : SingletonSO<PanelBackdropPrefabs>
         this.table = new Dictionary<PanelBackdropType, GameObject>();
         foreach (PanelBackdropPrefab item in items)
         {
-            PanelBackdropType peName;
+            PanelBackdropType backdropType;
             // Each key must be a PanelBackdropType name, or Enum.Parse throws. Add also throws if
             // a type appears twice.
-            peName = (PanelBackdropType)System.Enum.Parse(typeof(PanelBackdropType), item.key);
-            table.Add(peName, item.value);
+            backdropType = (PanelBackdropType)System.Enum.Parse(typeof(PanelBackdropType), item.key);
+            table.Add(backdropType, item.value);
         }
     }
 
