@@ -47,9 +47,9 @@ public sealed class CharacterSelectItem : ScrollViewItemBase
     {
         // The model is rebuilt only when the prefab name changes, so a reused item that gets data
         // for the same character keeps its existing instance.
-        string src = modelPrefabName;
+        string prevPrefabName = modelPrefabName;
         modelPrefabName = GameData.GetCharacterPrefabName(realData.id, realData.cate);
-        if (src != modelPrefabName)
+        if (prevPrefabName != modelPrefabName)
         {
             if (model != null)
             {
