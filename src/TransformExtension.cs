@@ -27,11 +27,11 @@ public static class TransformExtension
     /// </summary>
     public static T GetOrAddComponent<T>(this GameObject go) where T : Component
     {
-        var component = go.gameObject.GetComponent<T>();
+        var component = go.GetComponent<T>();
 
         if (component == null)
         {
-            component = go.gameObject.AddComponent<T>();
+            component = go.AddComponent<T>();
         }
 
         return component;
